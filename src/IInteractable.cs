@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Something a character can interact with.
+/// </summary>
+internal interface IInteractable
+{
+    void Interact(Character target);
+}

@@ -1,0 +1,49 @@
+using UnityEngine;
+
+public class Player : MonoBehaviour
+{
+    // [ ---------- Vars ---------- ]
+    #region Vars
+
+    // [ Static ]
+
+    private static Player playerCurrent;
+
+    // [ Instance ]
+
+    public Data data;
+
+    #endregion Vars
+    // [ ---------- End of point ---------- ]
+
+    // [ ---------- Initialization ---------- ]
+    #region Initialization
+
+    private void Awake()
+    {
+        // Player data is the object held by GameManager, so changes here reach the save without
+        // copying.
+        data = GameManager.Get().playerData;
+
+        // This finds any Player in the scene, not necessarily this one.
+        playerCurrent = FindObjectOfType(typeof(Player)) as Player;
+    }
+
+    #endregion Initialization
+    // [ ---------- End of point ---------- ]
+
+    public static Player GetPlayer()
+    {
+        return playerCurrent;
+    }
+
+    /// <summary>
+    /// Serialized part of the player that goes into GameData.
+    /// </summary>
+    [System.Serializable]
+    public class Data
+    {
+        public QuestList questList;
+        public Inventory inventory;
+    }
+}

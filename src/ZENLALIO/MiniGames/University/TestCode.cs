@@ -1,0 +1,34 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace ZENLALIO.MiniGames.University
+{
+    public class TestCode : MonoBehaviour
+    {
+        public List<Waypoint> V3 = new List<Waypoint>();
+        public List<Waypoint> V1 = new List<Waypoint>();
+
+        void Start()
+        {
+            foreach (Waypoint item in V3)
+            {
+                V1.Add(item);
+            }
+            V3ToS(V1);
+        }
+
+        /// <summary>
+        /// List.Remove drops the first equal element, so a duplicate earlier in V loses that
+        /// earlier copy. An empty V throws.
+        /// </summary>
+        void V3ToS(List<Waypoint> V)
+        {
+            V.Remove(V[V.Count-1]);
+        }
+
+        void Update()
+        {
+
+        }
+    }
+}
