@@ -223,3 +223,14 @@ public class Character : MonoBehaviour
             return null;
     }
 }
+
+/// <summary>
+/// Callback for arrival at a target, taking any arguments.
+/// </summary>
+[System.Serializable]
+public delegate bool ArrivalCallback(params object[] args);
+
+/// <summary>
+/// Behaviour step types.
+/// </summary>
+public enum BehaviorActionType { Idle, Animate, Move }

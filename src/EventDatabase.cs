@@ -1,4 +1,3 @@
-using mutants;
 using UnityEngine;
 
 /// <summary>
@@ -176,7 +175,7 @@ public static class EventDatabase
                     GameManager.Get().UpdateTargetMarks();
                     // The Ghost walks ahead to the forest trigger after the dialogue, while
                     // trigger 1 is armed for event 22.
-                    Character.GetCharacter("Ghost").GetComponent<CharMovement>().MoveTo(TriggerManager.Get().GetTriggerByID(1).transform.position);
+                    Character.GetCharacter("Ghost").GetComponent<CharMovement>().MoveTo(TriggerManager.Get().GetTriggerByID(1).transform.position, false);
                     GameManager.Get().AutoSave();
                 });
             });

@@ -7,14 +7,6 @@ using System.Runtime.Serialization.Formatters.Binary;
 using UnityEngine.SceneManagement;
 using ZENLALIO.MiniGames;
 
-public enum FadeState
-{
-    None,
-    FadingIn,
-    FadingOut,
-    OnFade
-}
-
 public class GameManager : MonoBehaviour {
     public string version;
     public bool AUTOSAVE = true;

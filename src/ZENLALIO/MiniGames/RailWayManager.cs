@@ -228,7 +228,7 @@ namespace ZENLALIO.MiniGames
 			{
 				Direction exitDirection = rail.GetExit(direction);
 
-				if (exitDirection == Direction.Exit)
+				if (exitDirection == Direction.None)
 				{
 					EndMove();
 					break;
