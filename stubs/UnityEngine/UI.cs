@@ -46,7 +46,9 @@ namespace UnityEngine.Events
             {
                 if (pc.target == null) continue; // destroyed or missing target: Unity skips the call
                 MethodInfo m = pc.target.GetType().GetMethod(pc.methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
-                if (m != null) m.Invoke(pc.target, null);
+                if (m == null) continue;
+                try { m.Invoke(pc.target, null); }
+                catch (TargetInvocationException e) { System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw(); }
             }
             foreach (var l in listeners.ToArray()) l();
         }
