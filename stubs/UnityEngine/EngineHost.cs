@@ -53,6 +53,9 @@ namespace UnityEngine
             Touches();
         }
 
+        // Wires a button as the Inspector does: the call is kept as data and follows the button into its clones.
+        public static void AddPersistentListener(Events.UnityEvent e, Events.UnityAction call) { e.AddPersistentListener(call); }
+
         public static void Touches(params Touch[] t) { Input.SetTouches(t); }
         public static void Key(KeyCode k) { Input.PressKey(k); }
     }
