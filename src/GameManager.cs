@@ -801,6 +801,7 @@ public class GameManager : MonoBehaviour {
 
     public void ResetAndRestart() {
         DeleteSave();
+        Time.timeScale = 1;
         SceneManager.LoadScene(SceneManager.GetActiveScene().name);
     }
 

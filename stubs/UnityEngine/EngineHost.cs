@@ -58,5 +58,8 @@ namespace UnityEngine
 
         public static void Touches(params Touch[] t) { Input.SetTouches(t); }
         public static void Key(KeyCode k) { Input.PressKey(k); }
+
+        // What the Inspector does for an event in a prefab (a Button's onClick): a persistent call, kept by Instantiate.
+        public static void Wire(Events.UnityEvent e, Events.UnityAction call) { e.AddPersistentListener(call); }
     }
 }

@@ -1,0 +1,190 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// The start: does the engine's part and no more. It builds the main scene, runs the frame loop
+/// and reads the player's input from standard input, one command a line (see README.md,
+/// "Starting the game"). The save folder is the first argument, default ./save.
+/// </summary>
+public static class Program
+{
+    const float Frame = 1f / 30f;
+
+    public static void Main(string[] args)
+    {
+        string save = Path.GetFullPath(args.Length > 0 ? args[0] : "save");
+        Directory.CreateDirectory(save);
+        EngineHost.Reset();
+        EngineHost.SetScreen(1920, 1080);
+        EngineHost.SetResourcesPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Resources"));
+        EngineHost.SetDataPath(save);
+        Prefabs.Register();
+        MainScene.Register();
+        EngineHost.LoadScene(MainScene.Name);
+        EngineHost.Step(Frame);
+
+        string line;
+        while ((line = Console.ReadLine()) != null)
+        {
+            if (line.Contains("#")) line = line.Substring(0, line.IndexOf('#'));
+            string[] w = line.Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
+            if (w.Length == 0) continue;
+            if (Console.IsInputRedirected) Console.WriteLine("> " + string.Join(" ", w));
+            if (w[0] == "end") break;
+            try { Command(w); }
+            catch (Exception e) { Console.WriteLine("! " + e.Message); }
+        }
+    }
+
+    static void Command(string[] w)
+    {
+        int at = 1;
+        switch (w[0])
+        {
+            case "tap":
+                EngineHost.Tap(Point(w, ref at));
+                break;
+            case "drag":
+                Vector2 from = Point(w, ref at), to = Point(w, ref at);
+                EngineHost.MouseDown(from);
+                EngineHost.Touches(new Touch { position = from, phase = TouchPhase.Began });
+                EngineHost.Step(Frame);
+                for (int i = 1; i <= 10; i++)
+                {
+                    Vector2 p = from + (to - from) * (i / 10f);
+                    EngineHost.MouseMove(p);
+                    EngineHost.Touches(new Touch { position = p, deltaPosition = (to - from) * 0.1f, phase = TouchPhase.Moved });
+                    EngineHost.Step(Frame);
+                }
+                EngineHost.MouseUp(to);
+                EngineHost.Touches(new Touch { position = to, phase = TouchPhase.Ended });
+                EngineHost.Step(Frame);
+                EngineHost.Touches();
+                EngineHost.Step(Frame);
+                break;
+            case "press":
+                int n = w.Length > 2 ? int.Parse(w[2]) : 1;
+                Button b = UnityEngine.Object.FindObjectsOfType<Button>().Where(x => x.enabled && Plain(x.name) == w[1]).Skip(n - 1).FirstOrDefault();
+                if (b == null) { Console.WriteLine("! no active button " + w[1]); return; }
+                b.onClick.Invoke();
+                EngineHost.Step(Frame);
+                break;
+            case "key":
+                EngineHost.Key((KeyCode)Enum.Parse(typeof(KeyCode), w[1], true));
+                EngineHost.Step(Frame);
+                break;
+            case "wait":
+                EngineHost.Run(Num(w[1]), Frame);
+                break;
+            case "look":
+                Look();
+                break;
+            default:
+                Console.WriteLine("! commands: tap X Y | tap NAME | drag X1 Y1 X2 Y2 | press BUTTON [N] | key KEY | wait SECONDS | look | end");
+                break;
+        }
+    }
+
+    static float Num(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
+
+    static string Plain(string name) { return name.EndsWith("(Clone)") ? name.Substring(0, name.Length - 7) : name; }
+
+    /// <summary>Two numbers (screen pixels, origin bottom-left), or the name of an active object:
+    /// the screen point of its collider's centre, or of the object.</summary>
+    static Vector2 Point(string[] w, ref int at)
+    {
+        float x;
+        if (float.TryParse(w[at], NumberStyles.Float, CultureInfo.InvariantCulture, out x))
+        {
+            at += 2;
+            return new Vector2(x, Num(w[at - 1]));
+        }
+        string name = w[at++];
+        Transform t = UnityEngine.Object.FindObjectsOfType<Transform>().FirstOrDefault(o => Plain(o.name) == name);
+        if (t == null) throw new ArgumentException("no active object " + name);
+        return ScreenOf(t);
+    }
+
+    static Vector2 ScreenOf(Transform t)
+    {
+        if (t is RectTransform) return t.position;
+        Vector3 p = t.position;
+        var box = t.GetComponent<BoxCollider>();
+        if (box != null) p += t.rotation * box.center;
+        var col = t.GetComponent<Collider2D>();
+        if (col != null) p += (Vector3)col.offset;
+        Camera cam = Camera.main;
+        return cam == null ? Vector2.zero : (Vector2)cam.WorldToScreenPoint(p);
+    }
+
+    static string At(Transform t)
+    {
+        return t.name + " " + Px(ScreenOf(t));
+    }
+
+    static string On(bool b) { return b ? "on" : "off"; }
+
+    static string Px(Vector3 p) { return "(" + Math.Round(p.x) + ", " + Math.Round(p.y) + ")"; }
+
+    /// <summary>Prints the game state, the UI panels shown with their texts and buttons, and the
+    /// screen points of what can be tapped (characters, marks, entrances, minigame pieces).</summary>
+    static void Look()
+    {
+        GameManager gm = GameManager.Get();
+        GameStateData st = gm.gameStateData;
+        Console.WriteLine("state " + st.gameState + " '" + st.name + "', location " + (gm.currentLocation ? gm.currentLocation.locationName : "-")
+            + ", paused " + gm.isPaused + ", fade " + gm.fadeState + ", dialog " + st.isDialogueOn + ", time " + Time.time.ToString("0.0", CultureInfo.InvariantCulture)
+            + ", save " + File.Exists(Application.persistentDataPath + "/TalesOfNeto.gd"));
+        Settings set = gm.settings;
+        Console.WriteLine("settings " + set.language + ", music " + On(set.musicOn) + ", sound " + On(set.soundOn) + ", high quality " + On(set.highQuality));
+        QuestList q = gm.playerData == null ? null : gm.playerData.questList;
+        if (q != null && q.checklist != null && q.checklist.Count > 0)
+            Console.WriteLine("quests " + string.Join(", ", q.checklist.Select(kv => kv.Key + (kv.Value ? " ticked" : ""))));
+        if (gm.diaryNotification && gm.diaryNotification.GetComponent<Image>().enabled)
+            Console.WriteLine("diary alert on");
+
+        foreach (Canvas canvas in UnityEngine.Object.FindObjectsOfType<Canvas>())
+            for (int i = 0; i < canvas.transform.childCount; i++)
+            {
+                Transform panel = canvas.transform.GetChild(i);
+                if (!panel.gameObject.activeSelf) continue;
+                var shown = new List<string>();
+                foreach (Text t in panel.GetComponentsInChildren<Text>())
+                    if (!t.transform.parent.GetComponent<Button>() && t.text != "") shown.Add("\"" + t.text + "\"");
+                foreach (Button b in panel.GetComponentsInChildren<Button>())
+                {
+                    Text label = b.transform.childCount > 0 ? b.transform.GetChild(0).GetComponent<Text>() : null;
+                    shown.Add(Plain(b.name) + (label && label.text != "" ? "[" + label.text + "]" : "") + (b.enabled ? "" : "(disabled)"));
+                }
+                if (shown.Count > 0) Console.WriteLine("ui " + Plain(panel.name) + ": " + string.Join(" ", shown));
+            }
+
+        if (gm.currentMiniGame)
+        {
+            var pieces = gm.currentMiniGame.GetComponentsInChildren<Collider2D>().Where(c => c.enabled).Select(c => At(c.transform)).Distinct();
+            var pages = gm.currentMiniGame.GetComponent<ZENLALIO.MiniGames.EndingManager>();
+            string page = pages ? "page " + (pages.currentPage + 1) + " of " + pages.pages.Length : "";
+            Console.WriteLine("minigame " + Plain(gm.currentMiniGame.name) + ": " + page + string.Join(", ", pieces));
+            return;
+        }
+        if (!gm.Cam.activeInHierarchy) return;
+        foreach (Character c in UnityEngine.Object.FindObjectsOfType<Character>())
+            Console.WriteLine((c.GetComponent<Player>() ? "player " : "character ") + At(c.transform));
+        var places = new List<string>();
+        foreach (Mark m in UnityEngine.Object.FindObjectsOfType<Mark>()) places.Add("mark " + At(m.transform));
+        foreach (LocationEnterance e in UnityEngine.Object.FindObjectsOfType<LocationEnterance>()) places.Add("entrance " + At(e.transform));
+        foreach (Interactable i in UnityEngine.Object.FindObjectsOfType<Interactable>()) places.Add("interactable " + At(i.transform));
+        foreach (Trigger t in UnityEngine.Object.FindObjectsOfType<Trigger>()) places.Add("trigger " + t.data.ID + " " + At(t.transform));
+        Console.WriteLine(string.Join(", ", places));
+        Camera cam = gm.Cam.GetComponent<Camera>();
+        foreach (TargetMark m in st.marks ?? new List<TargetMark>())
+        {
+            Console.WriteLine("target " + m.name + " in " + m.locationName + " " + Px(cam.WorldToScreenPoint(m.position.GetVector3())));
+        }
+    }
+}

@@ -1,0 +1,182 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+using ZENLALIO.MiniGames;
+using ZENLALIO.MiniGames.RoadToVillage;
+using Object = UnityEngine.Object;
+
+/// <summary>RoadToVillage (shared/minigames.md §10): the road timer runs and the trees change with
+/// progress; bananas fall between the borders; Sevan follows the finger or mouse; a banana that
+/// hits him costs a life, no lives opens Lose (a click restarts); the road's end opens Win, whose
+/// Reload button ends the minigame.</summary>
+public class RoadToVillageTest : Minigame2Test
+{
+    VillageSceneManager m;
+
+    void Open(Action<RoadToVillageManager> road = null)
+    {
+        m = Open("RoadToVillage", () =>
+        {
+            var root = MinigameLayouts2.RoadToVillage();
+            var vs = root.GetComponent<VillageSceneManager>();
+            if (road != null)
+                foreach (var scene in new[] { vs.currentScene, vs.scenes[0] }) road(scene.GetComponentInChildren<RoadToVillageManager>());
+            return root;
+        }).GetComponent<VillageSceneManager>();
+    }
+
+    static T Find<T>() where T : Object { return Object.FindObjectOfType<T>(); }
+
+    static RoadToVillageManager Road { get { return Find<RoadToVillageManager>(); } }
+
+    /// <summary>The screen point above the floor at world x.</summary>
+    static Vector2 AtX(float x) { return ScreenOf(new Vector3(x, Road.floor.position.y, 0)); }
+
+    [Fact]
+    public void TheRoadsEndOpensWinWhoseReloadButtonEndsTheMinigame()
+    {
+        Open();
+        var sevan = Find<SevanMovement>().transform;
+        Drag(ScreenOf(sevan), AtX(-3));
+        Assert.Equal(-3, sevan.position.x, 3);
+
+        Assert.True(RunUntil(() => m.currentScene.sceneName == "Win", 1.5f));
+        EngineHost.Run(1);
+        Assert.Null(Road);
+        Assert.False(ended);
+
+        m.currentScene.GetComponentInChildren<Button>().onClick.Invoke();
+        Assert.True(RunUntil(() => ended, 2));
+    }
+
+    [Fact]
+    public void SevanFollowsAHeldMouseOrAFingerBetweenTheBorders()
+    {
+        Open();
+        var sevan = Find<SevanMovement>().transform;
+        EngineHost.MouseMove(AtX(3));
+        EngineHost.Step();
+        Assert.Equal(0, sevan.position.x);
+
+        EngineHost.MouseDown(AtX(3));
+        EngineHost.Step();
+        Assert.Equal(3, sevan.position.x, 3);
+        EngineHost.MouseMove(AtX(2));
+        EngineHost.Step();
+        Assert.Equal(2, sevan.position.x, 3);
+        EngineHost.MouseMove(AtX(10));
+        EngineHost.Step();
+        Assert.Equal(6, sevan.position.x);
+        EngineHost.MouseUp(AtX(10));
+        EngineHost.Step();
+        EngineHost.MouseMove(AtX(-2));
+        EngineHost.Step();
+        Assert.Equal(6, sevan.position.x);
+
+        EngineHost.Touches(new Touch { position = AtX(-10), phase = TouchPhase.Began });
+        EngineHost.Step();
+        Assert.Equal(-6, sevan.position.x);
+        Assert.Equal(-3, sevan.position.y);
+    }
+
+    [Fact]
+    public void BananasFallBetweenTheBordersAtIntervalsDrawnFromTheSpawnRate()
+    {
+        Open(road => road.timer = 60);
+        var seen = new HashSet<Banana>();
+        var xs = new List<float>();
+        var times = new List<float>();
+        Action<float> run = seconds =>
+        {
+            for (float t = 0; t < seconds; t += 1f / 30)
+            {
+                EngineHost.Step();
+                foreach (var b in Object.FindObjectsOfType<Banana>().Where(seen.Add))
+                {
+                    xs.Add(b.transform.position.x);
+                    times.Add(Time.time);
+                }
+            }
+        };
+
+        run(3);
+        var early = times.Zip(times.Skip(1), (a, b) => b - a).ToList();
+        Assert.All(early, d => Assert.InRange(d, 0.3f, 0.6f + 2f / 30));
+        Road.BananaSpawnRate = new Vector2(1, 1.2f);
+        run(0.7f);
+        int from = times.Count;
+        run(4);
+        var late = times.Skip(from - 1).Zip(times.Skip(from), (a, b) => b - a).ToList();
+        Assert.InRange(late.Count, 3, 4);
+        Assert.All(late, d => Assert.InRange(d, 1f, 1.2f + 2f / 30));
+
+        Assert.All(xs, x => Assert.InRange(x, -6, 6));
+        Assert.True(xs.Max() - xs.Min() > 4);
+        Assert.True(Find<Banana>().DimondBanana.position.y < 5);
+    }
+
+    [Fact]
+    public void ProgressChangesTheTreesAndTheBananaRateAndScrollsTheBackground()
+    {
+        Open(road => road.timer = 8);
+        var road = Road;
+        var seen = new HashSet<ZENLALIO.MiniGames.RoadToVillage.Tree>();
+        var stages = new[] { "Trees", "Field", "Corn", "Village" };
+        var rates = new[] { new Vector2(0.3f, 0.6f), new Vector2(0.75f, 1), new Vector2(0.9f, 1.25f), new Vector2(0.45f, 0.75f) };
+        var pairs = new int[4];
+        float bg = road.BackgroundImage.position.y;
+        while (road.timer > 1f / 30)
+        {
+            EngineHost.Step();
+            int stage = Math.Min(3, (int)(road.procent / 25));
+            var spawned = Object.FindObjectsOfType<ZENLALIO.MiniGames.RoadToVillage.Tree>().Where(seen.Add).ToList();
+            foreach (var tree in spawned)
+            {
+                string sprite = tree.GetComponent<SpriteRenderer>().sprite.name;
+                Assert.True(sprite == stages[stage] || (stage == 1 && sprite == "Egg"), sprite + " at " + road.procent + "%");
+            }
+            if (spawned.Count == 2) pairs[stage]++;
+            Assert.Equal(rates[stage], road.BananaSpawnRate);
+        }
+        Assert.Equal(new[] { 0, 1, 1, 0 }, pairs.Select(p => Math.Sign(p)));
+        Assert.Equal(bg - 0.75f, road.BackgroundImage.position.y, 2);
+    }
+
+    [Fact]
+    public void EachBananaThatHitsSevanCostsALifeAndNoLivesOpenLoseWhereAClickRestarts()
+    {
+        Open(road => road.timer = 60);
+        var life = Find<SevanLifeSystem>();
+        var hats = Object.FindObjectsOfType<Hat>();
+        Assert.Equal(3, hats.Length);
+
+        EngineHost.MouseDown(ScreenOf(life));
+        int hits = 0;
+        for (int f = 0; f < 300 && m.currentScene.sceneName == "MainGame"; f++)
+        {
+            var next = Object.FindObjectsOfType<Banana>().OrderBy(b => b.DimondBanana.position.y).FirstOrDefault();
+            if (next != null) EngineHost.MouseMove(AtX(next.DimondBanana.position.x));
+            EngineHost.Step();
+            if (life.Life != 3 - hits)
+            {
+                Assert.Equal(3 - ++hits, life.Life);
+                Assert.Equal(life.Life, hats.Count(h => h.Mask.activeSelf));
+                Assert.True(next == null);
+            }
+        }
+        Assert.Equal(3, hits);
+        Assert.Equal("Lose", m.currentScene.sceneName);
+        EngineHost.MouseUp(ScreenOf(life));
+        EngineHost.Run(1);
+        Assert.Null(Road);
+        Assert.Equal("Lose", m.currentScene.sceneName);
+
+        EngineHost.Tap(new Vector2(960, 540));
+        Assert.Equal("MainGame", m.currentScene.sceneName);
+        Assert.Equal(3, Find<SevanLifeSystem>().Life);
+        Assert.Equal(60, Road.timer, 0);
+    }
+}
