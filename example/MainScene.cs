@@ -1,3 +1,4 @@
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -51,6 +52,7 @@ public static class MainScene
         gm.cutScene = new GameObject("CutScene").AddComponent<CutScene>().transform;
         gm.splashes = Splashes();
         new GameObject("EventSystem").AddComponent<EventSystem>();
+        new GameObject("FPS").AddComponent<FPS>().color = Color.white;
         Ui(gm);
     }
 
@@ -67,7 +69,11 @@ public static class MainScene
         follow.offset = cam.transform.rotation * new Vector3(0, 0, -30);
         cam.transform.position = follow.offset;
         var stage = new MobileZoom.ZoomStage { start = 3, end = 8 };
-        cam.AddComponent<MobileZoom>().zoomStages = new[] { stage };
+        var zoom = cam.AddComponent<MobileZoom>();
+        zoom.zoomStages = new[] { stage };
+        // Smoothing from the first frame, so the size settles back after a focus (at speed 0 it
+        // would keep the focus size until the first pinch).
+        zoom.currentSpeed = zoom.inStageSpeed;
         cam.AddComponent<MouseZoom>().zoomStages = new[] { new MouseZoom.ZoomStage { start = 3, end = 8 } };
         return cam;
     }
@@ -140,19 +146,27 @@ public static class MainScene
         alert.enabled = false;
         gm.diaryNotification = alert.gameObject.AddComponent<DiaryNotification>();
 
+        // The menus' title and buttons show a sprite per language (Menu.icons, refreshed by
+        // GameManager.ChangeLanguage and when a menu opens).
         var fl = Make.Panel("MainMenuFL", canvas);
         gm.mainMenuFL = fl.transform;
-        fl.AddComponent<Menu>();
-        Make.Btn("Btn_StartFL", fl, 960, 500, 500, 120, "START", gm.StartGameFL);
-        Make.Btn("Btn_FL_Language", fl, 960, 360, 500, 100, "LANGUAGE", () => gm.ToggleLangSelect(true));
-        Make.Btn("Btn_FL_Settings", fl, 960, 240, 500, 100, "SETTINGS", () => gm.ToggleMainMenuSettings(true));
+        fl.AddComponent<Menu>().icons = new[]
+        {
+            Translatable(Make.Img("Title", fl, 960, 800, 800, 200)),
+            Translatable(Make.Btn("Btn_StartFL", fl, 960, 500, 500, 120, "START", gm.StartGameFL)),
+            Translatable(Make.Btn("Btn_FL_Language", fl, 960, 360, 500, 100, "LANGUAGE", () => gm.ToggleLangSelect(true))),
+            Translatable(Make.Btn("Btn_FL_Settings", fl, 960, 240, 500, 100, "SETTINGS", () => gm.ToggleMainMenuSettings(true))),
+        };
 
         var menu = Make.Panel("MainMenu", canvas);
         gm.mainMenu = menu.transform;
-        menu.AddComponent<Menu>();
-        Make.Btn("Btn_Continue", menu, 960, 500, 500, 120, "CONTINUE", gm.StartGame);
-        Make.Btn("Btn_Language", menu, 960, 360, 500, 100, "LANGUAGE", () => gm.ToggleLangSelect(true));
-        Make.Btn("Btn_MenuSettings", menu, 960, 240, 500, 100, "SETTINGS", () => gm.ToggleMainMenuSettings(true));
+        menu.AddComponent<Menu>().icons = new[]
+        {
+            Translatable(Make.Img("Title", menu, 960, 800, 800, 200)),
+            Translatable(Make.Btn("Btn_Continue", menu, 960, 500, 500, 120, "CONTINUE", gm.StartGame)),
+            Translatable(Make.Btn("Btn_Language", menu, 960, 360, 500, 100, "LANGUAGE", () => gm.ToggleLangSelect(true))),
+            Translatable(Make.Btn("Btn_MenuSettings", menu, 960, 240, 500, 100, "SETTINGS", () => gm.ToggleMainMenuSettings(true))),
+        };
 
         gm.mainMenu_settings = SettingsPanel(gm, canvas, "MainMenuSettings", "Btn_MM_",
             () => gm.ToggleMainMenuSettings(false)).transform;
@@ -217,11 +231,62 @@ public static class MainScene
     {
         var panel = Make.Panel(name, canvas);
         var menu = panel.AddComponent<SettingsMenu>();
-        menu.music = Make.Btn(prefix + "Music", panel, 760, 700, 300, 100, "MUSIC", gm.ToggleMusic, menu.Refresh).gameObject.AddComponent<SpriteSwitcher>();
-        menu.sound = Make.Btn(prefix + "Sound", panel, 760, 560, 300, 100, "SOUND", gm.ToggleSound, menu.Refresh).gameObject.AddComponent<SpriteSwitcher>();
-        menu.quality = Make.Btn(prefix + "Quality", panel, 760, 420, 300, 100, "QUALITY", gm.ToggleHQ, menu.Refresh).gameObject.AddComponent<SpriteSwitcher>();
+        menu.music = Switcher(Make.Btn(prefix + "Music", panel, 760, 700, 300, 100, "MUSIC", gm.ToggleMusic, menu.Refresh));
+        menu.sound = Switcher(Make.Btn(prefix + "Sound", panel, 760, 560, 300, 100, "SOUND", gm.ToggleSound, menu.Refresh));
+        menu.quality = Switcher(Make.Btn(prefix + "Quality", panel, 760, 420, 300, 100, "QUALITY", gm.ToggleHQ, menu.Refresh));
         Make.Btn(prefix + "SettingsClose", panel, 1820, 980, 120, 120, "X", close);
         return panel;
+    }
+
+    /// <summary>A switch's on and off sprites (SettingsMenu.Refresh shows the setting's).</summary>
+    static SpriteSwitcher Switcher(Button b)
+    {
+        var s = b.gameObject.AddComponent<SpriteSwitcher>();
+        s.trueSprite = Blank(b.name + "_On", b);
+        s.falseSprite = Blank(b.name + "_Off", b);
+        return s;
+    }
+
+    /// <summary>An English and an Armenian sprite for a menu image, English shown: a
+    /// TranslatableButton on a button (with pressed sprites), else a TranslatableIcon. Their lists
+    /// are private [SerializeField]s, set here as the Inspector sets them.</summary>
+    static TranslatableIcon Translatable(Component ui)
+    {
+        string n = ui.name;
+        ui.GetComponent<Image>().sprite = Blank(n + "_Eng", ui);
+        if (ui is Button)
+        {
+            var t = ui.gameObject.AddComponent<TranslatableButton>();
+            Serialized(t, "buttons", new[]
+            {
+                new Translatedbutton { language = Language.English, image = ui.GetComponent<Image>().sprite, pressedImage = Blank(n + "_Eng_Pressed", ui) },
+                new Translatedbutton { language = Language.Armenian, image = Blank(n + "_Arm", ui), pressedImage = Blank(n + "_Arm_Pressed", ui) },
+            });
+            return t;
+        }
+        var icon = ui.gameObject.AddComponent<TranslatableIcon>();
+        Serialized(icon, "images", new[]
+        {
+            new TranslatedIcon { language = Language.English, image = ui.GetComponent<Image>().sprite },
+            new TranslatedIcon { language = Language.Armenian, image = Blank(n + "_Arm", ui) },
+        });
+        return icon;
+    }
+
+    static void Serialized(Component c, string field, object value)
+    {
+        c.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(c, value);
+    }
+
+    /// <summary>Blank placeholder art the size of the UI rect (at 100 pixels per unit, so
+    /// Image.SetNativeSize keeps the rect's size).</summary>
+    static Sprite Blank(string name, Component ui)
+    {
+        Vector2 size = ((RectTransform)ui.transform).sizeDelta;
+        int w = (int)size.x, h = (int)size.y;
+        var s = Sprite.Create(new Texture2D(w, h, TextureFormat.RGBA32, false), new Rect(0, 0, w, h), new Vector2(0.5f, 0.5f), 100);
+        s.name = name;
+        return s;
     }
 
     /// <summary>The dialog UI (RPGDialogUIHandler): background, two portraits, the message box,

@@ -48,7 +48,7 @@ public static class Prefabs
         go.AddComponent<Character>();
         var move = go.AddComponent<CharMovement>();
         move.walkSpeed = 3.5f;
-        move.runSpeed = 7;
+        move.runSpeed = 12;   // AnimController plays Run above 10 units/s
         move.runDistance = 5;
         move.stopDistance = 0.2f;
         move.minDistance = 0.5f;

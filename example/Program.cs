@@ -36,8 +36,12 @@ public static class Program
             if (w.Length == 0) continue;
             if (Console.IsInputRedirected) Console.WriteLine("> " + string.Join(" ", w));
             if (w[0] == "end") break;
+            GameManager before = GameManager.Get();
             try { Command(w); }
             catch (Exception e) { Console.WriteLine("! " + e.Message); }
+            // A reload (F12, a new game) builds the scene at the end of a frame and its Starts run
+            // on the next, before anything of it is drawn.
+            if (GameManager.Get() != before) EngineHost.Step(Frame);
         }
     }
 
@@ -159,10 +163,15 @@ public static class Program
                 foreach (Button b in panel.GetComponentsInChildren<Button>())
                 {
                     Text label = b.transform.childCount > 0 ? b.transform.GetChild(0).GetComponent<Text>() : null;
-                    shown.Add(Plain(b.name) + (label && label.text != "" ? "[" + label.text + "]" : "") + (b.enabled ? "" : "(disabled)"));
+                    // A translated or switched button's sprite: {Btn_Continue_Arm}, {Btn_MM_Music_Off}.
+                    Sprite art = b.GetComponent<TranslatableIcon>() || b.GetComponent<SpriteSwitcher>() ? b.GetComponent<Image>().sprite : null;
+                    shown.Add(Plain(b.name) + (label && label.text != "" ? "[" + label.text + "]" : "") + (art ? "{" + art.name + "}" : "") + (b.enabled ? "" : "(disabled)"));
                 }
                 if (shown.Count > 0) Console.WriteLine("ui " + Plain(panel.name) + ": " + string.Join(" ", shown));
             }
+
+        string[] gui = EngineHost.GuiLabels().Where(l => l != "").ToArray();
+        if (gui.Length > 0) Console.WriteLine("gui " + string.Join(" | ", gui));
 
         if (gm.currentMiniGame)
         {
@@ -182,9 +191,15 @@ public static class Program
         foreach (Trigger t in UnityEngine.Object.FindObjectsOfType<Trigger>()) places.Add("trigger " + t.data.ID + " " + At(t.transform));
         Console.WriteLine(string.Join(", ", places));
         Camera cam = gm.Cam.GetComponent<Camera>();
+        // TargetMarksUI keeps one cursor per mark of this location, in order; a shown one sits at the screen's edge.
+        var marksUi = UnityEngine.Object.FindObjectOfType(typeof(TargetMarksUI)) as TargetMarksUI;
+        int here = 0;
         foreach (TargetMark m in st.marks ?? new List<TargetMark>())
         {
-            Console.WriteLine("target " + m.name + " in " + m.locationName + " " + Px(cam.WorldToScreenPoint(m.position.GetVector3())));
+            GameObject cursor = null;
+            if (marksUi && m.locationName == gm.currentLocation.locationName && here < marksUi.cursors.Count) cursor = marksUi.cursors[here++];
+            Console.WriteLine("target " + m.name + " in " + m.locationName + " " + Px(cam.WorldToScreenPoint(m.position.GetVector3()))
+                + (cursor && cursor.activeSelf ? ", cursor " + Px(cursor.transform.position) : ""));
         }
     }
 }

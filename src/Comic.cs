@@ -171,11 +171,13 @@ public class Comic : MonoBehaviour {
     }
 
     /// <summary>
-    /// Destroying every page empties both lists, so the next OpenComic starts fresh.
+    /// Destroying every page empties both lists and the view goes back to page 0, so the next
+    /// OpenComic starts fresh.
     /// </summary>
     public void CloseComic_Handler()
     {
         isComicOpened = false;
+        currentPosX = 0; currentSocketIdx = 0;
         for (int i = 0; i < Sockets.Count; i++)
         {
             Destroy(Sockets[i].gameObject);

@@ -769,7 +769,7 @@ public static class EventDatabase
         }),
         new GameEvent(54, delegate (object[] args) {
             GameManager.Get().OpenDialog("CS_20_6", new SerializableCharacter[2] { CharacterManager.LoadCharacter("Sevan"), CharacterManager.LoadCharacter("MrNoOne") });
-            TriggerManager.Get().GetTriggerByID(31).data.eventIDIndexes = new int[0];
+            TriggerManager.Get().GetTriggerByID(35).data.eventIDIndexes = new int[0];
         }),
 
         // Prepare Grabbing

@@ -25,8 +25,7 @@ public class Player : MonoBehaviour
         // copying.
         data = GameManager.Get().playerData;
 
-        // This finds any Player in the scene, not necessarily this one.
-        playerCurrent = FindObjectOfType(typeof(Player)) as Player;
+        playerCurrent = this;
     }
 
     #endregion Initialization

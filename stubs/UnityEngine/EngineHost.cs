@@ -57,6 +57,9 @@ namespace UnityEngine
         public static void AddPersistentListener(Events.UnityEvent e, Events.UnityAction call) { e.AddPersistentListener(call); }
 
         public static void Touches(params Touch[] t) { Input.SetTouches(t); }
+
+        // The texts GUI.Label drew in the last frame's OnGUI pass (what an immediate-mode overlay shows).
+        public static string[] GuiLabels() { return GUI.Labels.ToArray(); }
         public static void Key(KeyCode k) { Input.PressKey(k); }
 
         // What the Inspector does for an event in a prefab (a Button's onClick): a persistent call, kept by Instantiate.

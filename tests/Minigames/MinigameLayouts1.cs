@@ -78,9 +78,10 @@ public static class MinigameLayouts1
         }
         if (fish)
         {
-            var f = Make.Sprite2D("Fish", root, -8.5f, 4.5f);
-            f.transform.position = new Vector3(-8.5f, 4.5f, -1);
-            f.AddComponent<CircleCollider2D>().radius = 0.3f;
+            // In front of the trashes (z -1): a hook on both catches the fish.
+            var f = Make.Sprite2D("Fish", root, -9.5f, 5.5f);
+            f.transform.position = new Vector3(-9.5f, 5.5f, -1);
+            f.AddComponent<CircleCollider2D>().radius = 0.8f;
             var swim = f.AddComponent<SwimmingItem>();
             swim.id = 9;
             swim.speed = swim.dangerSpeed = 0.01f;
@@ -289,6 +290,8 @@ public abstract class MinigameTest1 : GameTest
     protected static Vector2 At(Vector3 world) { return Camera.main.WorldToScreenPoint(world); }
 
     protected static Vector2 At(Component c) { return At(c.transform.position); }
+
+    protected static Vector2 At(GameObject go) { return At(go.transform.position); }
 
     protected static void Click(Component c) { EngineHost.Tap(At(c)); }
 

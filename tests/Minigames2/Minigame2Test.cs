@@ -11,7 +11,7 @@ public abstract class Minigame2Test : GameTest
     protected bool ended;
 
     /// <summary>Registers `layout` as MG[name], builds the main scene, opens the minigame and
-    /// returns its root once it runs.</summary>
+    /// returns its root once it runs (its Starts done).</summary>
     protected GameObject Open(string name, Func<GameObject> layout)
     {
         Prefabs.Register();
@@ -21,6 +21,7 @@ public abstract class Minigame2Test : GameTest
         EngineHost.Step();
         GameManager.Get().OpenMiniGame(name, () => ended = true);
         Assert(RunUntil(() => GameManager.Get().currentMiniGame != null, 2), "the minigame did not open");
+        EngineHost.Step();
         return GameManager.Get().currentMiniGame;
     }
 

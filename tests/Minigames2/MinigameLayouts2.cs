@@ -61,10 +61,11 @@ public static class MinigameLayouts2
         return root;
     }
 
-    /// <summary>The runner (Sevan) at (-4, -3) chases Uran at (4, -3) from 10 m away, closing
-    /// 5 m/s. One ground tile; one obstacle template (1x1 box) spawned at x 10, scrolling 6 units/s
-    /// (base speed 10, flat difficulty). A jump lifts 2 units for 0.6 s; a hit adds 4 × 0.5 m
-    /// (capped at 12 m) and knocks the runner back. Cut-scene curves are 0 over 0.1 s.</summary>
+    /// <summary>Intro: Uran runs in from x 8 to 4, then Sevan from -8 to -4 (0.5 s each). Run: Sevan
+    /// chases Uran from 20 m, closing 5 m/s; one ground tile; one obstacle template (1x1 box)
+    /// spawned at x 10 and scrolling 6 units/s (base speed 10, flat difficulty). A jump lifts the
+    /// runner 2 units for 0.6 s; a hit adds 4 × 0.5 m (at most 22 m) and knocks him back. End
+    /// cut-scene: 0.1 s curves and a 1 s fade.</summary>
     public static GameObject CatchUran()
     {
         var root = new GameObject("MG[CatchUran]");
@@ -78,8 +79,8 @@ public static class MinigameLayouts2
         m.baseGroundSpeed = 10;
         m.difficultyCurve = Flat(1, 1);
         m.fallBackPenaltyCurve = Flat(1, 0.5f);
-        m.startDistance = 10;
-        m.maxDistance = 12;
+        m.startDistance = 20;
+        m.maxDistance = 22;
         m.minDistance = 0;
         m.approachingSpeed = 5;
         var canvas = m.canvas.gameObject;
@@ -113,7 +114,9 @@ public static class MinigameLayouts2
         var pa = portal.AddComponent<PortalAnimator>();
         pa.opens = pa.closes = new Sprite[1];
         cut.portal = portal.transform;
-        cut.startSevanCurve = cut.startUranCurve = cut.endUranCurve = cut.endPortalCurve = Flat(0, 0.1f);
+        cut.startUranCurve = new AnimationCurve(new Keyframe(0, 4), new Keyframe(0.5f, 0));
+        cut.startSevanCurve = new AnimationCurve(new Keyframe(0, -4), new Keyframe(0.5f, 0));
+        cut.endUranCurve = cut.endPortalCurve = Flat(0, 0.1f);
         cut.endGroundSpeedCurve = new AnimationCurve(new Keyframe(0, 1), new Keyframe(0.1f, 0));
         cut.endColorCurve = new AnimationCurve(new Keyframe(0, 1), new Keyframe(1, 0));
         return root;
@@ -121,7 +124,7 @@ public static class MinigameLayouts2
 
     /// <summary>MainLevelPrefab: a path from the spawn door (-6, 0) to the blue door (6, 2) and the
     /// red door (6, -2); a student every 1-2 s walking at 2 units/s (so it has its item, 1-5 s
-    /// after it leaves, before it reaches a door); a drop target at (0, 4); 60 s; the level
+    /// after it leaves, before it reaches a door); a drop target at (0, 4); 12 s; the level
     /// crumbles at 1 gift at a door and restarts at 2.</summary>
     public static GameObject University()
     {
@@ -137,7 +140,7 @@ public static class MinigameLayouts2
         us.dropTargets.Add(Make.Sprite2D("DropTarget", level, 0, 4, 3, 2).transform);
         var rules = statics.AddComponent<GameRules>();
         rules.timeMesh = Make.Go("Clock", level, 0, 4.5f).AddComponent<TextMesh>();
-        rules.GameLength = new Vector2(1, 0);
+        rules.GameLength = new Vector2(0, 12);
         rules.CriticalGiftNum = 2;
         var crumble = statics.AddComponent<LevelModifier>();
         crumble.TimeInterval = 0.1f;

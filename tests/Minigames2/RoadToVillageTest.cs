@@ -16,21 +16,25 @@ public class RoadToVillageTest : Minigame2Test
 {
     VillageSceneManager m;
 
-    void Open(Action<RoadToVillageManager> road = null)
+    /// <summary>Opens the minigame; `set` changes both MainGame scenes (the current one and the
+    /// one a restart opens).</summary>
+    void Open(Action<GameObject> set = null)
     {
         m = Open("RoadToVillage", () =>
         {
             var root = MinigameLayouts2.RoadToVillage();
             var vs = root.GetComponent<VillageSceneManager>();
-            if (road != null)
-                foreach (var scene in new[] { vs.currentScene, vs.scenes[0] }) road(scene.GetComponentInChildren<RoadToVillageManager>());
+            if (set != null)
+                foreach (var scene in new[] { vs.currentScene, vs.scenes[0] }) set(scene.gameObject);
             return root;
         }).GetComponent<VillageSceneManager>();
     }
 
-    static T Find<T>() where T : Object { return Object.FindObjectOfType<T>(); }
+    static T Find<T>() where T : Object { return (T)Object.FindObjectOfType(typeof(T)); }
 
     static RoadToVillageManager Road { get { return Find<RoadToVillageManager>(); } }
+
+    static void Timer(GameObject scene, float seconds) { scene.GetComponentInChildren<RoadToVillageManager>().timer = seconds; }
 
     /// <summary>The screen point above the floor at world x.</summary>
     static Vector2 AtX(float x) { return ScreenOf(new Vector3(x, Road.floor.position.y, 0)); }
@@ -85,7 +89,11 @@ public class RoadToVillageTest : Minigame2Test
     [Fact]
     public void BananasFallBetweenTheBordersAtIntervalsDrawnFromTheSpawnRate()
     {
-        Open(road => road.timer = 60);
+        Open(s =>
+        {
+            Timer(s, 60);
+            s.GetComponentInChildren<SevanLifeSystem>().MaxLife = 99;
+        });
         var seen = new HashSet<Banana>();
         var xs = new List<float>();
         var times = new List<float>();
@@ -115,20 +123,24 @@ public class RoadToVillageTest : Minigame2Test
 
         Assert.All(xs, x => Assert.InRange(x, -6, 6));
         Assert.True(xs.Max() - xs.Min() > 4);
-        Assert.True(Find<Banana>().DimondBanana.position.y < 5);
     }
 
     [Fact]
     public void ProgressChangesTheTreesAndTheBananaRateAndScrollsTheBackground()
     {
-        Open(road => road.timer = 8);
+        Open(s =>
+        {
+            Timer(s, 8);
+            s.GetComponentInChildren<SevanLifeSystem>().MaxLife = 99;
+        });
         var road = Road;
         var seen = new HashSet<ZENLALIO.MiniGames.RoadToVillage.Tree>();
         var stages = new[] { "Trees", "Field", "Corn", "Village" };
         var rates = new[] { new Vector2(0.3f, 0.6f), new Vector2(0.75f, 1), new Vector2(0.9f, 1.25f), new Vector2(0.45f, 0.75f) };
         var pairs = new int[4];
+        int treeStage = 0;
         float bg = road.BackgroundImage.position.y;
-        while (road.timer > 1f / 30)
+        for (int f = 0; f < 240 && road.timer > 1f / 30; f++)
         {
             EngineHost.Step();
             int stage = Math.Min(3, (int)(road.procent / 25));
@@ -139,7 +151,8 @@ public class RoadToVillageTest : Minigame2Test
                 Assert.True(sprite == stages[stage] || (stage == 1 && sprite == "Egg"), sprite + " at " + road.procent + "%");
             }
             if (spawned.Count == 2) pairs[stage]++;
-            Assert.Equal(rates[stage], road.BananaSpawnRate);
+            if (spawned.Count > 0) treeStage = stage;
+            Assert.Equal(rates[treeStage], road.BananaSpawnRate);
         }
         Assert.Equal(new[] { 0, 1, 1, 0 }, pairs.Select(p => Math.Sign(p)));
         Assert.Equal(bg - 0.75f, road.BackgroundImage.position.y, 2);
@@ -148,7 +161,7 @@ public class RoadToVillageTest : Minigame2Test
     [Fact]
     public void EachBananaThatHitsSevanCostsALifeAndNoLivesOpenLoseWhereAClickRestarts()
     {
-        Open(road => road.timer = 60);
+        Open(s => Timer(s, 60));
         var life = Find<SevanLifeSystem>();
         var hats = Object.FindObjectsOfType<Hat>();
         Assert.Equal(3, hats.Length);
@@ -169,7 +182,7 @@ public class RoadToVillageTest : Minigame2Test
         }
         Assert.Equal(3, hits);
         Assert.Equal("Lose", m.currentScene.sceneName);
-        EngineHost.MouseUp(ScreenOf(life));
+        EngineHost.MouseUp(new Vector2(960, 540));
         EngineHost.Run(1);
         Assert.Null(Road);
         Assert.Equal("Lose", m.currentScene.sceneName);

@@ -50,16 +50,17 @@ public class WoodKeeperTest : Minigame2Test
         int wormPlace = Array.FindIndex(m.cutPlaces, p => p.position.x == worm.position.x);
 
         var stays = new List<int> { SawPlace() };
-        var frames = new List<int> { 0 };
+        var moves = new List<int>();
         for (int f = 1; f <= 90; f++)
         {
             EngineHost.Step();
-            if (SawPlace() != stays[stays.Count - 1]) { stays.Add(SawPlace()); frames.Add(f); }
+            if (SawPlace() != stays[stays.Count - 1]) { stays.Add(SawPlace()); moves.Add(f); }
         }
+        Assert.Equal(2, stays.Distinct().Count());
         Assert.DoesNotContain(0, stays);
         Assert.DoesNotContain(wormPlace, stays);
-        Assert.InRange(stays.Count, 6, 7);
-        Assert.All(frames.Skip(1).Zip(frames, (b, a) => b - a), d => Assert.InRange(d, 15, 16));
+        Assert.InRange(moves.Count, 5, 6);
+        Assert.All(moves.Skip(1).Zip(moves, (b, a) => b - a), d => Assert.InRange(d, 15, 16));
 
         TapPlace(wormPlace);
         Assert.Equal(0, PlayerPlace());

@@ -163,7 +163,7 @@ namespace ZENLALIO.MiniGames
             // sprites) would never end the loop.
             int step = maxNumOfTrashesOnBuckets / num;
             int currentSprite = 0;
-            for (int i = step; i <= maxNumOfTrashesOnBuckets; i += step)
+            for (int i = step; i <= maxNumOfTrashesOnBuckets && currentSprite < num; i += step)
             {
                 // Each sprite covers the range (i - step, i]; with a count of zero no range
                 // matches and the sea sprite stays as it was.

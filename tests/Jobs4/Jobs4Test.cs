@@ -1,0 +1,41 @@
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>
+/// Jobs 13-16 in the example's main scene. StartInVillage loads it with GameManager.DEVELOPER_LAUNCH
+/// on (GameManager.Start spawns Sevan at SevanStartPosition and shows the game UI) and picks English
+/// on the language select a first launch shows.
+/// </summary>
+public abstract class Jobs4Test : GameTest
+{
+    protected static GameManager Gm { get { return GameManager.Get(); } }
+    protected static Transform Player { get { return global::Player.GetPlayer().transform; } }
+    protected static Camera Cam { get { return Gm.Cam.GetComponent<Camera>(); } }
+    protected static Color FaderColor { get { return Gm.fader.GetComponent<Image>().color; } }
+
+    protected static void StartInVillage()
+    {
+        Prefabs.Register();
+        MainScene.Register();
+        EngineHost.LoadScene(MainScene.Name);
+        Gm.DEVELOPER_LAUNCH = true;
+        EngineHost.Step();
+        Press("Btn_English");
+    }
+
+    /// <summary>Clicks the active button of that name, as the start's `press` does.</summary>
+    protected static void Press(string name)
+    {
+        Button b = Object.FindObjectsOfType<Button>().FirstOrDefault(x => x.enabled && x.name.Replace("(Clone)", "") == name);
+        Assert.True(b != null, "no active button " + name);
+        b.onClick.Invoke();
+        EngineHost.Step();
+    }
+
+    /// <summary>Where the camera stands when it looks at a point (CameraFollow.offset).</summary>
+    protected static Vector3 Over(Vector3 p) { return p + Gm.Cam.GetComponent<CameraFollow>().offset; }
+
+    protected static bool Near(Vector3 a, Vector3 b, float d = 0.1f) { return Vector3.Distance(a, b) < d; }
+}

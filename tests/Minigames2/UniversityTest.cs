@@ -1,0 +1,133 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+using ZENLALIO.MiniGames;
+using ZENLALIO.MiniGames.University;
+using Object = UnityEngine.Object;
+
+/// <summary>University (shared/minigames.md §8): students walk the path to their doors and get
+/// gifts and books; a gifted student dragged to a drop target is removed; gifts reaching doors
+/// count, and too many restart the level; the clock's end ends it.</summary>
+public class UniversityTest : Minigame2Test
+{
+    void Open(Action<GameObject> level = null)
+    {
+        Open("University", () =>
+        {
+            var root = MinigameLayouts2.University();
+            if (level != null) level(root.GetComponent<UniversityManger>().MainLevelPrefab);
+            return root;
+        });
+    }
+
+    static StudentController[] Students { get { return Object.FindObjectsOfType<StudentController>(); } }
+
+    static GameRules Rules { get { return (GameRules)Object.FindObjectOfType(typeof(GameRules)); } }
+
+    static bool Gifted(StudentController s) { return s.hasGift && !s.hasBook; }
+
+    /// <summary>No other student under the pointer pressed on this one.</summary>
+    static bool Alone(StudentController s)
+    {
+        return Students.All(o => o == s || Vector2.Distance(o.transform.position, s.transform.position) > 1.5f);
+    }
+
+    static Vector2 Below { get { return ScreenOf(new Vector3(0, -4, 0)); } }
+
+    [Fact]
+    public void ThePlayerDragsGiftedStudentsToTheDropTargetUntilTheClockEndsIt()
+    {
+        Open();
+        Assert.Equal("00:11", Rules.timeMesh.text);
+        var target = ScreenOf(UniversityStatics.Get().dropTargets[0]);
+        int removed = 0;
+        for (int f = 0; f < 600 && !ended; f++)
+        {
+            var s = Students.FirstOrDefault(Gifted);
+            if (s == null) { EngineHost.Step(); continue; }
+            Drag(ScreenOf(s), target);
+            if (s == null) removed++;
+        }
+        Assert.True(removed > 0);
+        Assert.True(ended);
+    }
+
+    [Fact]
+    public void StudentsGetTheirItemOnTheWayAndWalkToItsDoorWhereOnlyGiftsCount()
+    {
+        Open(level =>
+        {
+            level.GetComponentInChildren<GameRules>().CriticalGiftNum = 99;
+            level.GetComponentInChildren<GameRules>().GameLength = new Vector2(1, 0);
+        });
+        var spawnDoor = Object.FindObjectOfType(typeof(GreyDoor)) as GreyDoor;
+        Assert.Equal("Opened", spawnDoor.GetComponent<SpriteRenderer>().sprite.name);
+        EngineHost.Run(0.25f);
+        Assert.Equal("Closed", spawnDoor.GetComponent<SpriteRenderer>().sprite.name);
+
+        var last = new Dictionary<StudentController, Vector3>();
+        for (int f = 0; f < 450; f++)
+        {
+            EngineHost.Step();
+            foreach (var s in Students) last[s] = s.transform.position;
+        }
+        var doors = Object.FindObjectsOfType<Door>().ToDictionary(d => d.name);
+        Func<StudentController, Door> doorOf = st => doors[st.EndWP == 1 ? "BlueDoor" : "RedDoor"];
+        var arrived = last.Keys.Where(st => st == null).ToList();
+        Assert.True(arrived.Count >= 5);
+        foreach (var st in arrived)
+        {
+            Assert.True(st.hasGift);
+            Assert.Equal(st.CU == 1, st.hasBook);
+            if (st.CU != 1) Assert.Equal(st.CU == 0 ? 1 : 2, st.EndWP);
+            Assert.True(Vector2.Distance(last[st], doorOf(st).transform.position) < 1.5f);
+        }
+        foreach (var door in doors.Values)
+        {
+            var here = arrived.Where(st => doorOf(st) == door).ToList();
+            Assert.Equal(here.Count == 0 ? "" : here.Count(Gifted).ToString(), door.GiftTM.text);
+        }
+    }
+
+    [Fact]
+    public void OnlyAGiftedStudentCanBeDraggedAndOneDroppedOffTargetRunsBack()
+    {
+        Open();
+        var first = Students.Single();
+        Drag(ScreenOf(first), Below);
+        Assert.True(first.transform.position.y > -3);
+
+        StudentController s = null;
+        Assert.True(RunUntil(() => (s = Students.Where(Gifted).FirstOrDefault(Alone)) != null, 8));
+        var from = s.transform.position;
+        EngineHost.MouseDown(ScreenOf(s));
+        EngineHost.Step();
+        EngineHost.MouseMove(Below);
+        EngineHost.Step();
+        Assert.Equal(-4, s.transform.position.y, 3);
+        EngineHost.MouseUp(Below);
+        Assert.True(RunUntil(() => Vector3.Distance(s.transform.position, from) < 0.5f, 0.3f));
+    }
+
+    [Fact]
+    public void AGiftAtADoorCrumblesTheLevelAndCriticalGiftsRestartItWithItsClock()
+    {
+        Open(level => level.GetComponentInChildren<GameRules>().GameLength = new Vector2(1, 0));
+        var rules = Rules;
+        var crack = rules.GetComponent<LevelModifier>().ToActive[0];
+        var doors = Object.FindObjectsOfType<Door>();
+
+        Assert.True(RunUntil(() => doors.Any(d => d.GiftTM.text == "1"), 30));
+        Assert.True(RunUntil(() => crack.activeSelf, 0.2f));
+        Assert.True(rules);
+
+        Assert.True(RunUntil(() => !rules, 30));
+        EngineHost.Step();
+        Assert.False(crack);
+        Assert.True(Rules.minutes * 60 + Rules.seconds > 59);
+        Assert.False(Rules.GetComponent<LevelModifier>().ToActive[0].activeSelf);
+        Assert.Empty(Object.FindObjectsOfType<Door>().Where(d => d.GiftTM.text != ""));
+    }
+}
