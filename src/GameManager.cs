@@ -425,6 +425,7 @@ public class GameManager : MonoBehaviour {
     public void EndComic() {
         Fade(() => {
             ActivateGame();
+            ToggleGameUI(true);
             
             comic.gameObject.SetActive(false);
         });

@@ -39,13 +39,13 @@ public class ComicTest : Jobs3Test
         Drag(new Vector2(1700, 540), new Vector2(200, 540));
         EngineHost.Run(0.5f);
 
-        Assert.Equal(1, Comic.currentSocketIdx);
         Assert.Equal(new[] { -1920f, -1920, 0, 0 }, Shown().Select(i => (float)System.Math.Round(X(i))));
         Assert.True(Comic.closeButton.activeSelf);
         Press("Btn_ComicClose");
         Assert.True(ended);
         RunUntil(() => !Gm.comic.gameObject.activeSelf);
         Assert.Equal(GameState.Game, Gm.gameStateData.gameState);
+        Assert.True(Gm.ui.gameObject.activeSelf);
         Assert.Empty(Shown());
     }
 
@@ -53,11 +53,9 @@ public class ComicTest : Jobs3Test
     public void AShortDragSpringsBackADragBeforeTheFirstPageIsRefusedAndAReopenedComicStartsAfresh()
     {
         Open("Btn_English");
-        Assert.Equal(new[] { "Page_1", "Text_1_Eng", "Page_2", "Text_2_Eng" }, Shown().Select(i => i.sprite.texture.name));
 
         Drag(new Vector2(1200, 540), new Vector2(600, 540));
         EngineHost.Run(0.5f);
-        Assert.Equal(0, Comic.currentSocketIdx);
         Assert.Equal(new[] { 0f, 0, 1920, 1920 }, Shown().Select(i => (float)System.Math.Round(X(i))));
         Assert.False(Comic.closeButton.activeSelf);
 

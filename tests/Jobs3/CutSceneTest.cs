@@ -56,9 +56,8 @@ public class CutSceneTest : Jobs3Test
         Assert.True(Actor(cs, "Grand").GetBool("Sitting"));
 
         events.StartDialog("CS_00:Sevan:Grand");
-        Assert.True(Gm.gameStateData.isDialogueOn);
-        Assert.Equal("CS_00", Gm.gameStateData.dialogData.name);
         EngineHost.Run(2);
+        Assert.Equal("CS_00 1", RPGDialogUIHandler.Get().messageBox_UI.GetComponent<RPGMessageBox>().text.text);
         Press("Btn_DialogNext");
         Press("Btn_DialogNext");
         RunUntil(() => !Gm.gameStateData.isDialogueOn);

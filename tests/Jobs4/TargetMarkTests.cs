@@ -45,20 +45,20 @@ public class TargetMarkTests : Jobs4Test
     {
         StartInVillage();
         Mark("Far", "Village", new Vector3(-18, 0, 18));
-        Mark("Inside", "House", new Vector3(1, 0, 1));
+        Mark("Inside", "House", new Vector3(20, 0, 20));
 
         Gm.OpenLocation("House");
         RunUntil(() => Gm.currentLocation.locationName == "House");
         EngineHost.Step();
-        Assert.Equal(new[] { new Vector3(1, 0, 1) }, Markers);
+        Assert.Equal(new[] { new Vector3(20, 0, 20) }, Markers);
         Assert.Single(Cursors.cursors);
-        Assert.False(Cursors.cursors[0].activeSelf);
+        Assert.True(Cursors.cursors[0].activeSelf);
 
         Gm.RemoveTargetMark("Inside");
         Gm.UpdateTargetMarks();
         EngineHost.Step();
         Assert.Empty(Markers);
         Assert.Empty(Cursors.cursors);
-        Assert.DoesNotContain(Object.FindObjectsOfType<SpriteRenderer>(), r => r.name == "TargetMark(Clone)");
+        Assert.DoesNotContain(Object.FindObjectsOfType<Transform>(), t => t.name.StartsWith("Target"));
     }
 }

@@ -60,7 +60,9 @@ public class FishingTests : MinigameTest1
     {
         Start(2, true);
         Catch();
+        System.Console.WriteLine("caught " + m.draggingItem.GetComponent<DraggingItem>().id + " " + m.draggingItem.GetComponent<DraggingItem>().type);
         Click(Bucket);
+        for (int k = 0; k < 100; k++) { EngineHost.Step(); if (k % 10 == 0) System.Console.WriteLine("k" + k + " sorting " + Sorting + " n " + Bucket.numOfTrashes + " drag " + m.draggingItem.activeSelf + " fish " + m.swimmingItems[0].transform.position + " hook " + m.hook.transform.position); }
         RunUntil(() => !Sorting);
         Assert.Equal(1, Bucket.numOfTrashes);
 

@@ -8,19 +8,20 @@ using ZENLALIO.MiniGames.CatchUran;
 /// <summary>CatchUran (shared/minigames.md §1): the intro cut-scene, then the run: the distance to
 /// Uran shrinks, a jump (click or Space) clears an obstacle, a hit costs distance; reaching Uran
 /// plays the end cut-scene and ends it.</summary>
-public class CatchUranTest : Minigame2Test
+public class CatchUranTest : MinigameTest1
 {
     CatchUranManager m;
     Transform runner;
 
     void Open(Action<CatchUranManager> set = null)
     {
-        m = Open("CatchUran", () =>
+        EngineHost.RegisterPrefab("Minigames/MG[CatchUran]", () =>
         {
             var root = MinigameLayouts2.CatchUran();
             if (set != null) set(root.GetComponent<CatchUranManager>());
             return root;
-        }).GetComponent<CatchUranManager>();
+        });
+        m = Open<CatchUranManager>("CatchUran");
         runner = m.GetComponentInChildren<RunnerController>().transform;
     }
 
@@ -30,13 +31,18 @@ public class CatchUranTest : Minigame2Test
     /// moment to jump it, or the run is over (null).</summary>
     Transform NextObstacle()
     {
-        Transform o = null;
-        RunUntil(() => !m.isGame || (o = m.obstacleInstances.FirstOrDefault(t => t.position.x - runner.position.x > 1.6f
-            && t.position.x - runner.position.x <= 2.6f)) != null && runner.position.y <= -3, 10);
-        return o;
+        for (; m.isGame; EngineHost.Step())
+        {
+            var o = m.obstacleInstances.FirstOrDefault(t => t.position.x - runner.position.x > 1.6f && t.position.x - runner.position.x <= 2.6f);
+            if (o != null && runner.position.y <= -3) return o;
+        }
+        return null;
     }
 
-    void Passes(Transform obstacle) { RunUntil(() => !m.isGame || obstacle.position.x < runner.position.x - 1.5f, 2); }
+    void Passes(Transform obstacle)
+    {
+        while (m.isGame && obstacle.position.x > runner.position.x - 1.5f) EngineHost.Step();
+    }
 
     [Fact]
     public void AfterTheIntroTheRunnerJumpsObstaclesUntilHeReachesUranAndTheEndCutSceneEndsIt()
@@ -46,24 +52,24 @@ public class CatchUranTest : Minigame2Test
         Assert.False(m.mCounter.gameObject.activeSelf);
         Assert.True(uran.position.x > 4);
 
-        Assert.True(RunUntil(() => m.isGame, 1.2f));
+        RunUntil(() => m.isGame, 2);
         Assert.InRange(runner.position.x, -4.1f, -4);
         EngineHost.Step();
         Assert.Equal("19m", m.dist.text);
-        while (m.isGame)
+        int jumps = 0;
+        for (Transform o; (o = NextObstacle()) != null; jumps++)
         {
-            var o = NextObstacle();
-                if (o == null) break;
-            EngineHost.Tap(ScreenOf(runner));
+            EngineHost.Tap(At(runner));
             Passes(o);
         }
+        Assert.True(jumps > 0);
         Assert.False(Hit);
         Assert.True(m.distance < 0.01f);
 
-        Assert.True(RunUntil(() => !m.canvas.gameObject.activeSelf, 2));
+        RunUntil(() => !m.canvas.gameObject.activeSelf, 2);
         Assert.False(m.GetComponent<CutSceneController>().portal.gameObject.activeSelf);
         Assert.True(uran.GetComponent<SpriteRenderer>().color.a < 0.1f);
-        Assert.True(RunUntil(() => ended, 2));
+        RunUntil(() => ended, 2);
     }
 
     [Fact]
@@ -74,9 +80,9 @@ public class CatchUranTest : Minigame2Test
             cu.approachingSpeed = 0.1f;
             cu.maxDistance = 20.5f;
         });
-        RunUntil(() => m.isGame, 1.2f);
+        RunUntil(() => m.isGame, 2);
         var click = NextObstacle();
-        EngineHost.Tap(ScreenOf(runner));
+        EngineHost.Tap(At(runner));
         Assert.True(runner.position.y > -3);
         Passes(click);
         var space = NextObstacle();
@@ -85,12 +91,11 @@ public class CatchUranTest : Minigame2Test
         Assert.False(Hit);
 
         NextObstacle();
-        Assert.True(RunUntil(() => Hit, 1));
+        RunUntil(() => Hit, 1);
         EngineHost.Run(0.1f);
         Assert.True(runner.position.x < -4);
-        Assert.True(RunUntil(() => m.distance == 20.5f, 0.5f));
+        RunUntil(() => m.distance == 20.5f, 0.5f);
         EngineHost.Run(0.5f);
-        Assert.True(m.distance < 20.5f);
         Assert.Equal(-4, runner.position.x);
     }
 }

@@ -61,7 +61,7 @@ public static class MinigameLayouts2
         return root;
     }
 
-    /// <summary>Intro: Uran runs in from x 8 to 4, then Sevan from -8 to -4 (0.5 s each). Run: Sevan
+    /// <summary>Intro: Uran runs in from x 8 to 4, then Sevan from -8 to -4 (1 s each). Run: Sevan
     /// chases Uran from 20 m, closing 5 m/s; one ground tile; one obstacle template (1x1 box)
     /// spawned at x 10 and scrolling 6 units/s (base speed 10, flat difficulty). A jump lifts the
     /// runner 2 units for 0.6 s; a hit adds 4 × 0.5 m (at most 22 m) and knocks him back. End
@@ -114,8 +114,8 @@ public static class MinigameLayouts2
         var pa = portal.AddComponent<PortalAnimator>();
         pa.opens = pa.closes = new Sprite[1];
         cut.portal = portal.transform;
-        cut.startUranCurve = new AnimationCurve(new Keyframe(0, 4), new Keyframe(0.5f, 0));
-        cut.startSevanCurve = new AnimationCurve(new Keyframe(0, -4), new Keyframe(0.5f, 0));
+        cut.startUranCurve = new AnimationCurve(new Keyframe(0, 4), new Keyframe(1, 0));
+        cut.startSevanCurve = new AnimationCurve(new Keyframe(0, -4), new Keyframe(1, 0));
         cut.endUranCurve = cut.endPortalCurve = Flat(0, 0.1f);
         cut.endGroundSpeedCurve = new AnimationCurve(new Keyframe(0, 1), new Keyframe(0.1f, 0));
         cut.endColorCurve = new AnimationCurve(new Keyframe(0, 1), new Keyframe(1, 0));
@@ -170,8 +170,8 @@ public static class MinigameLayouts2
         var spawner = Make.Sprite2D("SpawnDoor", level, -6, 0);
         spawner.AddComponent<AudioSource>();
         var grey = spawner.AddComponent<GreyDoor>();
-        grey.Opened = Blank("Opened");
-        grey.Closed = Blank("Closed");
+        grey.Opened = MinigameLayouts1.Art("Opened");
+        grey.Closed = MinigameLayouts1.Art("Closed");
         var ss = spawner.AddComponent<StudentSpawner>();
         ss.SpawnList = new System.Collections.Generic.List<GameObject> { student };
         ss.SpawnPoint = spawner.transform;
@@ -198,8 +198,8 @@ public static class MinigameLayouts2
         go.AddComponent<AudioSource>();
         var door = go.AddComponent<ZENLALIO.MiniGames.University.Door>();
         door.GiftTM = Make.Go("Gifts", go, 0, 1).AddComponent<TextMesh>();
-        door.Opened = Blank("Opened");
-        door.Closed = Blank("Closed");
+        door.Opened = MinigameLayouts1.Art("Opened");
+        door.Closed = MinigameLayouts1.Art("Closed");
     }
 
     /// <summary>The manager, its vignette, and the scenes MainGame (also the current scene), Win
@@ -258,11 +258,11 @@ public static class MinigameLayouts2
 
         var pair = new GameObject("TreePair");
         var tree = Make.Sprite2D("Tree", pair, 7, 0).AddComponent<ZENLALIO.MiniGames.RoadToVillage.Tree>();
-        tree.Trees.Add(Blank("Trees"));
-        tree.Field.Add(Blank("Field"));
-        tree.Corn.Add(Blank("Corn"));
-        tree.Village.Add(Blank("Village"));
-        tree.eg = Blank("Egg");
+        tree.Trees.Add(MinigameLayouts1.Art("Trees"));
+        tree.Field.Add(MinigameLayouts1.Art("Field"));
+        tree.Corn.Add(MinigameLayouts1.Art("Corn"));
+        tree.Village.Add(MinigameLayouts1.Art("Village"));
+        tree.eg = MinigameLayouts1.Art("Egg");
         var trees = Make.Go("TreeSpawner", go).AddComponent<TreeSpawner>();
         trees.obj = pair;
         trees.TimeInterval = new Vector2(0.5f, 0.5f);
@@ -273,14 +273,6 @@ public static class MinigameLayouts2
     {
         var s = Make.Go(name, parent).AddComponent<VilligeScene>();
         s.sceneName = name;
-        return s;
-    }
-
-    /// <summary>A blank placeholder sprite, where a rule needs sprites told apart.</summary>
-    public static Sprite Blank(string name)
-    {
-        var s = Sprite.Create(new Texture2D(2, 2, TextureFormat.ARGB32, false), new Rect(0, 0, 2, 2), new Vector2(0.5f, 0.5f), 100);
-        s.name = name;
         return s;
     }
 

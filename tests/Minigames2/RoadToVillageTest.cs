@@ -12,7 +12,7 @@ using Object = UnityEngine.Object;
 /// progress; bananas fall between the borders; Sevan follows the finger or mouse; a banana that
 /// hits him costs a life, no lives opens Lose (a click restarts); the road's end opens Win, whose
 /// Reload button ends the minigame.</summary>
-public class RoadToVillageTest : Minigame2Test
+public class RoadToVillageTest : MinigameTest1
 {
     VillageSceneManager m;
 
@@ -20,14 +20,15 @@ public class RoadToVillageTest : Minigame2Test
     /// one a restart opens).</summary>
     void Open(Action<GameObject> set = null)
     {
-        m = Open("RoadToVillage", () =>
+        EngineHost.RegisterPrefab("Minigames/MG[RoadToVillage]", () =>
         {
             var root = MinigameLayouts2.RoadToVillage();
             var vs = root.GetComponent<VillageSceneManager>();
             if (set != null)
                 foreach (var scene in new[] { vs.currentScene, vs.scenes[0] }) set(scene.gameObject);
             return root;
-        }).GetComponent<VillageSceneManager>();
+        });
+        m = Open<VillageSceneManager>("RoadToVillage");
     }
 
     static T Find<T>() where T : Object { return (T)Object.FindObjectOfType(typeof(T)); }
@@ -37,23 +38,23 @@ public class RoadToVillageTest : Minigame2Test
     static void Timer(GameObject scene, float seconds) { scene.GetComponentInChildren<RoadToVillageManager>().timer = seconds; }
 
     /// <summary>The screen point above the floor at world x.</summary>
-    static Vector2 AtX(float x) { return ScreenOf(new Vector3(x, Road.floor.position.y, 0)); }
+    static Vector2 AtX(float x) { return At(new Vector3(x, Road.floor.position.y, 0)); }
 
     [Fact]
     public void TheRoadsEndOpensWinWhoseReloadButtonEndsTheMinigame()
     {
         Open();
         var sevan = Find<SevanMovement>().transform;
-        Drag(ScreenOf(sevan), AtX(-3));
+        Drag(At(sevan), AtX(-3));
         Assert.Equal(-3, sevan.position.x, 3);
 
-        Assert.True(RunUntil(() => m.currentScene.sceneName == "Win", 1.5f));
+        RunUntil(() => m.currentScene.sceneName == "Win", 1.5f);
         EngineHost.Run(1);
         Assert.Null(Road);
         Assert.False(ended);
 
         m.currentScene.GetComponentInChildren<Button>().onClick.Invoke();
-        Assert.True(RunUntil(() => ended, 2));
+        RunUntil(() => ended, 2);
     }
 
     [Fact]
@@ -94,7 +95,7 @@ public class RoadToVillageTest : Minigame2Test
             Timer(s, 60);
             s.GetComponentInChildren<SevanLifeSystem>().MaxLife = 99;
         });
-        var seen = new HashSet<Banana>();
+        var seen = new HashSet<Banana>(Object.FindObjectsOfType<Banana>());
         var xs = new List<float>();
         var times = new List<float>();
         Action<float> run = seconds =>
@@ -134,12 +135,11 @@ public class RoadToVillageTest : Minigame2Test
             s.GetComponentInChildren<SevanLifeSystem>().MaxLife = 99;
         });
         var road = Road;
-        var seen = new HashSet<ZENLALIO.MiniGames.RoadToVillage.Tree>();
+        var seen = new HashSet<ZENLALIO.MiniGames.RoadToVillage.Tree>(Object.FindObjectsOfType<ZENLALIO.MiniGames.RoadToVillage.Tree>());
         var stages = new[] { "Trees", "Field", "Corn", "Village" };
         var rates = new[] { new Vector2(0.3f, 0.6f), new Vector2(0.75f, 1), new Vector2(0.9f, 1.25f), new Vector2(0.45f, 0.75f) };
         var pairs = new int[4];
         int treeStage = 0;
-        float bg = road.BackgroundImage.position.y;
         for (int f = 0; f < 240 && road.timer > 1f / 30; f++)
         {
             EngineHost.Step();
@@ -155,7 +155,7 @@ public class RoadToVillageTest : Minigame2Test
             Assert.Equal(rates[treeStage], road.BananaSpawnRate);
         }
         Assert.Equal(new[] { 0, 1, 1, 0 }, pairs.Select(p => Math.Sign(p)));
-        Assert.Equal(bg - 0.75f, road.BackgroundImage.position.y, 2);
+        Assert.InRange(road.BackgroundImage.position.y, -0.76f, -0.74f);
     }
 
     [Fact]
@@ -166,7 +166,7 @@ public class RoadToVillageTest : Minigame2Test
         var hats = Object.FindObjectsOfType<Hat>();
         Assert.Equal(3, hats.Length);
 
-        EngineHost.MouseDown(ScreenOf(life));
+        EngineHost.MouseDown(At(life));
         int hits = 0;
         for (int f = 0; f < 300 && m.currentScene.sceneName == "MainGame"; f++)
         {

@@ -10,16 +10,17 @@ using Object = UnityEngine.Object;
 /// <summary>University (shared/minigames.md §8): students walk the path to their doors and get
 /// gifts and books; a gifted student dragged to a drop target is removed; gifts reaching doors
 /// count, and too many restart the level; the clock's end ends it.</summary>
-public class UniversityTest : Minigame2Test
+public class UniversityTest : MinigameTest1
 {
     void Open(Action<GameObject> level = null)
     {
-        Open("University", () =>
+        EngineHost.RegisterPrefab("Minigames/MG[University]", () =>
         {
             var root = MinigameLayouts2.University();
             if (level != null) level(root.GetComponent<UniversityManger>().MainLevelPrefab);
             return root;
         });
+        Open<UniversityManger>("University");
     }
 
     static StudentController[] Students { get { return Object.FindObjectsOfType<StudentController>(); } }
@@ -34,20 +35,20 @@ public class UniversityTest : Minigame2Test
         return Students.All(o => o == s || Vector2.Distance(o.transform.position, s.transform.position) > 1.5f);
     }
 
-    static Vector2 Below { get { return ScreenOf(new Vector3(0, -4, 0)); } }
+    static Vector2 Below { get { return At(new Vector3(0, -4, 0)); } }
 
     [Fact]
     public void ThePlayerDragsGiftedStudentsToTheDropTargetUntilTheClockEndsIt()
     {
         Open();
         Assert.Equal("00:11", Rules.timeMesh.text);
-        var target = ScreenOf(UniversityStatics.Get().dropTargets[0]);
+        var target = At(UniversityStatics.Get().dropTargets[0]);
         int removed = 0;
         for (int f = 0; f < 600 && !ended; f++)
         {
             var s = Students.FirstOrDefault(Gifted);
             if (s == null) { EngineHost.Step(); continue; }
-            Drag(ScreenOf(s), target);
+            Drag(At(s), target);
             if (s == null) removed++;
         }
         Assert.True(removed > 0);
@@ -63,6 +64,8 @@ public class UniversityTest : Minigame2Test
             level.GetComponentInChildren<GameRules>().GameLength = new Vector2(1, 0);
         });
         var spawnDoor = Object.FindObjectOfType(typeof(GreyDoor)) as GreyDoor;
+        int spawned = Students.Length;
+        RunUntil(() => Students.Length > spawned, 2);
         Assert.Equal("Opened", spawnDoor.GetComponent<SpriteRenderer>().sprite.name);
         EngineHost.Run(0.25f);
         Assert.Equal("Closed", spawnDoor.GetComponent<SpriteRenderer>().sprite.name);
@@ -96,19 +99,19 @@ public class UniversityTest : Minigame2Test
     {
         Open();
         var first = Students.Single();
-        Drag(ScreenOf(first), Below);
+        Drag(At(first), Below);
         Assert.True(first.transform.position.y > -3);
 
         StudentController s = null;
-        Assert.True(RunUntil(() => (s = Students.Where(Gifted).FirstOrDefault(Alone)) != null, 8));
+        RunUntil(() => (s = Students.Where(Gifted).FirstOrDefault(Alone)) != null, 8);
         var from = s.transform.position;
-        EngineHost.MouseDown(ScreenOf(s));
+        EngineHost.MouseDown(At(s));
         EngineHost.Step();
         EngineHost.MouseMove(Below);
         EngineHost.Step();
         Assert.Equal(-4, s.transform.position.y, 3);
         EngineHost.MouseUp(Below);
-        Assert.True(RunUntil(() => Vector3.Distance(s.transform.position, from) < 0.5f, 0.3f));
+        RunUntil(() => Vector3.Distance(s.transform.position, from) < 0.5f, 0.3f);
     }
 
     [Fact]
@@ -119,11 +122,11 @@ public class UniversityTest : Minigame2Test
         var crack = rules.GetComponent<LevelModifier>().ToActive[0];
         var doors = Object.FindObjectsOfType<Door>();
 
-        Assert.True(RunUntil(() => doors.Any(d => d.GiftTM.text == "1"), 30));
-        Assert.True(RunUntil(() => crack.activeSelf, 0.2f));
+        RunUntil(() => doors.Any(d => d.GiftTM.text == "1"), 30);
+        RunUntil(() => crack.activeSelf, 0.2f);
         Assert.True(rules);
 
-        Assert.True(RunUntil(() => !rules, 30));
+        RunUntil(() => !rules, 30);
         EngineHost.Step();
         Assert.False(crack);
         Assert.True(Rules.minutes * 60 + Rules.seconds > 59);

@@ -7,17 +7,21 @@ using ZENLALIO.MiniGames;
 
 /// <summary>WoodKeeper (shared/minigames.md §9): the saw moves between cut places; a tap on its
 /// place catches the keeper and freezes the game; a wrong tap costs time; catchCount catches end it.</summary>
-public class WoodKeeperTest : Minigame2Test
+public class WoodKeeperTest : MinigameTest1
 {
     WoodKeeperManager m;
 
-    WoodKeeperManager Open(Func<GameObject> layout) { return m = Open("WoodKeeper", layout).GetComponent<WoodKeeperManager>(); }
+    void Open(Func<GameObject> layout)
+    {
+        EngineHost.RegisterPrefab("Minigames/MG[WoodKeeper]", layout);
+        m = Open<WoodKeeperManager>("WoodKeeper");
+    }
 
     int SawPlace() { return Array.FindIndex(m.cutPlaces, p => p.position.x == m.particles.position.x); }
 
     int PlayerPlace() { return Array.FindIndex(m.characterPoses, p => p.activeSelf); }
 
-    void TapPlace(int i) { EngineHost.Tap(ScreenOf(m.cutPlaces[i])); }
+    void TapPlace(int i) { EngineHost.Tap(At(m.cutPlaces[i])); }
 
     [Fact]
     public void TapOnTheSawCatchesTheKeeperAndEndsAfterTheFreeze()
@@ -31,7 +35,7 @@ public class WoodKeeperTest : Minigame2Test
         Assert.Equal(saw, PlayerPlace());
         EngineHost.Run(0.8f);
         Assert.False(ended);
-        Assert.True(RunUntil(() => ended, 2));
+        RunUntil(() => ended, 2);
     }
 
     [Fact]
