@@ -71,6 +71,22 @@ public static class Program
                 EngineHost.Touches();
                 EngineHost.Step(Frame);
                 break;
+            case "pinch":
+                // Two fingers either side of the screen's centre, moving apart by PIXELS in all
+                // (together if negative) over 10 frames, then lifted.
+                float spread = Num(w[1]);
+                Vector2 mid = new Vector2(Screen.width / 2f, Screen.height / 2f), step = new Vector2(spread / 20f, 0);
+                for (int i = 0; i <= 10; i++)
+                {
+                    Vector2 d = new Vector2(300, 0) + step * i, move = i == 0 ? Vector2.zero : step;
+                    TouchPhase phase = i == 0 ? TouchPhase.Began : TouchPhase.Moved;
+                    EngineHost.Touches(new Touch { fingerId = 0, position = mid - d, deltaPosition = Vector2.zero - move, phase = phase },
+                        new Touch { fingerId = 1, position = mid + d, deltaPosition = move, phase = phase });
+                    EngineHost.Step(Frame);
+                }
+                EngineHost.Touches();
+                EngineHost.Step(Frame);
+                break;
             case "press":
                 int n = w.Length > 2 ? int.Parse(w[2]) : 1;
                 Button b = UnityEngine.Object.FindObjectsOfType<Button>().Where(x => x.enabled && Plain(x.name) == w[1]).Skip(n - 1).FirstOrDefault();
@@ -89,7 +105,7 @@ public static class Program
                 Look();
                 break;
             default:
-                Console.WriteLine("! commands: tap X Y | tap NAME | drag X1 Y1 X2 Y2 | press BUTTON [N] | key KEY | wait SECONDS | look | end");
+                Console.WriteLine("! commands: tap X Y | tap NAME | drag X1 Y1 X2 Y2 | pinch PIXELS | press BUTTON [N] | key KEY | wait SECONDS | look | end");
                 break;
         }
     }

@@ -8,11 +8,11 @@ public class CameraTests : Jobs4Test
     public void TheCameraFollowsThePlayerFocusTakesItAwayAndUnFocusBringsItBack()
     {
         StartInVillage();
-        Assert.True(Near(Cam.transform.position, Over(Player.position)));
+        Assert.True(Near(Cam.transform.position, Over(Sevan.position)));
 
         EngineHost.Tap(Cam.WorldToScreenPoint(new Vector3(2, 0, 2)));
-        RunUntil(() => Near(Player.position, new Vector3(2, 0, 2), 0.3f));
-        RunUntil(() => Near(Cam.transform.position, Over(Player.position)));
+        RunUntil(() => Near(Sevan.position, new Vector3(2, 0, 2), 0.3f));
+        RunUntil(() => Near(Cam.transform.position, Over(Sevan.position)));
 
         // As the story's renovation scenes do: focus on a place, zoomed out, and wait for it.
         Vector3 well = GameObject.Find("Well").transform.position;
@@ -24,11 +24,11 @@ public class CameraTests : Jobs4Test
 
         // It holds there while the player walks.
         EngineHost.Tap(Cam.WorldToScreenPoint(new Vector3(-2, 0, 4)));
-        RunUntil(() => Near(Player.position, new Vector3(-2, 0, 4), 0.3f));
+        RunUntil(() => Near(Sevan.position, new Vector3(-2, 0, 4), 0.3f));
         Assert.True(Near(Cam.transform.position, Over(well)));
 
         Gm.Cam.GetComponent<CameraFollow>().UnFocus();
-        RunUntil(() => Near(Cam.transform.position, Over(Player.position)) && Mathf.Abs(Cam.orthographicSize - 6) < 0.05f);
+        RunUntil(() => Near(Cam.transform.position, Over(Sevan.position)) && Mathf.Abs(Cam.orthographicSize - 6) < 0.05f);
     }
 
     [Fact]
@@ -47,7 +47,8 @@ public class CameraTests : Jobs4Test
 
         Assert.Equal(new Color(0.9f, 0.9f, 0.9f, 1), atFade);
         Assert.Equal(0, FaderColor.a);
-        RunUntil(() => Gm.fadeState == FadeState.None && !Gm.fader.gameObject.activeSelf, 0.1f);
+        Assert.False(Gm.fader.gameObject.activeSelf);
+        Assert.Equal(FadeState.None, Gm.fadeState);
     }
 
     [Fact]

@@ -11,7 +11,7 @@ using Xunit;
 public abstract class Jobs4Test : GameTest
 {
     protected static GameManager Gm { get { return GameManager.Get(); } }
-    protected static Transform Player { get { return global::Player.GetPlayer().transform; } }
+    protected static Transform Sevan { get { return Player.GetPlayer().transform; } }
     protected static Camera Cam { get { return Gm.Cam.GetComponent<Camera>(); } }
     protected static Color FaderColor { get { return Gm.fader.GetComponent<Image>().color; } }
 

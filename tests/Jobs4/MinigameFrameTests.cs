@@ -65,7 +65,7 @@ public class MinigameFrameTests : Jobs4Test
         StartInVillage();
         Gm.OpenMiniGame("Opening");
         RunUntil(() => Minigame != null, 2);
-        // 1440 wide shows 810 of 16:9: bars of 135 above and below, the picture 4/3 taller.
+        // 16:9 at 1440 wide is 810 high: bars of 135 above and below; the camera sees 4/3 as high.
         AssertBars(new Vector2(720, 67.5f), new Vector2(720, 1012.5f), new Vector2(1440, 135));
         Assert.Equal(5 / 0.75f, Minigame.Camera.orthographicSize, 3);
 

@@ -63,7 +63,7 @@ public class ScreenWidgetTests : GameTest
         Assert.Equal(3, waves.Length);
         Assert.All(waves, w => Assert.Contains(w.sprite, sea.waterWaveSprites));
         Assert.InRange(waves[0].transform.position.x, -6, -4);
-        // Two frames a second from the first, the fifth back at the first (Images/Girl_Walk holds four).
+        // Two frames a second, from the second on, wrapping after the fourth (Images/Girl_Walk holds four).
         Assert.Equal(new[] { "Girl_Walk_1", "Girl_Walk_2", "Girl_Walk_3", "Girl_Walk_0", "Girl_Walk_1" }, frames);
         Assert.Equal(0.75f, canvas.transform.localScale.x, 3);
         Assert.Equal(new Vector2(1454.4f, 120), options.GetComponent<GridLayoutGroup>().cellSize);
@@ -77,17 +77,17 @@ public class ScreenWidgetTests : GameTest
         var cloud = (RectTransform)Cloud(canvas, 1, 0.5f).transform;
         EngineHost.Step();
 
-        float Drift(float seconds)
+        float DriftBetween(float from, float to)
         {
+            EngineHost.Run(from - Time.time);
             float x = cloud.anchoredPosition.x;
-            EngineHost.Run(seconds);
+            EngineHost.Run(to - Time.time);
             return Mathf.Abs(cloud.anchoredPosition.x - x);
         }
-        Drift(0.1f);
-        Assert.NotEqual(0, Drift(0.8f));
-        Drift(0.2f);
-        Assert.Equal(0, Drift(0.3f));
-        Drift(0.2f);
-        Assert.NotEqual(0, Drift(0.6f));
+        // Started at 0.03 s: drifts until 1.03, rests until 1.53, drifts again until 2.53.
+        Assert.NotEqual(0, DriftBetween(0.1f, 0.95f));
+        Assert.Equal(0, DriftBetween(1.1f, 1.45f));
+        Assert.NotEqual(0, DriftBetween(1.6f, 1.95f));
+        Assert.NotEqual(0, DriftBetween(2.1f, 2.45f));
     }
 }

@@ -22,7 +22,7 @@ public class TargetMarkTests : Jobs4Test
     public void MarkersOfTheLocationStandAtTheirPointsAndOffScreenOnesGetACursorAtTheEdge()
     {
         StartInVillage();
-        Vector3 far = new Vector3(-18, 0, 18), near = Player.position;
+        Vector3 far = new Vector3(-18, 0, 18), near = Sevan.position;
         Mark("Far", "Village", far);
         Mark("Inside", "House", Vector3.zero);
         Mark("Near", "Village", near);

@@ -29,7 +29,7 @@ public class EndingTests : MinigameTest1
         for (int i = 0; i < m.pages.Length; i++)
         {
             Assert.Equal(new[] { i }, Enumerable.Range(0, m.pages.Length).Where(p => m.pages[p].activeSelf));
-            EngineHost.Tap(new Vector2(960, 540));
+            EngineHost.Tap(At(m.pages[i]));
         }
         RunUntil(() => m == null);
     }

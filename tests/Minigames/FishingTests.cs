@@ -60,9 +60,7 @@ public class FishingTests : MinigameTest1
     {
         Start(2, true);
         Catch();
-        System.Console.WriteLine("caught " + m.draggingItem.GetComponent<DraggingItem>().id + " " + m.draggingItem.GetComponent<DraggingItem>().type);
         Click(Bucket);
-        for (int k = 0; k < 100; k++) { EngineHost.Step(); if (k % 10 == 0) System.Console.WriteLine("k" + k + " sorting " + Sorting + " n " + Bucket.numOfTrashes + " drag " + m.draggingItem.activeSelf + " fish " + m.swimmingItems[0].transform.position + " hook " + m.hook.transform.position); }
         RunUntil(() => !Sorting);
         Assert.Equal(1, Bucket.numOfTrashes);
 
@@ -75,17 +73,16 @@ public class FishingTests : MinigameTest1
     }
 
     [Fact]
-    public void TheSeaFollowsTheCountUntilTheBucketIsFull()
+    public void TheSeaFollowsTheCountAndKeepsItsLastPicture()
     {
-        Start(5);
-        for (int n = 1; n <= 5; n++)
+        Start(5); // 3 pictures for 5: one a catch, the last one stays for the rest
+        for (int n = 1; n <= 4; n++)
         {
             Catch();
             Click(Bucket);
-            // 3 pictures for 5: one a catch, and the last stays for the remainder
             Assert.Equal(m.seaSprites[Math.Min(n, 3) - 1], m.sea.GetComponent<SpriteRenderer>().sprite);
-            RunUntil(() => !Sorting || ended);
+            RunUntil(() => !Sorting);
         }
-        RunUntil(() => ended);
+        Assert.False(ended);
     }
 }

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.UI;
-using Xunit;
 using ZENLALIO.MiniGames;
 using ZENLALIO.MiniGames.Ending;
 using ZENLALIO.MiniGames.FindTheKeys;
@@ -78,9 +76,9 @@ public static class MinigameLayouts1
         }
         if (fish)
         {
-            // In front of the trashes (z -1): a hook on both catches the fish.
+            // First in the hierarchy, so a hook on the fish and a trash takes the fish.
             var f = Make.Sprite2D("Fish", root, -9.5f, 5.5f);
-            f.transform.position = new Vector3(-9.5f, 5.5f, -1);
+            f.transform.SetAsFirstSibling();
             f.AddComponent<CircleCollider2D>().radius = 0.8f;
             var swim = f.AddComponent<SwimmingItem>();
             swim.id = 9;
@@ -260,11 +258,8 @@ public abstract class MinigameTest1 : GameTest
 
     protected MinigameTest1()
     {
-        Prefabs.Register();
         MinigameLayouts1.Register();
-        MainScene.Register();
-        EngineHost.LoadScene(MainScene.Name);
-        EngineHost.Step();
+        LoadMainScene();
     }
 
     protected static GameObject Current { get { return GameManager.Get().currentMiniGame; } }
@@ -278,12 +273,6 @@ public abstract class MinigameTest1 : GameTest
         GameManager.Get().OpenMiniGame(name, () => ended = true);
         RunUntil(() => Current != null && !Fading);
         return Current.GetComponent<T>();
-    }
-
-    protected static void RunUntil(Func<bool> done, float seconds = 10)
-    {
-        for (int i = 0; i < seconds * 30 && !done(); i++) EngineHost.Step();
-        Assert.True(done(), "still waiting after " + seconds + " s");
     }
 
     /// <summary>The screen point of a world position, through the minigame's camera.</summary>

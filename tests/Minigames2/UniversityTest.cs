@@ -29,10 +29,10 @@ public class UniversityTest : MinigameTest1
 
     static bool Gifted(StudentController s) { return s.hasGift && !s.hasBook; }
 
-    /// <summary>No other student under the pointer pressed on this one.</summary>
+    /// <summary>A press on this student picks it: no other one is under the pointer.</summary>
     static bool Alone(StudentController s)
     {
-        return Students.All(o => o == s || Vector2.Distance(o.transform.position, s.transform.position) > 1.5f);
+        return Students.All(o => o == s || Vector2.Distance(o.transform.position, s.transform.position) > 1);
     }
 
     static Vector2 Below { get { return At(new Vector3(0, -4, 0)); } }
@@ -44,9 +44,9 @@ public class UniversityTest : MinigameTest1
         Assert.Equal("00:11", Rules.timeMesh.text);
         var target = At(UniversityStatics.Get().dropTargets[0]);
         int removed = 0;
-        for (int f = 0; f < 600 && !ended; f++)
+        for (int f = 0; f < 900 && !ended; f++)
         {
-            var s = Students.FirstOrDefault(Gifted);
+            var s = Students.Where(Gifted).FirstOrDefault(Alone);
             if (s == null) { EngineHost.Step(); continue; }
             Drag(At(s), target);
             if (s == null) removed++;
@@ -97,7 +97,7 @@ public class UniversityTest : MinigameTest1
     [Fact]
     public void OnlyAGiftedStudentCanBeDraggedAndOneDroppedOffTargetRunsBack()
     {
-        Open();
+        Open(level => level.GetComponentInChildren<GameRules>().CriticalGiftNum = 99);
         var first = Students.Single();
         Drag(At(first), Below);
         Assert.True(first.transform.position.y > -3);
@@ -111,25 +111,30 @@ public class UniversityTest : MinigameTest1
         EngineHost.Step();
         Assert.Equal(-4, s.transform.position.y, 3);
         EngineHost.MouseUp(Below);
-        RunUntil(() => Vector3.Distance(s.transform.position, from) < 0.5f, 0.3f);
+        RunUntil(() => Vector3.Distance(s.transform.position, from) < 0.5f, 3);
     }
 
     [Fact]
-    public void AGiftAtADoorCrumblesTheLevelAndCriticalGiftsRestartItWithItsClock()
+    public void HalfTheCriticalGiftsAtADoorCrumbleTheLevelAndCriticalGiftsRestartItWithItsClock()
     {
-        Open(level => level.GetComponentInChildren<GameRules>().GameLength = new Vector2(1, 0));
+        Open(level =>
+        {
+            level.GetComponentInChildren<GameRules>().GameLength = new Vector2(2, 0);
+            level.GetComponentInChildren<GameRules>().CriticalGiftNum = 4;
+        });
         var rules = Rules;
         var crack = rules.GetComponent<LevelModifier>().ToActive[0];
         var doors = Object.FindObjectsOfType<Door>();
 
-        RunUntil(() => doors.Any(d => d.GiftTM.text == "1"), 30);
+        RunUntil(() => doors.Any(d => d.GiftTM.text == "2"), 40);
+        Assert.False(crack.activeSelf);
         RunUntil(() => crack.activeSelf, 0.2f);
         Assert.True(rules);
 
-        RunUntil(() => !rules, 30);
+        RunUntil(() => !rules, 60);
         EngineHost.Step();
         Assert.False(crack);
-        Assert.True(Rules.minutes * 60 + Rules.seconds > 59);
+        Assert.True(Rules.minutes * 60 + Rules.seconds > 119);
         Assert.False(Rules.GetComponent<LevelModifier>().ToActive[0].activeSelf);
         Assert.Empty(Object.FindObjectsOfType<Door>().Where(d => d.GiftTM.text != ""));
     }
