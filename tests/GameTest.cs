@@ -1,6 +1,8 @@
 using System;
 using System.IO;
+using System.Linq;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -25,6 +27,39 @@ public abstract class GameTest : IDisposable
         Prefabs.Register();
         MainScene.Register();
         EngineHost.LoadScene(MainScene.Name);
+        EngineHost.Step();
+    }
+
+    protected static GameManager Gm { get { return GameManager.Get(); } }
+
+    /// <summary>A first launch of the main scene, the language button then pressed. With a player,
+    /// the scene's DEVELOPER_LAUNCH is on, so GameManager.Start spawns Sevan at SevanStartPosition
+    /// and shows the game UI. `prefabs` runs after the example's prefabs are registered, to replace
+    /// some; `add` puts more into the village before the game starts.</summary>
+    protected static void Launch(string languageButton, bool withPlayer = false, Action prefabs = null, Action<GameObject> add = null)
+    {
+        Prefabs.Register();
+        if (prefabs != null) prefabs();
+        MainScene.Register();
+        EngineHost.LoadScene(MainScene.Name);
+        if (add != null) add(Gm.currentLocation.gameObject);
+        Gm.DEVELOPER_LAUNCH = withPlayer;
+        EngineHost.Step();
+        Press(languageButton);
+    }
+
+    /// <summary>The village with Sevan under the player's control, English picked.</summary>
+    protected static void StartInVillage(Action<GameObject> add = null)
+    {
+        Launch("Btn_English", true, null, add);
+    }
+
+    /// <summary>Clicks the active button of that name (the Nth of them), as the start's `press` does.</summary>
+    protected static void Press(string name, int nth = 1)
+    {
+        Button b = UnityEngine.Object.FindObjectsOfType<Button>().Where(x => x.enabled && x.name.Replace("(Clone)", "") == name).Skip(nth - 1).FirstOrDefault();
+        Assert.True(b != null, "no active button " + name);
+        b.onClick.Invoke();
         EngineHost.Step();
     }
 

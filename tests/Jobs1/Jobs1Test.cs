@@ -10,25 +10,8 @@ using Xunit;
 /// </summary>
 public abstract class Jobs1Test : GameTest
 {
-    protected static GameManager Gm { get { return GameManager.Get(); } }
-
     protected string SaveFile { get { return Path.Combine(dataPath, "TalesOfNeto.gd"); } }
     protected string SettingsFile { get { return Path.Combine(dataPath, "Settings.sd"); } }
-
-    /// <summary>The village with Sevan under the player's control: the main scene loaded with the
-    /// scene's DEVELOPER_LAUNCH on (GameManager.Start spawns Sevan at SevanStartPosition when there
-    /// is no save), English picked on the language select. `add` puts more into the village
-    /// before the game starts.</summary>
-    protected static void StartInVillage(System.Action<GameObject> add = null)
-    {
-        Prefabs.Register();
-        MainScene.Register();
-        EngineHost.LoadScene(MainScene.Name);
-        if (add != null) add(Gm.currentLocation.gameObject);
-        Gm.DEVELOPER_LAUNCH = true;
-        EngineHost.Step();
-        Press("Btn_English");
-    }
 
     /// <summary>The program quits and starts again on the same save folder.</summary>
     protected void NextStart()
@@ -43,15 +26,6 @@ public abstract class Jobs1Test : GameTest
     {
         EngineHost.Key(KeyCode.F12);
         EngineHost.Step();
-        EngineHost.Step();
-    }
-
-    /// <summary>Clicks the active button of that name, as the start's `press` does.</summary>
-    protected static void Press(string name, int nth = 1)
-    {
-        Button b = Object.FindObjectsOfType<Button>().Where(x => x.enabled && x.name.Replace("(Clone)", "") == name).Skip(nth - 1).FirstOrDefault();
-        Assert.True(b != null, "no active button " + name);
-        b.onClick.Invoke();
         EngineHost.Step();
     }
 

@@ -11,29 +11,13 @@ using Xunit;
 /// </summary>
 public abstract class VillageTest : GameTest
 {
-    protected static GameManager Gm { get { return GameManager.Get(); } }
     protected static Character Sevan { get { return Player.GetPlayer().GetComponent<Character>(); } }
     protected static Character Grand { get { return Character.GetCharacter("Grand"); } }
 
     /// <param name="prefabs">Runs after the example's prefabs are registered, to replace some.</param>
     protected static void StartInVillage(System.Action prefabs = null)
     {
-        Prefabs.Register();
-        if (prefabs != null) prefabs();
-        MainScene.Register();
-        EngineHost.LoadScene(MainScene.Name);
-        GameManager.Get().DEVELOPER_LAUNCH = true;
-        EngineHost.Step();
-        Press("Btn_English");
-        EngineHost.Step();
-    }
-
-    /// <summary>Clicks the active button of that name, as the start's `press` does.</summary>
-    protected static void Press(string name, int nth = 1)
-    {
-        Button b = Object.FindObjectsOfType<Button>().Where(x => x.enabled && x.name.Replace("(Clone)", "") == name).Skip(nth - 1).FirstOrDefault();
-        Assert.True(b != null, "no active button " + name);
-        b.onClick.Invoke();
+        Launch("Btn_English", true, prefabs);
         EngineHost.Step();
     }
 

@@ -10,29 +10,6 @@ using Xunit;
 /// </summary>
 public abstract class Jobs3Test : GameTest
 {
-    protected static GameManager Gm { get { return GameManager.Get(); } }
-
-    /// <summary>The main scene on a first launch (developer launch: with the player), then the
-    /// language button pressed.</summary>
-    protected static void Launch(string languageButton, bool withPlayer = false)
-    {
-        Prefabs.Register();
-        MainScene.Register();
-        EngineHost.LoadScene(MainScene.Name);
-        GameManager.Get().DEVELOPER_LAUNCH = withPlayer;
-        EngineHost.Step();
-        Press(languageButton);
-    }
-
-    /// <summary>Clicks the active button of that name, as the start's `press` does.</summary>
-    protected static void Press(string name)
-    {
-        Button b = Object.FindObjectsOfType<Button>().FirstOrDefault(x => x.enabled && x.name == name);
-        Assert.True(b != null, "no active button " + name);
-        b.onClick.Invoke();
-        EngineHost.Step();
-    }
-
     /// <summary>Press, move over 10 frames and release the mouse.</summary>
     protected static void Drag(Vector2 from, Vector2 to)
     {

@@ -9,30 +9,9 @@ using Xunit;
 /// on the language select a first launch shows.
 /// </summary>
 public abstract class Jobs4Test : GameTest
-{
-    protected static GameManager Gm { get { return GameManager.Get(); } }
-    protected static Transform Sevan { get { return Player.GetPlayer().transform; } }
+{    protected static Transform Sevan { get { return Player.GetPlayer().transform; } }
     protected static Camera Cam { get { return Gm.Cam.GetComponent<Camera>(); } }
     protected static Color FaderColor { get { return Gm.fader.GetComponent<Image>().color; } }
-
-    protected static void StartInVillage()
-    {
-        Prefabs.Register();
-        MainScene.Register();
-        EngineHost.LoadScene(MainScene.Name);
-        Gm.DEVELOPER_LAUNCH = true;
-        EngineHost.Step();
-        Press("Btn_English");
-    }
-
-    /// <summary>Clicks the active button of that name, as the start's `press` does.</summary>
-    protected static void Press(string name)
-    {
-        Button b = Object.FindObjectsOfType<Button>().FirstOrDefault(x => x.enabled && x.name.Replace("(Clone)", "") == name);
-        Assert.True(b != null, "no active button " + name);
-        b.onClick.Invoke();
-        EngineHost.Step();
-    }
 
     /// <summary>Where the camera stands when it looks at a point (CameraFollow.offset).</summary>
     protected static Vector3 Over(Vector3 p) { return p + Gm.Cam.GetComponent<CameraFollow>().offset; }
