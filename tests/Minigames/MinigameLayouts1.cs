@@ -14,7 +14,8 @@ using StorySlot = ZENLALIO.MiniGames.TrueStory.Slot;
 
 /// <summary>
 /// The minigame layouts the example does not register (shared/minigames.md §2-7), each in its
-/// plainest working form, on the example's minigame frame (camera and canvas).
+/// plainest working form, on the example's minigame frame (camera and canvas); and the example's
+/// Fishing with more to catch.
 /// </summary>
 public static class MinigameLayouts1
 {

@@ -159,8 +159,8 @@ namespace ZENLALIO.MiniGames
 
             int num = seaSprites.Length;
             // Integer division: 10 trashes over 4 sprites gives step 2, so sprites 0..3 cover
-            // counts 1..8 and counts 9 or 10 change nothing; a step of 0 (fewer trashes than
-            // sprites) would never end the loop.
+            // counts 1..8 and counts 9 or 10 change nothing; with a step of 0 (fewer trashes
+            // than sprites) no count matches.
             int step = maxNumOfTrashesOnBuckets / num;
             int currentSprite = 0;
             for (int i = step; i <= maxNumOfTrashesOnBuckets && currentSprite < num; i += step)
