@@ -53,9 +53,6 @@ namespace UnityEngine
             Touches();
         }
 
-        // Wires a button as the Inspector does: the call is kept as data and follows the button into its clones.
-        public static void AddPersistentListener(Events.UnityEvent e, Events.UnityAction call) { e.AddPersistentListener(call); }
-
         public static void Touches(params Touch[] t) { Input.SetTouches(t); }
 
         // The texts GUI.Label drew in the last frame's OnGUI pass (what an immediate-mode overlay shows).

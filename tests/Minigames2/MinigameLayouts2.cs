@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.UI;
 using ZENLALIO.MiniGames;
 using ZENLALIO.MiniGames.CatchUran;
 using ZENLALIO.MiniGames.RoadToVillage;
@@ -122,10 +121,11 @@ public static class MinigameLayouts2
         return root;
     }
 
-    /// <summary>MainLevelPrefab: a path from the spawn door (-6, 0) to the blue door (6, 2) and the
-    /// red door (6, -2); a student every 1-2 s walking at 2 units/s (so it has its item, 1-5 s
-    /// after it leaves, before it reaches a door); a drop target at (0, 4); 12 s; the level
-    /// crumbles at 1 gift at a door and restarts at 2.</summary>
+    /// <summary>MainLevelPrefab: a path from the spawn door (-6, 0) to the blue door (6, 2) and
+    /// the red door (6, -2); a student every 1-2 s walking at 2 units/s (so it has its item, 1-5 s
+    /// after it leaves, before it reaches a door); a drop target at (0, 4); 12 s on the clock; a
+    /// crack to show and a wall piece to fall when the level crumbles (1 gift at a door); 2 gifts
+    /// at a door restart it.</summary>
     public static GameObject University()
     {
         var root = new GameObject("MG[University]");
@@ -145,6 +145,9 @@ public static class MinigameLayouts2
         var crumble = statics.AddComponent<LevelModifier>();
         crumble.TimeInterval = 0.1f;
         crumble.ToActive.Add(Make.Inactive(Make.Sprite2D("Crack", level, 0, 0)));
+        var wall = Make.Go("Wall", level).AddComponent<PieceController>();
+        wall.pos = Make.Go("Rubble", level, -3, -5).transform;
+        Make.Sprite2D("Piece", wall.gameObject, -3, 3).AddComponent<BrokenPiece>();
 
         var path = Make.Go("Path", level);
         var code = path.AddComponent<SpawnCode>();
@@ -228,8 +231,9 @@ public static class MinigameLayouts2
         return root;
     }
 
-    /// <summary>MainGame: a 1.5 s road (it ends before the first banana lands); Sevan (3 lives) on the floor at y -3 between borders at x
-    /// -6 and 6; bananas dropped from y 5; trees with one sprite per stage.</summary>
+    /// <summary>MainGame: a 1.5 s road (it ends before the first banana lands); Sevan (3 lives) on
+    /// the floor at y -3 between borders at x -6 and 6; bananas dropped from y 5; trees with one
+    /// sprite per stage.</summary>
     public static VilligeScene Road(GameObject parent)
     {
         var scene = Scene("MainGame", parent);

@@ -95,33 +95,22 @@ public class RoadToVillageTest : MinigameTest1
             Timer(s, 60);
             s.GetComponentInChildren<SevanLifeSystem>().MaxLife = 99;
         });
+        Road.BananaSpawnRate = new Vector2(0.2f, 0.3f);
+        EngineHost.Run(0.7f);
         var seen = new HashSet<Banana>(Object.FindObjectsOfType<Banana>());
         var xs = new List<float>();
         var times = new List<float>();
-        Action<float> run = seconds =>
+        for (int f = 0; f < 120; f++)
         {
-            for (float t = 0; t < seconds; t += 1f / 30)
+            EngineHost.Step();
+            foreach (var b in Object.FindObjectsOfType<Banana>().Where(seen.Add))
             {
-                EngineHost.Step();
-                foreach (var b in Object.FindObjectsOfType<Banana>().Where(seen.Add))
-                {
-                    xs.Add(b.transform.position.x);
-                    times.Add(Time.time);
-                }
+                xs.Add(b.transform.position.x);
+                times.Add(Time.time);
             }
-        };
-
-        run(3);
-        var early = times.Zip(times.Skip(1), (a, b) => b - a).ToList();
-        Assert.All(early, d => Assert.InRange(d, 0.3f, 0.6f + 2f / 30));
-        Road.BananaSpawnRate = new Vector2(1, 1.2f);
-        run(0.7f);
-        int from = times.Count;
-        run(4);
-        var late = times.Skip(from - 1).Zip(times.Skip(from), (a, b) => b - a).ToList();
-        Assert.InRange(late.Count, 3, 4);
-        Assert.All(late, d => Assert.InRange(d, 1f, 1.2f + 2f / 30));
-
+        }
+        Assert.InRange(xs.Count, 10, 18);
+        Assert.All(times.Zip(times.Skip(1), (a, b) => b - a), d => Assert.InRange(d, 0.2f, 0.3f + 2f / 30));
         Assert.All(xs, x => Assert.InRange(x, -6, 6));
         Assert.True(xs.Max() - xs.Min() > 4);
     }

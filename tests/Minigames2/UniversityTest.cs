@@ -41,7 +41,8 @@ public class UniversityTest : MinigameTest1
     public void ThePlayerDragsGiftedStudentsToTheDropTargetUntilTheClockEndsIt()
     {
         Open();
-        Assert.Equal("00:11", Rules.timeMesh.text);
+        var rules = Rules;
+        Assert.Equal("00:11", rules.timeMesh.text);
         var target = At(UniversityStatics.Get().dropTargets[0]);
         int removed = 0;
         for (int f = 0; f < 900 && !ended; f++)
@@ -49,7 +50,7 @@ public class UniversityTest : MinigameTest1
             var s = Students.Where(Gifted).FirstOrDefault(Alone);
             if (s == null) { EngineHost.Step(); continue; }
             Drag(At(s), target);
-            if (s == null) removed++;
+            if (s == null && rules) removed++;
         }
         Assert.True(removed > 0);
         Assert.True(ended);
@@ -124,11 +125,12 @@ public class UniversityTest : MinigameTest1
         });
         var rules = Rules;
         var crack = rules.GetComponent<LevelModifier>().ToActive[0];
+        var piece = Object.FindObjectOfType(typeof(BrokenPiece)) as BrokenPiece;
         var doors = Object.FindObjectsOfType<Door>();
 
         RunUntil(() => doors.Any(d => d.GiftTM.text == "2"), 40);
         Assert.False(crack.activeSelf);
-        RunUntil(() => crack.activeSelf, 0.2f);
+        RunUntil(() => crack.activeSelf && !piece, 1);
         Assert.True(rules);
 
         RunUntil(() => !rules, 60);
