@@ -15,7 +15,6 @@ namespace UnityEngine.AI
     public class NavMeshAgent : Behaviour
     {
         public float speed { get; set; } = 3.5f;
-        public float stoppingDistance { get; set; }
 
         [NonSerialized] bool hasPath;
         [NonSerialized] Vector3 target;
@@ -25,12 +24,10 @@ namespace UnityEngine.AI
         public Vector3 destination
         {
             get { return hasPath ? target : transform.position; }
-            set { SetDestination(value); }
         }
 
         public Vector3 velocity { get { return isActiveAndEnabled ? currentVelocity : Vector3.zero; } }
         public NavMeshPathStatus pathStatus { get { return NavMeshPathStatus.PathComplete; } }
-        public float remainingDistance { get { return hasPath ? Vector3.Distance(transform.position, target) : 0f; } }
 
         public bool SetDestination(Vector3 target)
         {
@@ -57,12 +54,12 @@ namespace UnityEngine.AI
             if (!hasPath) return;
             Vector3 pos = transform.position, to = target - pos;
             float dist = to.magnitude, step = speed * Time.deltaTime;
-            if (dist <= stoppingDistance) return; // arrived: stands still
+            if (dist <= 0f) return; // arrived: stands still
             Vector3 dir = to / dist;
-            float travel = Mathf.Min(step, dist - stoppingDistance);
+            float travel = Mathf.Min(step, dist);
             transform.position = pos + dir * travel;
             // Still on the way (paused time included); zero on the frame it arrives.
-            if (travel < dist - stoppingDistance) currentVelocity = dir * speed;
+            if (travel < dist) currentVelocity = dir * speed;
         }
     }
 }

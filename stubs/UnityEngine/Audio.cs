@@ -33,8 +33,6 @@ namespace UnityEngine
             set { position = currentClip == null ? 0f : Mathf.Clamp(value, 0f, currentClip.length); }
         }
 
-        public bool isPlaying { get { return playing && !paused && isActiveAndEnabled; } }
-
         public void Play()
         {
             if (!isActiveAndEnabled || currentClip == null) return;

@@ -66,7 +66,7 @@ namespace UnityEngine
                 return transform;
             }
             foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (var rt in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
+                foreach (var rt in new[] { req.m_Type0 })
                 {
                     if (rt == null || rt == type) continue;
                     if (rt == typeof(RectTransform)) EnsureRectTransform();

@@ -8,7 +8,7 @@ namespace UnityEngine
         Vector3 dir;
         public Ray(Vector3 origin, Vector3 direction) : this() { this.origin = origin; dir = PhysMath.Unit(direction); }
         public Vector3 origin { get; set; }
-        public Vector3 direction { get { return dir; } set { dir = PhysMath.Unit(value); } }
+        public Vector3 direction { get { return dir; } }
         public Vector3 GetPoint(float distance) { return origin + dir * distance; }
     }
 
@@ -16,8 +16,6 @@ namespace UnityEngine
     {
         internal Collider col;
         public Vector3 point { get; internal set; }
-        public float distance { get; internal set; }
-        public Collider collider { get { return col; } }
         public Transform transform { get { return col != null ? col.transform : null; } }
     }
 
@@ -106,7 +104,6 @@ namespace UnityEngine
             }
             if (best == null) return false;
             hitInfo.col = best;
-            hitInfo.distance = bestT;
             hitInfo.point = ray.GetPoint(bestT);
             return true;
         }

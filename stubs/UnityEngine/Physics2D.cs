@@ -95,18 +95,6 @@ namespace UnityEngine
             new[] { new Vector2(-0.5f, -0.5f), new Vector2(0.5f, -0.5f), new Vector2(0.5f, 0.5f), new Vector2(-0.5f, 0.5f) }
         };
 
-        public int pathCount { get { return paths.Count; } }
-
-        public Vector2[] points
-        {
-            get { return paths.Count > 0 ? (Vector2[])paths[0].Clone() : new Vector2[0]; }
-            set
-            {
-                if (value == null) throw new ArgumentNullException("value");
-                if (paths.Count == 0) paths.Add((Vector2[])value.Clone()); else paths[0] = (Vector2[])value.Clone();
-            }
-        }
-
         public void SetPath(int index, Vector2[] points)
         {
             if (points == null) throw new ArgumentNullException("points");

@@ -7,7 +7,6 @@ namespace UnityEngine
     // Nothing is drawn: these components keep the state the game sets, for the host and tests to read.
     public class Renderer : Component
     {
-        public bool enabled { get; set; } = true;
         public int sortingOrder { get; set; }
     }
 
@@ -26,8 +25,6 @@ namespace UnityEngine
             if (index < 0 || index >= positions.Length) { Debug.LogError("LineRenderer.SetPosition: index " + index + " out of bounds"); return; }
             positions[index] = position;
         }
-
-        public Vector3 GetPosition(int index) { return positions[index]; }
     }
 
     public class ParticleSystem : Component

@@ -138,6 +138,6 @@ public class UniversityTest : MinigameTest1
         Assert.False(crack);
         Assert.True(Rules.minutes * 60 + Rules.seconds > 119);
         Assert.False(Rules.GetComponent<LevelModifier>().ToActive[0].activeSelf);
-        Assert.Empty(Object.FindObjectsOfType<Door>().Where(d => d.GiftTM.text != ""));
+        Assert.All(Object.FindObjectsOfType<Door>(), d => Assert.Equal("", d.GiftTM.text));
     }
 }
