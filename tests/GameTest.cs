@@ -63,6 +63,15 @@ public abstract class GameTest : IDisposable
         EngineHost.Step();
     }
 
+    protected static Vector2 ScreenOf(Vector3 world)
+    {
+        Vector3 p = Camera.main.WorldToScreenPoint(world);
+        return new Vector2(p.x, p.y);
+    }
+
+    /// <summary>A tap on the screen point of a world point, through the camera as it is now.</summary>
+    protected static void TapAt(Vector3 world) { EngineHost.Tap(ScreenOf(world)); }
+
     /// <summary>Steps frames of 1/30 s until done() holds; fails after the given game seconds.</summary>
     protected static void RunUntil(Func<bool> done, float seconds = 10)
     {

@@ -29,13 +29,6 @@ public abstract class Jobs1Test : GameTest
         EngineHost.Step();
     }
 
-    /// <summary>A tap on the screen point of a world point, through the camera as it is now.</summary>
-    protected static void TapAt(Vector3 world)
-    {
-        Vector3 p = Camera.main.WorldToScreenPoint(world);
-        EngineHost.Tap(new Vector2(p.x, p.y));
-    }
-
     protected static bool Shown(Component c) { return c != null && c.gameObject.activeInHierarchy; }
 
     protected static bool Shown(GameObject g) { return g != null && g.activeInHierarchy; }

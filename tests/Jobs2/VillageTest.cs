@@ -35,15 +35,6 @@ public abstract class VillageTest : GameTest
         }, 20);
     }
 
-    protected static Vector2 ScreenOf(Vector3 world)
-    {
-        Vector3 p = Camera.main.WorldToScreenPoint(world);
-        return new Vector2(p.x, p.y);
-    }
-
-    /// <summary>A tap on the screen point of a world point (the camera may have moved since the last tap).</summary>
-    protected static void TapAt(Vector3 world) { EngineHost.Tap(ScreenOf(world)); }
-
     /// <summary>Placeholder art: a 1x1 sprite with a name.</summary>
     protected static Sprite Blank(string name)
     {
