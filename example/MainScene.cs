@@ -71,6 +71,8 @@ public static class MainScene
         var stage = new MobileZoom.ZoomStage { start = 3, end = 8 };
         var zoom = cam.AddComponent<MobileZoom>();
         zoom.zoomStages = new[] { stage };
+        // A pinch across the screen (about 600 px) spans the stage.
+        zoom.touchMotionScale = (stage.end - stage.start) / 600;
         // Smoothing from the first frame, so the size settles back after a focus (at speed 0 it
         // would keep the focus size until the first pinch).
         zoom.currentSpeed = zoom.inStageSpeed;
@@ -79,7 +81,8 @@ public static class MainScene
     }
 
     /// <summary>The village (main location): ground, the marks, an entrance to the House,
-    /// trigger 7, SevanFishing, a well to interact with, and Grand's placeholder.</summary>
+    /// trigger 7, SevanFishing, a well to interact with (event 125: dialogs MG_06 and MG_01x), and
+    /// Grand's placeholder.</summary>
     public static Location Village()
     {
         var root = new GameObject("Village");
@@ -100,7 +103,7 @@ public static class MainScene
 
         var well = Make.Go("Well", root, 5, 0, -5);
         Make.Box(well, 15, 1.5f, 2, 1.5f);
-        well.AddComponent<Interactable>().interactionEvents = new int[0];
+        well.AddComponent<Interactable>().interactionEvents = new[] { 125 };
 
         Make.Go("Grand", root, -1, 0, -2).AddComponent<CharacterPlaceholder>().characterName = "Grand";
         return loc;

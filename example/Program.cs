@@ -20,6 +20,7 @@ public static class Program
         string save = Path.GetFullPath(args.Length > 0 ? args[0] : "save");
         Directory.CreateDirectory(save);
         EngineHost.Reset();
+        EngineHost.NameLayer(Make.UIBlock, "UI_block");
         EngineHost.SetScreen(1920, 1080);
         EngineHost.SetResourcesPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Resources"));
         EngineHost.SetDataPath(save);
@@ -174,6 +175,9 @@ public static class Program
                 Transform panel = canvas.transform.GetChild(i);
                 if (!panel.gameObject.activeSelf) continue;
                 var shown = new List<string>();
+                // The shown splash's picture: {Splash_0_Arm}.
+                Sprite picture = panel == gm.splashUI.parent ? gm.splashUI.GetComponent<Image>().sprite : null;
+                if (picture) shown.Add("{" + picture.name + "}");
                 foreach (Text t in panel.GetComponentsInChildren<Text>())
                     if (!t.transform.parent.GetComponent<Button>() && t.text != "") shown.Add("\"" + t.text + "\"");
                 foreach (Button b in panel.GetComponentsInChildren<Button>())

@@ -177,7 +177,8 @@ public class Comic : MonoBehaviour {
     public void CloseComic_Handler()
     {
         isComicOpened = false;
-        currentPosX = 0; currentSocketIdx = 0;
+        currentPosX = 0;
+        currentSocketIdx = 0;
         for (int i = 0; i < Sockets.Count; i++)
         {
             Destroy(Sockets[i].gameObject);

@@ -94,7 +94,7 @@ public class CutSceneEventHandlers : MonoBehaviour
 
     /// <summary>
     /// Expects "dialogId:firstCharacter:secondCharacter". Each character is read from
-    /// CharacterFiles/&lt;name&gt;.bytes under Application.dataPath, and a missing file fails at
+    /// CharacterFiles/&lt;name&gt;.txt under Application.dataPath, and a missing file fails at
     /// index 0.
     /// </summary>
     public void StartDialog(string id_charNames)
@@ -110,7 +110,7 @@ public class CutSceneEventHandlers : MonoBehaviour
         SerializableCharacter[] serChars = new SerializableCharacter[2];
         for (int i = 0; i < 2; i++)
         {
-            characters.Add(folder.GetFiles(id_charNamesArray[i+1] + ".bytes"));
+            characters.Add(folder.GetFiles(id_charNamesArray[i+1] + ".txt"));
             string resourceLoadPath = Binary.AbsolutePathToResource(characters[i][0].ToString().Replace("\\", "/"));
             serChars[i] = Binary.ReadFromBinaryFile<SerializableCharacter>(resourceLoadPath, true);
         }

@@ -679,6 +679,9 @@ public class GameManager : MonoBehaviour {
 
     public void ToggleMainMenuFL(bool state) {
         mainMenuFL.gameObject.SetActive(state);
+        if (state) {
+            mainMenuFL.GetComponent<Menu>().Refresh();
+        }
     }
 
     public void ToggleMainMenuSettings(bool open) {
@@ -797,6 +800,7 @@ public class GameManager : MonoBehaviour {
 
     #region SAVING
     void RestartApp() {
+        Time.timeScale = 1;
         SceneManager.LoadScene("s");
     }
 
@@ -831,6 +835,8 @@ public class GameManager : MonoBehaviour {
         gameStateData.gameState = GameState.Game;
         gameStateData.name = currentMainLocation.locationName;
         gameStateData.locationName = currentMainLocation.locationName;
+        AudioManager.Get().musicSource.mute = !settings.musicOn;
+        AudioManager.Get().fxSource.mute = !settings.soundOn;
 
         callBackData = new CallBackData();
 

@@ -2,7 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// A trigger box in the world. When the player enters it, it runs the events listed in
-/// data.eventIDIndexes; events clear or rearm that list through TriggerManager.
+/// data.eventIDIndexes, handing each its own transform; events clear or rearm that list
+/// through TriggerManager.
 /// </summary>
 public class Trigger : MonoBehaviour
 {
@@ -34,7 +35,7 @@ public class Trigger : MonoBehaviour
 
             for (int i = 0; i < eventIDs.Length; i++)
             {
-                EventManager.Get().ExecuteEvent(eventIDs[i]);
+                EventManager.Get().ExecuteEvent(eventIDs[i], transform);
             }
         }
     }

@@ -35,4 +35,16 @@ public class BootTest : Jobs1Test
         Assert.False(Gm.isPaused);
         Assert.Equal(1, Time.timeScale);
     }
+
+    [Fact]
+    public void F12FromAPausedGameRestartsItRunning()
+    {
+        LoadMainScene();
+        Press("Btn_English");
+        Press("Btn_StartFL");
+        Press("Btn_Settings");
+        Assert.Equal(0, Time.timeScale);
+        PressF12();
+        Assert.Equal(1, Time.timeScale);
+    }
 }

@@ -53,4 +53,19 @@ public class SettingsTest : Jobs1Test
         Assert.False(AudioManager.Get().musicSource.mute);
         Assert.True(Gm.LoadSettings().musicOn);
     }
+
+    [Fact]
+    public void AStartWithoutASaveShowsTheFirstLaunchMenuInTheSavedLanguageWithTheSourcesMuted()
+    {
+        LoadMainScene();
+        Press("Btn_Armenian");
+        Press("Btn_FL_Settings");
+        Press("Btn_MM_Music");
+        Press("Btn_MM_Sound");
+        NextStart();
+        Assert.False(File.Exists(SaveFile));
+        Assert.Equal("Btn_StartFL_Arm", SpriteOf(Gm.mainMenuFL, "Btn_StartFL"));
+        Assert.True(AudioManager.Get().musicSource.mute);
+        Assert.True(AudioManager.Get().fxSource.mute);
+    }
 }
