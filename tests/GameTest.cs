@@ -17,6 +17,7 @@ public abstract class GameTest : IDisposable
     protected GameTest()
     {
         EngineHost.Reset();
+        EngineHost.NameLayer(Make.UIBlock, "UI_block");
         Directory.CreateDirectory(dataPath);
         EngineHost.SetDataPath(dataPath);
     }

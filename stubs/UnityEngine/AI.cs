@@ -3,14 +3,14 @@ using System;
 
 namespace UnityEngine.AI
 {
-    public enum NavMeshPathStatus { PathComplete, PathPartial, PathInvalid }
+    public enum NavMeshPathStatus { PathComplete, PathPartial }
 
     /// <summary>
     /// There is no nav mesh: every destination is reachable (PathComplete) and the agent moves its transform in a
     /// straight line toward it at `speed` units per (scaled) second, with velocity = direction × speed while moving and
-    /// zero otherwise. It does not turn the transform (the game's CharMovement turns characters itself). The agent
-    /// works from the transform's current position each frame, so a position set while it is off is kept (a warp); an
-    /// agent that was off or inactive for a frame comes back without a path, as in Unity.
+    /// zero otherwise. It turns the transform to face the horizontal direction it moves (at once: src sets no
+    /// angularSpeed). The agent works from the transform's current position each frame, so a position set while it
+    /// is off is kept (a warp); an agent that was off or inactive for a frame comes back without a path, as in Unity.
     /// </summary>
     public class NavMeshAgent : Behaviour
     {
@@ -58,6 +58,7 @@ namespace UnityEngine.AI
             Vector3 dir = to / dist;
             float travel = Mathf.Min(step, dist);
             transform.position = pos + dir * travel;
+            if (dir.x != 0f || dir.z != 0f) transform.rotation = Quaternion.LookRotation(new Vector3(dir.x, 0f, dir.z));
             // Still on the way (paused time included); zero on the frame it arrives.
             if (travel < dist) currentVelocity = dir * speed;
         }

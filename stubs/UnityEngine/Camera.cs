@@ -34,9 +34,9 @@ namespace UnityEngine
         {
             Quaternion r = transform.rotation;
             Vector3 d = position - transform.position;
-            float lx = PhysMath.Dot(d, r * new Vector3(1f, 0f, 0f));
-            float ly = PhysMath.Dot(d, r * new Vector3(0f, 1f, 0f));
-            float lz = PhysMath.Dot(d, r * new Vector3(0f, 0f, 1f));
+            float lx = Vector3.Dot(d, r * new Vector3(1f, 0f, 0f));
+            float ly = Vector3.Dot(d, r * new Vector3(0f, 1f, 0f));
+            float lz = Vector3.Dot(d, r * new Vector3(0f, 0f, 1f));
             return new Vector3((lx / HalfWidth + 1f) * 0.5f * Screen.width,
                                (ly / HalfHeight + 1f) * 0.5f * Screen.height, lz);
         }

@@ -15,6 +15,8 @@ namespace UnityEngine
         public static void SetScreen(int w, int h) { Screen.Set(w, h); }
         public static void SetDataPath(string persistentDataPath) { Application.persistentPath = persistentDataPath; }
         public static void SetResourcesPath(string folder) { Engine.ResourcesPath = folder; }
+        // A project layer's name (Unity's Tags and Layers settings); kept through Reset.
+        public static void NameLayer(int layer, string name) { LayerMask.layers[name] = layer; }
 
         // Objects made inside build are assets: out of the scene, without lifecycle; Instantiate makes live clones.
         public static void RegisterPrefab(string resourcesPath, Func<GameObject> build)

@@ -15,7 +15,7 @@ namespace UnityEngine
     }
 
     // Values as in Unity, so a cast int keeps its meaning.
-    public enum KeyCode { None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32, F12 = 293 }
+    public enum KeyCode { Space = 32, F12 = 293 }
 
     // Only mouse button 0 exists. State is injected by EngineHost and lasts until Input.EndFrame.
     public static class Input

@@ -47,12 +47,12 @@ namespace UnityEngine
         {
             var a = new Vector3[3];
             Vector3 c = WorldBox(a);
-            Vector3 n0 = PhysMath.Cross(a[1], a[2]), n1 = PhysMath.Cross(a[2], a[0]), n2 = PhysMath.Cross(a[0], a[1]);
-            float det = PhysMath.Dot(a[0], n0);
+            Vector3 n0 = Vector3.Cross(a[1], a[2]), n1 = Vector3.Cross(a[2], a[0]), n2 = Vector3.Cross(a[0], a[1]);
+            float det = Vector3.Dot(a[0], n0);
             if (Math.Abs(det) < 1e-12f) return -1f;
             Vector3 o = ray.origin - c, d = ray.direction;
-            float[] oo = { PhysMath.Dot(o, n0) / det, PhysMath.Dot(o, n1) / det, PhysMath.Dot(o, n2) / det };
-            float[] dd = { PhysMath.Dot(d, n0) / det, PhysMath.Dot(d, n1) / det, PhysMath.Dot(d, n2) / det };
+            float[] oo = { Vector3.Dot(o, n0) / det, Vector3.Dot(o, n1) / det, Vector3.Dot(o, n2) / det };
+            float[] dd = { Vector3.Dot(d, n0) / det, Vector3.Dot(d, n1) / det, Vector3.Dot(d, n2) / det };
             float tin = float.NegativeInfinity, tout = float.PositiveInfinity;
             for (int i = 0; i < 3; i++)
             {
@@ -72,16 +72,16 @@ namespace UnityEngine
             Vector3 d = other.WorldBox(b) - WorldBox(a);
             var axes = new Vector3[15];
             int n = 0;
-            axes[n++] = PhysMath.Cross(a[1], a[2]); axes[n++] = PhysMath.Cross(a[2], a[0]); axes[n++] = PhysMath.Cross(a[0], a[1]);
-            axes[n++] = PhysMath.Cross(b[1], b[2]); axes[n++] = PhysMath.Cross(b[2], b[0]); axes[n++] = PhysMath.Cross(b[0], b[1]);
+            axes[n++] = Vector3.Cross(a[1], a[2]); axes[n++] = Vector3.Cross(a[2], a[0]); axes[n++] = Vector3.Cross(a[0], a[1]);
+            axes[n++] = Vector3.Cross(b[1], b[2]); axes[n++] = Vector3.Cross(b[2], b[0]); axes[n++] = Vector3.Cross(b[0], b[1]);
             for (int i = 0; i < 3; i++)
-                for (int j = 0; j < 3; j++) axes[n++] = PhysMath.Cross(a[i], b[j]);
+                for (int j = 0; j < 3; j++) axes[n++] = Vector3.Cross(a[i], b[j]);
             foreach (var l in axes)
             {
-                if (PhysMath.Dot(l, l) < 1e-12f) continue;
+                if (Vector3.Dot(l, l) < 1e-12f) continue;
                 float ra = 0f, rb = 0f;
-                for (int i = 0; i < 3; i++) { ra += Math.Abs(PhysMath.Dot(a[i], l)); rb += Math.Abs(PhysMath.Dot(b[i], l)); }
-                if (Math.Abs(PhysMath.Dot(d, l)) > ra + rb) return false;
+                for (int i = 0; i < 3; i++) { ra += Math.Abs(Vector3.Dot(a[i], l)); rb += Math.Abs(Vector3.Dot(b[i], l)); }
+                if (Math.Abs(Vector3.Dot(d, l)) > ra + rb) return false;
             }
             return true;
         }
@@ -109,31 +109,25 @@ namespace UnityEngine
         }
     }
 
-    // Vector and transform-chain helpers shared by the physics and camera files (needs only the
-    // Vector3 fields/operators, Quaternion * Vector3 and Transform local* / parent).
+    // Vector and transform-chain helpers shared by the physics and camera files (needs only Vector3,
+    // Quaternion * Vector3 and Transform local* / parent).
     internal static class PhysMath
     {
-        internal static float Dot(Vector3 a, Vector3 b) { return a.x * b.x + a.y * b.y + a.z * b.z; }
-        internal static Vector3 Cross(Vector3 a, Vector3 b)
-        {
-            return new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
-        }
         internal static Vector3 Unit(Vector3 v)
         {
-            float m = (float)Math.Sqrt(Dot(v, v));
+            float m = (float)Math.Sqrt(Vector3.Dot(v, v));
             return m > 1e-5f ? new Vector3(v.x / m, v.y / m, v.z / m) : new Vector3(0f, 0f, 0f);
         }
-        static Vector3 Scale(Vector3 a, Vector3 b) { return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z); }
 
         // Local point of t to world: applies scale, rotation and position of t and each parent.
         internal static Vector3 TransformPoint(Transform t, Vector3 p)
         {
-            for (; t != null; t = t.parent) p = t.localRotation * Scale(t.localScale, p) + t.localPosition;
+            for (; t != null; t = t.parent) p = t.localRotation * Vector3.Scale(t.localScale, p) + t.localPosition;
             return p;
         }
         internal static Vector3 TransformVector(Transform t, Vector3 v)
         {
-            for (; t != null; t = t.parent) v = t.localRotation * Scale(t.localScale, v);
+            for (; t != null; t = t.parent) v = t.localRotation * Vector3.Scale(t.localScale, v);
             return v;
         }
         // Product of the absolute local scales up the chain (what lossyScale gives without skew).

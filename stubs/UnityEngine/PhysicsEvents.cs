@@ -67,7 +67,7 @@ namespace UnityEngine
             foreach (var c in Physics2D.Colliders())
             {
                 if (!Shape2D.Of(c).Contains(new Vector2(w.x, w.y))) continue;
-                float depth = PhysMath.Dot(c.transform.position - camPos, fwd);
+                float depth = Vector3.Dot(c.transform.position - camPos, fwd);
                 var sr = c.GetComponent<SpriteRenderer>();
                 int order = sr != null ? sr.sortingOrder : 0;
                 if (best == null || depth < bestDepth - 1e-4f || (Math.Abs(depth - bestDepth) <= 1e-4f && order >= bestOrder))
@@ -81,8 +81,8 @@ namespace UnityEngine
         }
 
         // 2D: enabled colliders on active objects. A pair counts when the colliders belong to different
-        // bodies and at least one has a Rigidbody2D (on its object or a parent). Unlike Unity, isTrigger is
-        // not required (src has no OnCollision*, and hosts may leave it off). When a pair starts to
+        // bodies, at least one has a Rigidbody2D (on its object or a parent) and at least one isTrigger
+        // (src has no OnCollision*). When a pair starts to
         // overlap, OnTriggerEnter2D(other) goes to each collider's object and, if different, to the object
         // holding its Rigidbody2D. 3D: enabled BoxColliders on active objects, at least one isTrigger, no
         // body needed; OnTriggerEnter(other) to both objects. Only Enter is sent (src defines no Exit/Stay).
@@ -98,6 +98,7 @@ namespace UnityEngine
                 for (int j = i + 1; j < cols.Count; j++)
                 {
                     if ((object)bodies[i] == null && (object)bodies[j] == null) continue;
+                    if (!cols[i].isTrigger && !cols[j].isTrigger) continue;
                     if (ReferenceEquals(bodies[i], bodies[j])) continue;
                     if (!shapes[i].Overlaps(shapes[j])) continue;
                     var p = new Pair(cols[i], cols[j]);

@@ -18,13 +18,7 @@ namespace UnityEngine
 
     public class LineRenderer : Renderer
     {
-        Vector3[] positions = new Vector3[2]; // a new LineRenderer has two points
-
-        public void SetPosition(int index, Vector3 position)
-        {
-            if (index < 0 || index >= positions.Length) { Debug.LogError("LineRenderer.SetPosition: index " + index + " out of bounds"); return; }
-            positions[index] = position;
-        }
+        public void SetPosition(int index, Vector3 position) { } // nothing reads the line back
     }
 
     public class ParticleSystem : Component
@@ -47,7 +41,7 @@ namespace UnityEngine
         public string text { get; set; } = "";
     }
 
-    public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
+    public enum TextAnchor { UpperLeft = 0, UpperRight = 2 }
 
     // Gizmos draw only in the Unity editor's scene view; the stand-in has no editor, so they draw nothing.
     public static class Gizmos

@@ -10,7 +10,6 @@ namespace UnityEngine
         internal static double timeD, unscaledD;
 
         public static float deltaTime { get; private set; }
-        public static float unscaledDeltaTime { get; private set; }
         public static float time { get { return (float)timeD; } }
         public static float unscaledTime { get { return (float)unscaledD; } }
         public static int frameCount { get; private set; }
@@ -23,7 +22,6 @@ namespace UnityEngine
 
         internal static void Advance(float dt)
         {
-            unscaledDeltaTime = dt;
             deltaTime = dt * scale;
             timeD += deltaTime;
             unscaledD += dt;
@@ -34,7 +32,7 @@ namespace UnityEngine
         {
             scale = 1f;
             timeD = unscaledD = 0;
-            deltaTime = unscaledDeltaTime = 0f;
+            deltaTime = 0f;
             frameCount = 0;
         }
     }

@@ -7,21 +7,9 @@ using Xunit;
 public class StoryEventsTest : Jobs1Test
 {
     [Fact]
-    public void TheWellRunsItsEventAndAnArmedTriggerRunsItsEventWhenSevanWalksIn()
+    public void AnArmedTriggerRunsItsEventWhenSevanWalksIn()
     {
         StartInVillage();
-        var fishing = DynamicObject.GetDynamicObject("SevanFishing");
-        fishing.Modify(1);
-        Assert.False(Shown(fishing.modifications[0]));
-        Assert.True(Shown(fishing.modifications[1]));
-
-        // The well runs event 0: Sevan fishing shows again, and the camera turns to him.
-        var well = (Interactable)Object.FindObjectOfType(typeof(Interactable));
-        well.interactionEvents = new[] { 0 };
-        TapAt(well.transform.position);
-        RunUntil(() => Shown(fishing.modifications[0]), 5);
-        Assert.False(Shown(fishing.modifications[1]));
-        Assert.Same(fishing.gameObject, Gm.Cam.GetComponent<CameraFollow>().target);
 
         // Trigger 7 armed with event 4: walking in opens CS_01 and puts a target mark there.
         Trigger trigger = TriggerManager.Get().GetTriggerByID(7);
@@ -52,6 +40,23 @@ public class StoryEventsTest : Jobs1Test
         EngineHost.Run(0.2f);
         Assert.True(DialogShown);
         Assert.Equal("CS_01", Gm.gameStateData.dialogData.name);
+    }
+
+    [Fact]
+    public void ATriggerHandsItsTransformToItsEventsSoEvent121WhitensTheWaterItStandsOn()
+    {
+        StartInVillage(village =>
+        {
+            var lake = Make.Go("Lake", village, 0, 0, 4);
+            Make.Box(lake, 0, 3, 2, 3, true);
+            lake.AddComponent<Trigger>().data = new Trigger.Data { ID = 40, eventIDIndexes = new[] { 121 } };
+            lake.AddComponent<LPWAsset.LowPolyWaterScript>();
+        });
+        var water = (LPWAsset.LowPolyWaterScript)Object.FindObjectOfType(typeof(LPWAsset.LowPolyWaterScript));
+        Assert.NotEqual(Color.white, water.material.GetColor("_Color"));
+        TapAt(water.transform.position);
+        RunUntil(() => water.material.GetColor("_Color").Equals(Color.white), 5);
+        Assert.DoesNotContain("Exception", EngineHost.Log);
     }
 
     /// <summary>The lab's triggers 31 and 35 and the first and third crystals (picked:

@@ -9,7 +9,8 @@ using Xunit;
 /// on the language select a first launch shows.
 /// </summary>
 public abstract class Jobs4Test : GameTest
-{    protected static Transform Sevan { get { return Player.GetPlayer().transform; } }
+{
+    protected static Transform Sevan { get { return Player.GetPlayer().transform; } }
     protected static Camera Cam { get { return Gm.Cam.GetComponent<Camera>(); } }
     protected static Color FaderColor { get { return Gm.fader.GetComponent<Image>().color; } }
 

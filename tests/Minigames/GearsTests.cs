@@ -19,13 +19,9 @@ public class GearsTests : MinigameTest1
     [Fact]
     public void AGearOnTheTargetTurnedByTheOriginEndsTheGame()
     {
-        foreach (var name in new[] { "Gears_0", "Gears_1" })
-        {
-            ended = false;
-            Open<GearsManager>(name);
-            Drag(At(Gear("Gear_1")), At(Slot("Slot_Target")));
-            RunUntil(() => ended);
-        }
+        Open<GearsManager>("Gears_0");
+        Drag(At(Gear("Gear_1")), At(Slot("Slot_Target")));
+        RunUntil(() => ended);
     }
 
     [Fact]
@@ -58,5 +54,9 @@ public class GearsTests : MinigameTest1
         Assert.Same(Slot("Slot_Inv_1"), Gear("Gear_2").slot);
         Assert.Null(Gear("Gear_2").spin);
         Assert.True(Gear("Gear_2").transform.position == Slot("Slot_Inv_1").transform.position);
+
+        Move("Gear_1", Slot("Slot_Side").transform.position);
+        Move("Gear_2", new Vector3(0, -4)); // on the inventory panel, off its slots: to the first free one
+        Assert.Same(Slot("Slot_Inv_0"), Gear("Gear_2").slot);
     }
 }

@@ -25,7 +25,6 @@ public static class MinigameLayouts1
         EngineHost.RegisterPrefab("Minigames/MG[Ending_1]", () => Ending("MG[Ending_1]"));
         EngineHost.RegisterPrefab("Minigames/MG[FindTheKeys]", FindTheKeys);
         EngineHost.RegisterPrefab("Minigames/MG[Gears_0]", () => Gears("MG[Gears_0]"));
-        EngineHost.RegisterPrefab("Minigames/MG[Gears_1]", () => Gears("MG[Gears_1]"));
         EngineHost.RegisterPrefab("Minigames/MG[RailWay]", RailWay);
         EngineHost.RegisterPrefab("Minigames/MG[TrueStory]", TrueStory);
     }
@@ -130,7 +129,8 @@ public static class MinigameLayouts1
     }
 
     /// <summary>Gears (§5): the origin slot (0, 0) with its gear, the target slot (2, 0) with one
-    /// wire, a side slot (1, 1.7) meshing with both, and two inventory slots with a gear each.
+    /// wire, a side slot (1, 1.7) meshing with both, and two inventory slots with a gear each on the
+    /// inventory panel (8 x 2.5 units at (0, -4)).
     /// Gears reach 2.5 (collider 0.9), so only the three board slots mesh.</summary>
     public static GameObject Gears(string name)
     {
@@ -146,6 +146,7 @@ public static class MinigameLayouts1
         origin.spiningSpeed = 3;
         var target = GearSlotAt(root, "Slot_Target", 2, 0, false);
         GearSlotAt(root, "Slot_Side", 1, 1.7f, false);
+        Make.Go("Inventory", root, 0, -4).AddComponent<BoxCollider2D>().size = new Vector2(8, 2.5f);
         m.inventorySlots = new[] { GearSlotAt(root, "Slot_Inv_0", -2, -4, true), GearSlotAt(root, "Slot_Inv_1", 2, -4, true) };
         var wire = Make.Sprite2D("Wire", root, 2, 2).GetComponent<SpriteRenderer>();
         m.targets = new[] { new Target { slot = target, wires = new[] { wire } } };

@@ -74,6 +74,7 @@ public static class MinigameLayouts2
         m.grounds = new System.Collections.Generic.List<Transform> { Make.Sprite2D("Ground", root, 0, -4).transform };
         m.groundSize = m.backgroundSize = 16;
         var obstacle = Make.Inactive(Make.Sprite2D("Obstacle", root, 10, -3, 1, 1));
+        obstacle.GetComponent<BoxCollider2D>().isTrigger = true;
         m.obstacles = new[] { obstacle.transform };
         m.baseGroundSpeed = 10;
         m.difficultyCurve = Flat(1, 1);
@@ -149,7 +150,7 @@ public static class MinigameLayouts2
         wall.pos = Make.Go("Rubble", level, -3, -5).transform;
         Make.Sprite2D("Piece", wall.gameObject, -3, 3).AddComponent<BrokenPiece>();
 
-        var path = Make.Go("Path", level);
+        var path = Make.Go("Path", level, 0, 0, -5); // at the students' z (StudentSpawner)
         var code = path.AddComponent<SpawnCode>();
         var start = Point(code, 0, -6, 0);
         code.BlueDoor = Point(code, 1, 6, 2);
@@ -247,6 +248,7 @@ public static class MinigameLayouts2
         road.HitTheFloor = Make.Go("HitTheFloor", null);
 
         var sevan = Make.Sprite2D("Sevan", go, 0, -3, 1, 2);
+        sevan.GetComponent<BoxCollider2D>().isTrigger = true;
         sevan.AddComponent<Rigidbody2D>();
         sevan.AddComponent<AudioSource>();
         sevan.AddComponent<SevanMovement>();
@@ -257,6 +259,7 @@ public static class MinigameLayouts2
 
         var banana = new GameObject("Banana").AddComponent<Banana>();
         banana.DimondBanana = Make.Sprite2D("Fruit", banana.gameObject, 0, 0, 0.5f, 0.5f).transform;
+        banana.DimondBanana.GetComponent<BoxCollider2D>().isTrigger = true;
         banana.Decal = Make.Sprite2D("Shadow", banana.gameObject, 0, -8).transform;
         Make.Go("BananaSpawner", go, 0, 5).AddComponent<BananaSpawner>().obj = banana.gameObject;
 
