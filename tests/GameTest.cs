@@ -18,6 +18,7 @@ public abstract class GameTest : IDisposable
     {
         EngineHost.Reset();
         EngineHost.NameLayer(Make.UIBlock, "UI_block");
+        EngineHost.SeedRandom(1);
         Directory.CreateDirectory(dataPath);
         EngineHost.SetDataPath(dataPath);
     }

@@ -15,6 +15,8 @@ namespace UnityEngine
         public static void SetScreen(int w, int h) { Screen.Set(w, h); }
         public static void SetDataPath(string persistentDataPath) { Application.persistentPath = persistentDataPath; }
         public static void SetResourcesPath(string folder) { Engine.ResourcesPath = folder; }
+        // Random's sequence from a fixed seed, so a run repeats (Unity seeds it anew at each launch).
+        public static void SeedRandom(int seed) { Random.rng = new System.Random(seed); }
         // A project layer's name (Unity's Tags and Layers settings); kept through Reset.
         public static void NameLayer(int layer, string name) { LayerMask.layers[name] = layer; }
 
