@@ -13,11 +13,9 @@ public class Interactable : MonoBehaviour, IInteractable
     /// </summary>
     public void Interact()
     {
-        int[] eventIDs = interactionEvents;
-
-        for (int i = 0; i < eventIDs.Length; i++)
+        for (int i = 0; i < interactionEvents.Length; i++)
         {
-            EventManager.Get().ExecuteEvent(eventIDs[i]);
+            EventManager.Get().ExecuteEvent(interactionEvents[i]);
         }
     }
 

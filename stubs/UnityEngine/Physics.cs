@@ -6,7 +6,7 @@ namespace UnityEngine
     public struct Ray
     {
         Vector3 dir;
-        public Ray(Vector3 origin, Vector3 direction) : this() { this.origin = origin; dir = PhysMath.Unit(direction); }
+        public Ray(Vector3 origin, Vector3 direction) : this() { this.origin = origin; dir = direction.normalized; }
         public Vector3 origin { get; set; }
         public Vector3 direction { get { return dir; } }
         public Vector3 GetPoint(float distance) { return origin + dir * distance; }
@@ -109,16 +109,10 @@ namespace UnityEngine
         }
     }
 
-    // Vector and transform-chain helpers shared by the physics and camera files (needs only Vector3,
+    // Transform-chain helpers shared by the physics and camera files (needs only Vector3,
     // Quaternion * Vector3 and Transform local* / parent).
     internal static class PhysMath
     {
-        internal static Vector3 Unit(Vector3 v)
-        {
-            float m = (float)Math.Sqrt(Vector3.Dot(v, v));
-            return m > 1e-5f ? new Vector3(v.x / m, v.y / m, v.z / m) : new Vector3(0f, 0f, 0f);
-        }
-
         // Local point of t to world: applies scale, rotation and position of t and each parent.
         internal static Vector3 TransformPoint(Transform t, Vector3 p)
         {
