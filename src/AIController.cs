@@ -30,9 +30,11 @@ public class AIController : CharController {
     /// </summary>
     public void StartWander()
     {
-        // Uses whatever wanderData already holds and does nothing when it is null.
+        // Uses whatever wanderData already holds and does nothing when it is null. A wander
+        // already running is stopped first, so only one loop steers the character.
         if (c.data.wanderData != null)
         {
+            PauseWander();
             c.data.wanderData.isWandering = true;
             wanderCoroutine = StartCoroutine(Wander());
         }
@@ -162,6 +164,11 @@ public class AIController : CharController {
     {
         pausedLoop = loop;
         behavior = Behavior.GetBehavior(name);
+        if (behavior == null)
+            return;
+        // A behavior still running is stopped, so the two do not compete for the character.
+        if (behaviorCoroutine != null)
+            StopCoroutine(behaviorCoroutine);
         behaviorCoroutine = behavior.Behave(this, loop, true);
         StartCoroutine(behaviorCoroutine);
     }

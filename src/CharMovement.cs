@@ -241,8 +241,11 @@ public class CharMovement : MonoBehaviour
                 yield return new WaitForSeconds(0.5f);
         }
 
-        // Clears movementData once the move is over.
-        Stop();
+        // Clears movementData once the move is over, as Stop does, but leaves a turn that the
+        // arrival callback started running. (A new move from the callback has stopped this one.)
+        character.data.movementData = null;
+        if (navMeshAgent.enabled)
+            navMeshAgent.ResetPath();
     }
 
     /// <summary>

@@ -203,7 +203,7 @@ public class Character : MonoBehaviour
             name = character.data.name,
             iconPath = character.iconPath,
             activeDialogueName = character.data.activeDialogueName,
-            passiveDialogueNames = new List<string>(character.data.passiveDialogueNames)
+            passiveDialogueNames = new List<string>(character.data.passiveDialogueNames ?? new string[0])
         };
     }
 

@@ -264,6 +264,8 @@ public class CharacterManager : MonoBehaviour {
         if (GameManager.Get().currentLocation.locationName == locationName)
         {
             Character inst = InstantiateCharacter(schar, locationName, position, rotation);
+            if (inst == null)
+                return null;
             characters.Add(inst.data);
             return inst.data;
         }

@@ -10,10 +10,6 @@ public class DiaryIcon : MonoBehaviour
 
     private bool colorised;
 
-    /// <summary>
-    /// colorised is never cleared, so the icon stays clickable after it goes back to black and
-    /// white.
-    /// </summary>
     public void Colorize(bool color = true)
     {
         var img = GetComponent<UnityEngine.UI.Image>();
@@ -26,6 +22,7 @@ public class DiaryIcon : MonoBehaviour
         else
         {
             img.sprite = bnw;
+            colorised = false;
         }
     }
 

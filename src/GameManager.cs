@@ -428,13 +428,13 @@ public class GameManager : MonoBehaviour {
             ToggleGameUI(true);
             
             comic.gameObject.SetActive(false);
-        });
 
-        if (callBackData.currentComicCallback != null) {
-            StateEvent tempCall = callBackData.currentComicCallback;
-            callBackData.currentComicCallback = null;
-            tempCall();
-        }
+            if (callBackData.currentComicCallback != null) {
+                StateEvent tempCall = callBackData.currentComicCallback;
+                callBackData.currentComicCallback = null;
+                tempCall();
+            }
+        });
     }
     #endregion COMICS
     #region CUTSCENES
@@ -466,7 +466,7 @@ public class GameManager : MonoBehaviour {
         cutScene.GetComponent<CutScene>().StartCutScene(cutSceneIndex);
 
         gameStateData.gameState = GameState.CutScene;
-        gameStateData.name = this.name;
+        gameStateData.name = cutSceneIndex.ToString();
     }
 
     public void EndCutScene() {
@@ -499,7 +499,8 @@ public class GameManager : MonoBehaviour {
 
     public void OpenDialog(string dialogName, StateEvent callback, params SerializableCharacter[] _talkers) {
         OpenDialog(dialogName, _talkers);
-        callBackData.currentDialogCallback = callback;
+        if (gameStateData.isDialogueOn)
+            callBackData.currentDialogCallback = callback;
     }
 
     void StartDialog(Dialog dialogToStart, params SerializableCharacter[] _talkers) {
@@ -579,7 +580,7 @@ public class GameManager : MonoBehaviour {
             
             UnBlockPlayer();
 
-            if (gameStateData.gameState == GameState.Game) {
+            if (gameStateData.gameState == GameState.Splash) {
                 ToggleGameUI(true);
             }
             gameStateData.gameState = GameState.Game;
@@ -922,8 +923,11 @@ public class GameManager : MonoBehaviour {
     public void SaveGame(GameData game) {
         BinaryFormatter bf = new BinaryFormatter();
         FileStream file = File.Create(Application.persistentDataPath + "/TalesOfNeto.gd");
-        bf.Serialize(file, game);
-        file.Close();
+        try {
+            bf.Serialize(file, game);
+        } finally {
+            file.Close();
+        }
     }
 
     public void DeleteSave() {

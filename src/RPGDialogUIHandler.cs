@@ -540,10 +540,10 @@ public class RPGDialogUIHandler : MonoBehaviour
         {
             if (showMessageCoroutine == null)
             {
+                // Cleared first, so children that are again options keep their pending choice.
+                isWaitingToChoose = false;
                 // optionIdx indexes the current batch in the order passed to CreateOptions.
                 showMessageCoroutine = StartCoroutine(ShowMessage(openedDialog.GetChildMessages(currentMessages[optionIdx].id)));
-
-                isWaitingToChoose = false;
             }
         }
     }

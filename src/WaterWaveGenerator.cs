@@ -36,8 +36,7 @@ public class WaterWaveGenerator : MonoBehaviour {
             wave.GetComponent<SpriteRenderer>().color = new Color(1f, 1f, 1f, 0.5f);
             wave.GetComponent<SpriteRenderer>().sortingOrder = 1;
 
-            // Waves are never removed or destroyed, so this list and the children keep growing for
-            // as long as the object lives.
+            // UpdateWavesPoses removes each wave again once it has drifted past x = 10.
             waves.Add(wave);
 
             yield return new WaitForSecondsRealtime(1);
@@ -50,6 +49,11 @@ public class WaterWaveGenerator : MonoBehaviour {
                 // windDirection is not normalized, so its length multiplies waveMoveSpeed.
                 Vector2 moveDelta = windDirection * waveMoveSpeed * Time.deltaTime;
                 waves[i].transform.position = waves[i].transform.position + new Vector3(moveDelta.x, moveDelta.y, 0);
+                // As far right as the waves spawn left, the wave has crossed the water and goes.
+                if (waves[i].transform.position.x > 10) {
+                    Destroy(waves[i]);
+                    waves.RemoveAt(i--);
+                }
             }
 
             yield return new WaitForEndOfFrame();

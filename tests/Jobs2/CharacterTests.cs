@@ -28,6 +28,16 @@ public class CharacterTests : VillageTest
     }
 
     [Fact]
+    public void AnArrivalCallbackCanTurnTheCharacter()
+    {
+        StartInVillage();
+        CharMovement g = Grand.GetComponent<CharMovement>();
+        g.MoveTo(new Vector3(2, 0, 0), false, a => { g.Turn(new Vector3(0, 0, -1)); return true; });   // as TalkTo turns the talkers
+        EngineHost.Run(5);
+        Assert.True((Grand.transform.rotation * new Vector3(0, 0, 1)).z < -0.999f);   // facing south
+    }
+
+    [Fact]
     public void FollowTeleportTurnAndStop()
     {
         StartInVillage();
@@ -126,6 +136,29 @@ public class CharacterTests : VillageTest
             reached |= Near(Grand, points[0], 0.51f) || Near(Grand, points[1], 0.51f);
         }
         Assert.True(reached);
+    }
+
+    [Fact]
+    public void AWanderOrBehaviorStartedAgainReplacesTheRunningOne()
+    {
+        StartInVillage();
+        AIController ai = Grand.GetComponent<AIController>();
+        Vector3 start = Grand.transform.position;
+        ai.StartWander(start, 2);
+        ai.StartWander(start, 2);
+        ai.StopWander();
+        Grand.GetComponent<CharMovement>().Stop();
+        EngineHost.Run(65);                                      // a wander round gives up a move after 60 s
+        Assert.True(Near(Grand, start, 0.01f));
+
+        // Test_Patrol: walk 3 east, wave 1 s, a dance at 0% chance, idle 1 s, walk back.
+        Animator anim = Grand.GetComponent<Animator>();
+        bool waved = false;
+        ai.StartBehavior("Test_Patrol", true);
+        RunUntil(() => (waved |= anim.GetCurrentAnimatorStateInfo(0).IsName("Wave")) && anim.GetCurrentAnimatorStateInfo(0).IsName("Idle"), 4);
+        EngineHost.Run(0.8f);                                    // near the end of the loop's idle
+        ai.StartBehavior("Test_Patrol", false);                  // from here: 3 more east and back
+        RunUntil(() => Near(Grand, start + new Vector3(6, 0, 0)), 3);
     }
 
     [Fact]

@@ -85,6 +85,38 @@ public class DialogTests : VillageTest
     }
 
     [Fact]
+    public void OptionsWhoseChildIsAgainOptionsKeepTheChoicePending()
+    {
+        StartInVillage();
+        MessageData M(int id, params int[] children)
+        {
+            var m = new MessageData { id = id, isRoot = id == 1, listenerIndex = 1, childMessageIDs = children.ToList() };
+            m.localizedTexts.Add(new LocalizedText(Language.English, "m" + id));
+            return m;
+        }
+        // 1 > options 2 and 3; 2 > options 4 and 5.
+        var nested = new Dialog { name = "Nested", isBubbled = true, messages = new[] { M(1, 2, 3), M(2, 4, 5), M(3), M(4), M(5) } };
+        D.OpenDialog(nested, CharacterManager.LoadCharacter("Sevan"), CharacterManager.LoadCharacter("Grand"));
+        EngineHost.Run(1.2f);
+        Press("Btn_DialogNext");
+        Press("Btn_Option", 1);
+        Assert.Equal(new[] { "M4", "M5" }, Options);
+        Press("Btn_DialogNext");                                 // no skipping the second choice
+        Assert.Equal(new[] { "M4", "M5" }, Options);
+        Assert.True(D.optionBox_UI.activeSelf);
+    }
+
+    [Fact]
+    public void AnActiveDialogueOpensWithoutPassiveNames()
+    {
+        StartInVillage();
+        Grand.data.activeDialogueName = "CS_01";
+        Grand.data.passiveDialogueNames = null;
+        Assert.True(Grand.TalkTo(Sevan));
+        Assert.Equal("CS_01", Gm.gameStateData.dialogData.name);
+    }
+
+    [Fact]
     public void DialogEndReleasesTheTalkersAndRestartsWandering()
     {
         StartInVillage();

@@ -42,8 +42,9 @@ public class ComicTest : Jobs3Test
         Assert.Equal(new[] { -1920f, -1920, 0, 0 }, Shown().Select(i => (float)System.Math.Round(X(i))));
         Assert.True(Comic.closeButton.activeSelf);
         Press("Btn_ComicClose");
-        Assert.True(ended);
-        RunUntil(() => !Gm.comic.gameObject.activeSelf);
+        Assert.False(ended);                                     // the callback waits for the fade
+        RunUntil(() => ended);
+        Assert.False(Gm.comic.gameObject.activeSelf);
         Assert.Equal(GameState.Game, Gm.gameStateData.gameState);
         Assert.True(Gm.ui.gameObject.activeSelf);
         Assert.Empty(Shown());

@@ -8,7 +8,7 @@ public class SplashTest : Jobs3Test
     [Fact]
     public void TheSplashOfTheLanguageShowsAndClosingItRunsItsCallback()
     {
-        Launch("Btn_Armenian");
+        Launch("Btn_Armenian", true);
         bool closed = false;
 
         Gm.OpenSplash(0, () => closed = true);
@@ -22,5 +22,6 @@ public class SplashTest : Jobs3Test
         Assert.False(Gm.splashUI.parent.gameObject.activeSelf);
         Assert.Null(Gm.splashUI.GetComponent<Image>().sprite);
         Assert.Equal(GameState.Game, Gm.gameStateData.gameState);
+        Assert.True(Gm.ui.gameObject.activeSelf);
     }
 }

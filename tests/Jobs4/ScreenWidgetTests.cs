@@ -63,6 +63,8 @@ public class ScreenWidgetTests : GameTest
         Assert.Equal(3, waves.Length);
         Assert.All(waves, w => Assert.Contains(w.sprite, sea.waterWaveSprites));
         Assert.InRange(waves[0].transform.position.x, -6, -4);
+        EngineHost.Run(30);                                      // each wave goes once past x = 10
+        Assert.InRange(sea.GetComponentsInChildren<SpriteRenderer>().Length, 9, 11);
         // Two frames a second, from the second on, wrapping after the fourth (Images/Girl_Walk holds four).
         Assert.Equal(new[] { "Girl_Walk_1", "Girl_Walk_2", "Girl_Walk_3", "Girl_Walk_0", "Girl_Walk_1" }, frames);
         Assert.Equal(0.75f, canvas.transform.localScale.x, 3);
