@@ -32,6 +32,8 @@ public class FishingTests : MinigameTest1
         Start();
         Catch();
         Assert.True(m.draggingItem.activeSelf);
+        EngineHost.Step();
+        Assert.False(m.trashManager.GetComponent<TrashManager>().Trashes[0].activeSelf); // on the hook, not back in the sea
         Click(Bucket);
         Assert.Equal(1, Bucket.numOfTrashes);
         RunUntil(() => ended);
@@ -46,6 +48,7 @@ public class FishingTests : MinigameTest1
         Drag(At(m.draggingItem), At(Bucket));
         RunUntil(() => !Sorting, 2);
         Assert.Equal(0, Bucket.numOfTrashes);
+        EngineHost.Step(); // the trash thrown back swims again
 
         Catch();
         EngineHost.Run(2.5f);

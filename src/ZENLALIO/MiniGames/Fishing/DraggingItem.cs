@@ -218,6 +218,8 @@ namespace ZENLALIO.MiniGames.Fishing
 
                     isThrowingToWater = false;
                     transform.position = startPos;
+                    // A trash thrown back goes back to the hidden pool, to be launched again.
+                    FishingManager.Get().trashManager.GetComponent<TrashManager>().TrashDroppedIntoSea(id);
                     gameObject.SetActive(false);
                     break;
                 }

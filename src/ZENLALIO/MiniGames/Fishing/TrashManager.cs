@@ -106,6 +106,8 @@ namespace ZENLALIO.MiniGames.Fishing
             {
                 if(Trashes[i].GetComponent<Trash>().id == trashId)
                 {
+                    // A hooked trash counts as caught until it is thrown back, so it is not relaunched.
+                    catchedTrashIndices.Add(i);
                     visibleTrashIndices.Remove(i);
                     Trashes[i].GetComponent<Trash>().OnCatched();
                     Trashes[i].SetActive(false);
@@ -120,8 +122,7 @@ namespace ZENLALIO.MiniGames.Fishing
             {
                 if (Trashes[i].GetComponent<Trash>().id == trashId)
                 {
-                    // A trash in a bucket is counted as caught, so it is not relaunched.
-                    catchedTrashIndices.Add(i);
+                    // A trash in a bucket stays caught (since TrashCatched), so it is not relaunched.
                     visibleTrashIndices.Remove(i);
                     Trashes[i].SetActive(false);
                     return;
