@@ -35,7 +35,7 @@ public class UniversityTest : MinigameTest1
         return Students.All(o => o == s || Vector2.Distance(o.transform.position, s.transform.position) > 1);
     }
 
-    static Vector2 Below { get { return At(new Vector3(0, -4, 0)); } }
+    static Vector2 Below { get { return At(new Vector3(8, -4, 0)); } }
 
     [Fact]
     public void ThePlayerDragsGiftedStudentsToTheDropTargetUntilTheClockEndsIt()
@@ -95,16 +95,24 @@ public class UniversityTest : MinigameTest1
         }
     }
 
+    /// <summary>Slow students: the 1-5 s item timer runs out during the run back.</summary>
     [Fact]
     public void OnlyAGiftedStudentCanBeDraggedAndOneDroppedOffTargetRunsBack()
     {
-        Open(level => level.GetComponentInChildren<GameRules>().CriticalGiftNum = 99);
+        Open(level =>
+        {
+            level.GetComponentInChildren<GameRules>().CriticalGiftNum = 99;
+            level.GetComponentInChildren<GameRules>().GameLength = new Vector2(1, 0);
+            var spawner = level.GetComponentInChildren<StudentSpawner>();
+            spawner.SpawnInterval = new Vector2(4, 5);
+            spawner.SpawnList[0].GetComponent<StudentController>().StartSpeed = 0.1f;
+        });
         var first = Students.Single();
         Drag(At(first), Below);
         Assert.True(first.transform.position.y > -3);
 
         StudentController s = null;
-        RunUntil(() => (s = Students.Where(Gifted).FirstOrDefault(Alone)) != null, 8);
+        RunUntil(() => (s = Students.Where(Gifted).FirstOrDefault(Alone)) != null, 12);
         var from = s.transform.position;
         EngineHost.MouseDown(At(s));
         EngineHost.Step();
@@ -112,7 +120,21 @@ public class UniversityTest : MinigameTest1
         EngineHost.Step();
         Assert.Equal(-4, s.transform.position.y, 3);
         EngineHost.MouseUp(Below);
-        RunUntil(() => Vector3.Distance(s.transform.position, from) < 0.5f, 3);
+        RunUntil(() => Vector3.Distance(s.transform.position, from) < 0.5f, 8);
+    }
+
+    [Fact]
+    public void AStudentWithNoWayToItsDoorBreaksNothing()
+    {
+        Open(level =>
+        {
+            var path = level.GetComponentInChildren<SpawnCode>();
+            path.RedDoor.Connections.Clear();
+            path.obj[0].Connections.Remove(path.RedDoor);
+        });
+        RunUntil(() => Students.Any(s => s.EndWP == 2), 5);
+        EngineHost.Run(1);
+        Assert.DoesNotContain(EngineHost.Log, l => l.StartsWith("Exception"));
     }
 
     [Fact]

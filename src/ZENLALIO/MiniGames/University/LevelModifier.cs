@@ -32,9 +32,8 @@ using UnityEngine;
             if (canSeekAndDestroy) {
                 if (tmr >= TimeInterval) {
                     if (ToActive.Count > 0) {
-                        // The integer upper bound is exclusive, so the last item is not picked
-                        // while more than one remain; with one item left, index 0 is used.
-                        ind = Random.Range (0, ToActive.Count - 1);
+                        // The integer upper bound is exclusive, so Count covers every item.
+                        ind = Random.Range (0, ToActive.Count);
                         ToActive [ind].SetActive (true);
                         ToActive.Remove (ToActive [ind]);
                     } 

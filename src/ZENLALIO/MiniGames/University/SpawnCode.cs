@@ -38,7 +38,7 @@ using UnityEngine;
         {
             for (int i = 0; i < obj.Count; i++)
             {
-                if (obj[i].gameObject != null)
+                if (obj[i] != null)
                 {
                     // DestroyImmediate is used so that this also works outside play mode.
                     DestroyImmediate(obj[i].gameObject);
@@ -85,6 +85,7 @@ using UnityEngine;
             s++;
             // A copy is taken because From can be curr, which is cleared and refilled below.
             List<Waypoint> CopyOf = new List<Waypoint>(From);
+            bool reached = false;
 
             curr.Clear();
 
@@ -106,6 +107,7 @@ using UnityEngine;
                         // still at infinity counts as zero.
                         if (float.IsInfinity(CopyOf[i].Connections[j].Distance))
                         {
+                            reached = true;
                             CopyOf[i].Connections[j].Distance = float.IsInfinity(CopyOf[i].Distance) ? Mathf.Abs(Vector3.Distance(CopyOf[i].Connections[j].transform.position, CopyOf[i].transform.position)) : CopyOf[i].Distance + Mathf.Abs(Vector3.Distance(CopyOf[i].Connections[j].transform.position, CopyOf[i].transform.position));
                         }
                         else
@@ -126,9 +128,10 @@ using UnityEngine;
 
             }
 
-            // The search recurses until a frontier contains To; if To cannot be reached, the
-            // recursion does not end.
-            Path(curr, To, f);
+            // The search recurses until a frontier contains To; once a round reaches no new
+            // point, To cannot be reached and the path is left empty.
+            if (reached)
+                Path(curr, To, f);
         }
 
         /// <summary>

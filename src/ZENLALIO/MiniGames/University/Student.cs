@@ -57,6 +57,7 @@ using UnityEngine;
 
                     // With 4 targets the index goes 0,1,2,3,2,1,0,1 and so on.
                     if (targetID >= Targets.Count - 1) {
+                        targetID = Targets.Count - 1;
                         ping = false;
                     }
                     if (targetID <= 0) {

@@ -130,7 +130,6 @@ namespace ZENLALIO.MiniGames.University
         {
             
             CanMove = true;
-            canChangeState = true;
             returning = true;
             targetID = f;
             speed = StartSpeed * 20;
@@ -144,11 +143,12 @@ namespace ZENLALIO.MiniGames.University
 
         void Update()
         {
-            // mTime is a whole number from 1 to 5 seconds. After it the item is picked up, and the
-            // timer resets, so SetItem repeats every mTime seconds.
+            // mTime is a whole number from 1 to 5 seconds. After it the item is picked up once;
+            // later rounds leave the item, speed and sound alone.
             if (timer >= mTime)
             {
-                SetItem(currItem);
+                if (canChangeState)
+                    SetItem(currItem);
                 timer = 0;
                 canChangeState = false;
             }
@@ -181,7 +181,7 @@ namespace ZENLALIO.MiniGames.University
                 {
                     cTarg = DraggedPos;
                 }
-                else
+                else if (Targets.Count > 0)
                 {
                     cTarg = Targets[targetID % Targets.Count].transform.position;
                 }
@@ -246,8 +246,9 @@ namespace ZENLALIO.MiniGames.University
                             speed = hasGift ? StartSpeed * 2 : StartSpeed;
                             returning = false;
                         }
-                        // Step to the next waypoint, turning back at either end of the path
-                        if (ping == true)
+                        // Otherwise step to the next waypoint, turning back at either end of the
+                        // path; a return ends heading for the waypoint Dropped restored.
+                        else if (ping == true)
                         {
                             // Ping-pong over the path: with 4 waypoints the index runs
                             // 0,1,2,3,2,1,0,1...
