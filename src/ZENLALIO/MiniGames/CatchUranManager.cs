@@ -29,10 +29,8 @@ namespace ZENLALIO.MiniGames {
             FixCameraAspectRatio();
             StartCoroutine(Skip());
 
-            // Screen.width and Screen.height are ints, so this division truncates: 1920/1080 gives
-            // 1, which is below 1.78, so the first branch runs for 16:9 screens too. The width is
-            // then used as it stands.
-            if (Screen.width / Screen.height < 16f / 9f) {
+            // Screens narrower than 16:9 use their own width; wider ones are capped at 16:9.
+            if ((float)Screen.width / Screen.height < 16f / 9f) {
                 cameraHalfWidth = Camera.orthographicSize * Screen.width / Screen.height;
             } else {
                 cameraHalfWidth = Camera.orthographicSize * 16f / 9f;

@@ -86,8 +86,7 @@ namespace ZENLALIO.MiniGames.CatchUran {
         }
 
         IEnumerator StopGround() {
-            // groundSpeed is not set to the curve's final value after the loop, so the last value
-            // sampled stays in place.
+            // After the loop groundSpeed takes the curve's final value, not the last one sampled.
             float startTime = Time.time, gsDur = endGroundSpeedCurve.keys[endGroundSpeedCurve.length - 1].time;
             float startGroundSpeed = M.groundSpeed;
 
@@ -96,6 +95,7 @@ namespace ZENLALIO.MiniGames.CatchUran {
                 M.groundSpeed = startGroundSpeed * endGroundSpeedCurve.Evaluate(Time.time - startTime);
                 yield return new WaitForEndOfFrame();
             }
+            M.groundSpeed = startGroundSpeed * endGroundSpeedCurve.Evaluate(gsDur);
         }
         IEnumerator Portal() {
             portal.gameObject.SetActive(true);

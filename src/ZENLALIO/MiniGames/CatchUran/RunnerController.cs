@@ -138,9 +138,12 @@ namespace ZENLALIO.MiniGames.CatchUran {
             if (fallBack == null) {
                 fallBack = FallBack();
                 StartCoroutine(fallBack);
+                if (GameManager.Get().settings.soundOn) {
+                    hit.Play();
+                }
             } else {
-                // The hit sound plays only in this branch, that is, when an earlier fall-back is
-                // already in its return phase.
+                // The hit sound plays with each fall-back started, here when an earlier fall-back
+                // is already in its return phase.
                 if (!fallBackStatus) {
                     StopCoroutine(fallBack);
                     fallBack = FallBack();

@@ -117,8 +117,8 @@ namespace ZENLALIO.MiniGames.Fishing {
                 }
 
                 // Speed in units per second; for example, moving 0.05 units in a 0.02 s frame
-                // gives 2.5.
-                float speed = deltaPos.magnitude * (1f / Time.deltaTime);
+                // gives 2.5. A frame with no time passing (paused) counts as still.
+                float speed = Time.deltaTime > 0f ? deltaPos.magnitude * (1f / Time.deltaTime) : 0f;
 
                 // Faster motion spawns ripples more often; with start 2 and delta -0.1, a speed of
                 // 10 gives a 1 s gap.
