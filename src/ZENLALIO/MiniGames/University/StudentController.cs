@@ -130,6 +130,7 @@ namespace ZENLALIO.MiniGames.University
         {
             
             CanMove = true;
+            canChangeState = true;
             returning = true;
             targetID = f;
             speed = StartSpeed * 20;
@@ -147,7 +148,7 @@ namespace ZENLALIO.MiniGames.University
             // later rounds leave the item, speed and sound alone.
             if (timer >= mTime)
             {
-                if (canChangeState)
+                if (!hasGift)
                     SetItem(currItem);
                 timer = 0;
                 canChangeState = false;
