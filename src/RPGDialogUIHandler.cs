@@ -527,8 +527,9 @@ public class RPGDialogUIHandler : MonoBehaviour
                 if (!isWaitingToChoose)
                 {
                     // Advances from the first message of the batch, which is the only one when a
-                    // single message is shown.
-                    showMessageCoroutine = StartCoroutine(ShowMessage(openedDialog.GetChildMessages(currentMessages[0].id)));
+                    // single message is shown. A later batch runs through at once, so its handle is
+                    // not kept; it would replace that of a dialog opened as this one ends.
+                    StartCoroutine(ShowMessage(openedDialog.GetChildMessages(currentMessages[0].id)));
                 }
             }
         }
@@ -543,7 +544,7 @@ public class RPGDialogUIHandler : MonoBehaviour
                 // Cleared first, so children that are again options keep their pending choice.
                 isWaitingToChoose = false;
                 // optionIdx indexes the current batch in the order passed to CreateOptions.
-                showMessageCoroutine = StartCoroutine(ShowMessage(openedDialog.GetChildMessages(currentMessages[optionIdx].id)));
+                StartCoroutine(ShowMessage(openedDialog.GetChildMessages(currentMessages[optionIdx].id)));
             }
         }
     }

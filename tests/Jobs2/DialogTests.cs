@@ -85,6 +85,21 @@ public class DialogTests : VillageTest
     }
 
     [Fact]
+    public void ADialogOpenedAtTheEndOfAnotherDropsTapsDuringItsSlideIn()
+    {
+        StartInVillage();
+        OpenAsTheStoryDoes("MG_01", () => OpenAsTheStoryDoes("CS_01"));   // as MG_01 runs event 4
+        EngineHost.Run(1.2f);
+        Press("Btn_DialogNext");
+        Press("Btn_DialogNext");                                 // MG_01 ends: CS_01 slides in
+        Press("Btn_DialogNext");                                 // dropped
+        EngineHost.Run(1.2f);
+        Assert.Equal("CS_01 1", Shown);
+        Press("Btn_DialogNext");
+        Assert.Equal(new[] { "CS_01 2", "CS_01 3" }, Options);
+    }
+
+    [Fact]
     public void OptionsWhoseChildIsAgainOptionsKeepTheChoicePending()
     {
         StartInVillage();
