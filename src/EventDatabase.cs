@@ -39,10 +39,10 @@ public static class EventDatabase
                                     GameManager.Get().OpenSplash(1, delegate
                                     {
                                         DynamicObjectManager.Get().GetObject("SevanFishing").Modify(1);
-                                        Transform l = GameManager.Get().GetMark("SevanStartPosition");
+                                        Transform sevanPosition = GameManager.Get().GetMark("SevanStartPosition");
                                         // Sevan is added at the current location once fishing
                                         // ends. Until then, SevanFishing stands in for Sevan.
-                                        CharacterManager.Get().AddCharacter("Sevan", GameManager.Get().currentLocation.locationName, l.position, l.rotation);
+                                        CharacterManager.Get().AddCharacter("Sevan", GameManager.Get().currentLocation.locationName, sevanPosition.position, sevanPosition.rotation);
 
                                         Player.GetPlayer().data.questList.Check("Fishing");
                                         GameManager.Get().diaryNotification.Notify();
@@ -420,8 +420,8 @@ public static class EventDatabase
                             Transform spawn = GameManager.Get().GetMark("UranSpawnPoint");
                             // Uran is added to "Level_1" by name, not to currentLocation. The
                             // returned data's instance is used to follow the player.
-                            Character.Data D = CharacterManager.Get().AddCharacter("Uran", "Level_1", spawn.position, spawn.rotation);
-                            D.instance.GetComponent<CharMovement>().Follow(Player.GetPlayer().transform);
+                            Character.Data uranData = CharacterManager.Get().AddCharacter("Uran", "Level_1", spawn.position, spawn.rotation);
+                            uranData.instance.GetComponent<CharMovement>().Follow(Player.GetPlayer().transform);
                             GameManager.Get().OpenDialog("CS_10", delegate
                             {
                                 GameManager.Get().OpenDialog("CS_11", delegate
@@ -788,17 +788,17 @@ public static class EventDatabase
             // Without it, a fresh save would throw on the dictionary lookup.
             EventManager.Get().ExecuteEvent(29);
 
-            Character.Data D = Player.GetPlayer().GetComponent<Character>().data;
+            Character.Data playerData = Player.GetPlayer().GetComponent<Character>().data;
 
             if(DynamicObject.GetDynamicObject("Crystal_0").data.mod == 0)
             {
                 // A crystal is only placed when the player holds one, so these events never push
                 // the count below zero. With an empty hand, clicking an empty pedestal does
                 // nothing and makes no sound.
-                if((int)D.memory["CrystalCount"] > 0)
+                if((int)playerData.memory["CrystalCount"] > 0)
                 {
                     DynamicObject.GetDynamicObject("Crystal_0").Modify(1);
-                    D.memory["CrystalCount"] = (int)D.memory["CrystalCount"] - 1;
+                    playerData.memory["CrystalCount"] = (int)playerData.memory["CrystalCount"] - 1;
                     AudioManager.Get().Play(Resources.Load<AudioClip>("Audio/Crystal_Put"));
                 }
             }
@@ -807,7 +807,7 @@ public static class EventDatabase
                 // Any pedestal whose mod is not 0 is treated as filled: the crystal goes back to
                 // the player's count.
                 DynamicObject.GetDynamicObject("Crystal_0").Modify(0);
-                D.memory["CrystalCount"] = (int)D.memory["CrystalCount"] + 1;
+                playerData.memory["CrystalCount"] = (int)playerData.memory["CrystalCount"] + 1;
                 AudioManager.Get().Play(Resources.Load<AudioClip>("Audio/Crystal_Pick"));
             }
 
@@ -821,21 +821,21 @@ public static class EventDatabase
             // Same put-or-pick toggle as pedestal 1, but on Crystal_1.
             EventManager.Get().ExecuteEvent(29);
 
-            Character.Data D = Player.GetPlayer().GetComponent<Character>().data;
+            Character.Data playerData = Player.GetPlayer().GetComponent<Character>().data;
 
             if (DynamicObject.GetDynamicObject("Crystal_1").data.mod == 0)
             {
-                if ((int)D.memory["CrystalCount"] > 0)
+                if ((int)playerData.memory["CrystalCount"] > 0)
                 {
                     DynamicObject.GetDynamicObject("Crystal_1").Modify(1);
-                    D.memory["CrystalCount"] = (int)D.memory["CrystalCount"] - 1;
+                    playerData.memory["CrystalCount"] = (int)playerData.memory["CrystalCount"] - 1;
                     AudioManager.Get().Play(Resources.Load<AudioClip>("Audio/Crystal_Put"));
                 }
             }
             else
             {
                 DynamicObject.GetDynamicObject("Crystal_1").Modify(0);
-                D.memory["CrystalCount"] = (int)D.memory["CrystalCount"] + 1;
+                playerData.memory["CrystalCount"] = (int)playerData.memory["CrystalCount"] + 1;
                 AudioManager.Get().Play(Resources.Load<AudioClip>("Audio/Crystal_Pick"));
             }
 
@@ -848,21 +848,21 @@ public static class EventDatabase
             // Same put-or-pick toggle as pedestal 1, but on Crystal_2.
             EventManager.Get().ExecuteEvent(29);
 
-            Character.Data D = Player.GetPlayer().GetComponent<Character>().data;
+            Character.Data playerData = Player.GetPlayer().GetComponent<Character>().data;
 
             if (DynamicObject.GetDynamicObject("Crystal_2").data.mod == 0)
             {
-                if ((int)D.memory["CrystalCount"] > 0)
+                if ((int)playerData.memory["CrystalCount"] > 0)
                 {
                     DynamicObject.GetDynamicObject("Crystal_2").Modify(1);
-                    D.memory["CrystalCount"] = (int)D.memory["CrystalCount"] - 1;
+                    playerData.memory["CrystalCount"] = (int)playerData.memory["CrystalCount"] - 1;
                     AudioManager.Get().Play(Resources.Load<AudioClip>("Audio/Crystal_Put"));
                 }
             }
             else
             {
                 DynamicObject.GetDynamicObject("Crystal_2").Modify(0);
-                D.memory["CrystalCount"] = (int)D.memory["CrystalCount"] + 1;
+                playerData.memory["CrystalCount"] = (int)playerData.memory["CrystalCount"] + 1;
                 AudioManager.Get().Play(Resources.Load<AudioClip>("Audio/Crystal_Pick"));
             }
 
@@ -871,29 +871,30 @@ public static class EventDatabase
 
         // Check Crystals
         new GameEvent(33,delegate(object[] args) {
-            int a = DynamicObject.GetDynamicObject("Crystal_0").data.mod;
-            int b = DynamicObject.GetDynamicObject("Crystal_1").data.mod * 2;
-            int c = DynamicObject.GetDynamicObject("Crystal_2").data.mod * 4;
+            int crystal0 = DynamicObject.GetDynamicObject("Crystal_0").data.mod;
+            int crystal1 = DynamicObject.GetDynamicObject("Crystal_1").data.mod * 2;
+            int crystal2 = DynamicObject.GetDynamicObject("Crystal_2").data.mod * 4;
             // Each pedestal contributes one bit: Crystal_0 is bit 1, Crystal_1 is bit 2 and
             // Crystal_2 is bit 4. This only works while each mod is 0 or 1, which is all events 30
-            // to 32 ever set. For example, with crystals on pedestals 0 and 2, a|b|c is 1|0|4 = 5.
+            // to 32 ever set. For example, with crystals on pedestals 0 and 2,
+            // crystal0|crystal1|crystal2 is 1|0|4 = 5.
             // The value is 7 only when all three are placed.
-            if ((a | b | c) == 7)
+            if ((crystal0 | crystal1 | crystal2) == 7)
             {
-                Character.Data D = Player.GetPlayer().GetComponent<Character>().data;
-                if(!D.memory.ContainsKey("TalkedAboutCrystals"))
+                Character.Data playerData = Player.GetPlayer().GetComponent<Character>().data;
+                if(!playerData.memory.ContainsKey("TalkedAboutCrystals"))
                 {
                     GameManager.Get().OpenDialog("CS_20_7", new SerializableCharacter[2] { CharacterManager.LoadCharacter("Sevan"), CharacterManager.LoadCharacter("MrNoOne") });
                     // Only the presence of this key matters; its value is never read. Once the key
                     // is set, later full sets open no dialogue, so CS_20_7 plays once per save.
-                    D.memory.Add("TalkedAboutCrystals", true);
+                    playerData.memory.Add("TalkedAboutCrystals", true);
                 }
             }
 
             // The portal gets the combined mask on every check, not just at 7. HallPortal
             // therefore needs a modification for each value from 0 to 7, one for every mix of
             // placed crystals.
-            DynamicObject.GetDynamicObject("HallPortal").Modify(a | b | c);
+            DynamicObject.GetDynamicObject("HallPortal").Modify(crystal0 | crystal1 | crystal2);
             GameManager.Get().AutoSave();
         }),
 
@@ -902,9 +903,9 @@ public static class EventDatabase
                 // Event 29 is called first for the same reason as above.
                 EventManager.Get().ExecuteEvent(29);
 
-                Character.Data D = Player.GetPlayer().GetComponent<Character>().data;
+                Character.Data playerData = Player.GetPlayer().GetComponent<Character>().data;
 
-                D.memory["CrystalCount"] = (int)D.memory["CrystalCount"] + 1;
+                playerData.memory["CrystalCount"] = (int)playerData.memory["CrystalCount"] + 1;
                 AudioManager.Get().Play(Resources.Load<AudioClip>("Audio/Crystal_Pick"));
                 GameManager.Get().AutoSave();
         }),
@@ -979,16 +980,16 @@ public static class EventDatabase
         new GameEvent(43,delegate(object[] args) {
             // Trigger 12 is disarmed at once, so the ending sequence cannot start twice.
             TriggerManager.Get().GetTriggerByID(12).data.eventIDIndexes = new int[0];
-            CharMovement pl = Player.GetPlayer().GetComponent<CharMovement>();
+            CharMovement playerMovement = Player.GetPlayer().GetComponent<CharMovement>();
             // The player's movement is stopped before the cutscene, and again at 863 after the
             // first dialogue and the delay.
-            pl.Stop();
+            playerMovement.Stop();
             Transform professor = GameManager.Get().GetMark("ProffesorPositionEnd");
             CharacterManager.Get().AddCharacter("Priest Helper", GameManager.Get().currentLocation.locationName, professor.position, professor.rotation);
             GameManager.Get().OpenDialog("CS_19_0", delegate {
                 EventManager.Get().ExecuteEventDelayed(new EventFunction(a =>
                 {
-                    pl.Stop();
+                    playerMovement.Stop();
                     GameManager.Get().OpenDialog("CS_19_clap", delegate {
                         Character.GetCharacter("Priest Helper").GetComponent<CharMovement>().MoveTo(GameManager.Get().GetMark("PriestStand").position,false,delegate (object[] f) {
                             return Character.GetCharacter("Priest Helper").TalkTo(Player.GetPlayer().GetComponent<Character>(), "CS_21_0", delegate {
