@@ -44,7 +44,7 @@ public class RPGDialogUIHandler : MonoBehaviour
     public Text NoText;
 
     public List<LanguagePref> PrefLanguages = new List<LanguagePref>();
-    LanguagePref CurrLPref;
+    LanguagePref currentLanguagePref;
 
 
     public float imageMoveTime = 1f;
@@ -127,8 +127,8 @@ public class RPGDialogUIHandler : MonoBehaviour
 
     /// <summary>
     /// Language styling is applied before the null check, so it happens even when no dialog opens;
-    /// if no preference matches the current language, CurrLPref keeps its previous value or stays
-    /// null.
+    /// if no preference matches the current language, currentLanguagePref keeps its previous value
+    /// or stays null.
     /// </summary>
     public bool OpenDialog(Dialog dialogToOpen, params SerializableCharacter[] _speakers)
     {
@@ -136,18 +136,18 @@ public class RPGDialogUIHandler : MonoBehaviour
         {
             if(PrefLanguages[i].language== GameManager.Get().settings.language)
             {
-                CurrLPref = PrefLanguages[i];
+                currentLanguagePref = PrefLanguages[i];
             }
         }
 
-        YesText.text = CurrLPref.ConfirmText;
-        NoText.text = CurrLPref.RejectText;
+        YesText.text = currentLanguagePref.ConfirmText;
+        NoText.text = currentLanguagePref.RejectText;
 
         foreach (Text text in textNodes)
         {
-            text.font = CurrLPref.font;
-            text.lineSpacing = CurrLPref.LineSpacing;
-            text.fontSize = CurrLPref.FontSize;
+            text.font = currentLanguagePref.font;
+            text.lineSpacing = currentLanguagePref.LineSpacing;
+            text.fontSize = currentLanguagePref.FontSize;
         }
 
         // Cleared so the first message batch animates in from nothing instead of comparing against
@@ -240,12 +240,12 @@ public class RPGDialogUIHandler : MonoBehaviour
                 talkerLeft_UI.gameObject.SetActive(false);
                 talkerRight_UI.gameObject.SetActive(false);
 
-                string[] msges = new string[messages.Length];
+                string[] optionTexts = new string[messages.Length];
                 for (int i = 0; i < messages.Length; i++)
                 {
-                    msges[i] = messages[i].GetLocalizedText(GameManager.Get().settings.language).text;
+                    optionTexts[i] = messages[i].GetLocalizedText(GameManager.Get().settings.language).text;
                 }
-                optionBox_UI.GetComponent<RPGOptionBox>().CreateOptions(msges, messages[0].isLeft);
+                optionBox_UI.GetComponent<RPGOptionBox>().CreateOptions(optionTexts, messages[0].isLeft);
             }
         }
 
@@ -350,14 +350,12 @@ public class RPGDialogUIHandler : MonoBehaviour
         // screen.
         if (newLeftIdx != -1 && oldLeftIdx != newLeftIdx)
         {
-            Sprite sprt = Binary.LoadSpriteFromResources(speakers[newLeftIdx].iconPath);
-            talkerLeft_UI.sprite = sprt;
+            talkerLeft_UI.sprite = Binary.LoadSpriteFromResources(speakers[newLeftIdx].iconPath);
             talkerLeft_UI.SetNativeSize();
         }
         if (newRightIdx != -1 && oldRightIdx != newRightIdx)
         {
-            Sprite sprt = Binary.LoadSpriteFromResources(speakers[newRightIdx].iconPath);
-            talkerRight_UI.sprite = sprt;
+            talkerRight_UI.sprite = Binary.LoadSpriteFromResources(speakers[newRightIdx].iconPath);
             talkerRight_UI.SetNativeSize();
         }
 
@@ -447,14 +445,12 @@ public class RPGDialogUIHandler : MonoBehaviour
 
         if (newLeftIdx != -1 && oldLeftIdx != newLeftIdx)
         {
-            Sprite sprt = Binary.LoadSpriteFromResources(speakers[newLeftIdx].iconPath);
-            talkerLeft_UI.sprite = sprt;
+            talkerLeft_UI.sprite = Binary.LoadSpriteFromResources(speakers[newLeftIdx].iconPath);
             talkerLeft_UI.SetNativeSize();
         }
         if (newRightIdx != -1 && oldRightIdx != newRightIdx)
         {
-            Sprite sprt = Binary.LoadSpriteFromResources(speakers[newRightIdx].iconPath);
-            talkerRight_UI.sprite = sprt;
+            talkerRight_UI.sprite = Binary.LoadSpriteFromResources(speakers[newRightIdx].iconPath);
             talkerRight_UI.SetNativeSize();
         }
 

@@ -26,14 +26,14 @@ public class RPGOptionBox : MonoBehaviour {
      /// Option objects are instantiated anew on every call; width and height are totalled but not
      /// applied.
      /// </summary>
-     public void CreateOptions(string[] msges, bool isLeft)
+     public void CreateOptions(string[] optionTexts, bool isLeft)
     {
         isLeftOption = isLeft;
 
-        messages = msges;
+        messages = optionTexts;
 
         selectedOptionIdx = -1;
-        optionGameObjects = new GameObject[msges.Length];
+        optionGameObjects = new GameObject[optionTexts.Length];
 
         yesConfirmButton.SetActive(false);
         noConfirmButton.SetActive(false);
@@ -41,20 +41,20 @@ public class RPGOptionBox : MonoBehaviour {
 
         float maxTextWidth = 0;
         float totalHeight = 0;
-        for (int i=0; i<msges.Length; i++)
+        for (int i=0; i<optionTexts.Length; i++)
         {
             optionGameObjects[i] = Instantiate(OptionInstance, Vector2.zero, OptionInstance.transform.rotation, OptionsParent);
             optionGameObjects[i].SetActive(true);
-            optionGameObjects[i].GetComponent<RPGOption>().SetMessage(SplitMsg(msges[i])[0], isLeft, i, this);
+            optionGameObjects[i].GetComponent<RPGOption>().SetMessage(SplitMsg(optionTexts[i])[0], isLeft, i, this);
 
-            Vector2 pnlSize = optionGameObjects[i].GetComponent<RPGOption>().GetSize();
+            Vector2 optionSize = optionGameObjects[i].GetComponent<RPGOption>().GetSize();
 
-            if (maxTextWidth < pnlSize.x)
+            if (maxTextWidth < optionSize.x)
             {
-                maxTextWidth = pnlSize.x;
+                maxTextWidth = optionSize.x;
             }
 
-            totalHeight += pnlSize.y;
+            totalHeight += optionSize.y;
         }
     }
 
