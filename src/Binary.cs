@@ -13,13 +13,13 @@ public static class Binary
         Stream stream;
         if (loadFromResources)
         {
-            TextAsset stupidBinary = Resources.Load(filePath) as TextAsset;
-            if(!stupidBinary)
+            TextAsset binaryAsset = Resources.Load(filePath) as TextAsset;
+            if(!binaryAsset)
             {
                 Debug.LogError("CANT FIND ASSSET! " + filePath);
                 return default(T);
             }
-            stream = new MemoryStream(stupidBinary.bytes);
+            stream = new MemoryStream(binaryAsset.bytes);
             
         } else
         {
@@ -47,7 +47,7 @@ public static class Binary
     /// </summary>
     public static string AlmostAbsolutePathToResource(string file)
     {
-        string[] filesplit = file.ToString().Split('\\');
+        string[] filesplit = file.Split('\\');
         filesplit = filesplit[filesplit.Length - 1].Split('.');
         return filesplit[0];
     }

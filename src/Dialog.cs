@@ -79,7 +79,6 @@ public class Dialog
     /// </summary>
     public static Dialog GetDialog(string name)
     {
-        Dialog d = Binary.ReadFromBinaryFile<Dialog>("DialogFiles/" + name);
-        return d;
+        return Binary.ReadFromBinaryFile<Dialog>("DialogFiles/" + name);
     }
 }

@@ -34,7 +34,7 @@ public class MessageData
     {
         // The lists are assigned by reference, so edits made through the Message also change this
         // data.
-        Message n = new Message
+        return new Message
         {
             isLeft = isLeft,
             isRoot = isRoot,
@@ -45,7 +45,6 @@ public class MessageData
             localizedTexts = localizedTexts,
             childMessageIDs = childMessageIDs
         };
-        return n;
     }
 }
 
