@@ -100,9 +100,9 @@ public class Comic : MonoBehaviour {
                 // Velocity restarts at zero every frame, and the smooth time is timeMultiplier *
                 // deltaTime.
                 float curVel = 0f;
-                float pos1 = Sockets[i].GetComponent<RectTransform>().anchoredPosition.x;
+                float socketPosX = Sockets[i].GetComponent<RectTransform>().anchoredPosition.x;
                 float targetPos = (i - currentSocketIdx) * distanceBtwSprites;
-                newPosX = Mathf.SmoothDamp(pos1, targetPos, ref curVel, timeMultiplier * Time.deltaTime);
+                newPosX = Mathf.SmoothDamp(socketPosX, targetPos, ref curVel, timeMultiplier * Time.deltaTime);
 
                 // After release, page 0's eased position becomes currentPosX, so the next drag
                 // starts from where the pages are.

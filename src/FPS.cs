@@ -3,7 +3,7 @@ using UnityEngine;
 public class FPS : MonoBehaviour
 {
     private float deltaTime;
-    private string text0;
+    private string fpsText;
 
     public Color color;
 
@@ -26,16 +26,15 @@ public class FPS : MonoBehaviour
         Rect rect = new Rect(0, 40, w, h * 2 / 100);
         style.fontSize = h * 5 / 180;
         style.normal.textColor = color;
-        float msec = deltaTime;
-        float fps = 1.0f / msec;
+        float fps = 1.0f / deltaTime;
         // The text refreshes every 15 frames and starts at frame 10, so the first value appears
         // after 5 frames.
         if (frame == 15)
         {
-            text0 = ((int)fps + " fps");
+            fpsText = ((int)fps + " fps");
             frame = 0;
         }
-        GUI.Label(rect, text0, style);
+        GUI.Label(rect, fpsText, style);
         frame++;
     }
 }
