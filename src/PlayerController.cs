@@ -25,13 +25,13 @@ public class PlayerController : CharController
     /// A second tap counts as a double tap only within 0.75 s of unscaled time, and only within 32
     /// px as scaled for screen height.
     /// </summary>
-    readonly float doubleClickMinTime = 0.75f;
-    readonly float doubleClickMinDistance = 32f;
-    Vector3 lastImput = Vector3.zero;
+    readonly float doubleClickMaxTime = 0.75f;
+    readonly float doubleClickMaxDistance = 32f;
+    Vector3 lastInput = Vector3.zero;
     /// <summary>
     /// This starts far in the past, so the first tap can never count as a double tap.
     /// </summary>
-    float lastImputTime = -100f;
+    float lastInputTime = -100f;
 
     // Start is called before the first frame update
     void Start()
@@ -49,21 +49,21 @@ public class PlayerController : CharController
 
     public void AvailableControllsDelayed(float delay)
     {
-        StartCoroutine(ACD(delay));
+        StartCoroutine(AvailableControllsDelayedRoutine(delay));
     }
 
     public void AvailableControllsNextFrame()
     {
-        StartCoroutine(ACDN());
+        StartCoroutine(AvailableControllsNextFrameRoutine());
     }
 
-    IEnumerator ACD(float time)
+    IEnumerator AvailableControllsDelayedRoutine(float time)
     {
         yield return new WaitForSeconds(time);
         AvailableControlls();
     }
 
-    IEnumerator ACDN()
+    IEnumerator AvailableControllsNextFrameRoutine()
     {
         yield return null;
         AvailableControlls();
@@ -117,14 +117,14 @@ public class PlayerController : CharController
     void GetInput(Vector3 pointer)
     {
         //Check UI
-        PointerEventData ped = new PointerEventData(EventSystem.current);
-        ped.position = pointer;
-        List<RaycastResult> prr = new List<RaycastResult>();
-        EventSystem.current.RaycastAll(ped, prr);
+        PointerEventData pointerData = new PointerEventData(EventSystem.current);
+        pointerData.position = pointer;
+        List<RaycastResult> uiHits = new List<RaycastResult>();
+        EventSystem.current.RaycastAll(pointerData, uiHits);
 
-        for(int i = 0; i < prr.Count; i++)
+        for(int i = 0; i < uiHits.Count; i++)
         {
-            if(prr[i].gameObject.layer == LayerMask.NameToLayer("UI_block"))
+            if(uiHits[i].gameObject.layer == LayerMask.NameToLayer("UI_block"))
             {
                 return;
             }
@@ -138,13 +138,13 @@ public class PlayerController : CharController
             bool doubleClick = false;
             // The distance limit scales with screen height: at 900 px tall it is 32 * 900 / 450 =
             // 64 px. Running also needs the current location to allow it.
-            if(Time.unscaledTime - lastImputTime < doubleClickMinTime && Vector3.Distance(pointer,lastImput) < doubleClickMinDistance * Screen.height/450 && GameManager.Get().currentLocation.allowedRunning)
+            if(Time.unscaledTime - lastInputTime < doubleClickMaxTime && Vector3.Distance(pointer,lastInput) < doubleClickMaxDistance * Screen.height/450 && GameManager.Get().currentLocation.allowedRunning)
             {
                 doubleClick = true;
             }
             // These are recorded for every world hit, including layers with no case below.
-            lastImput = pointer;
-            lastImputTime = Time.unscaledTime;
+            lastInput = pointer;
+            lastInputTime = Time.unscaledTime;
 
             bool validHit = false;
             switch (hit.transform.gameObject.layer)
