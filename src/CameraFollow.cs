@@ -12,7 +12,7 @@ public class CameraFollow : MonoBehaviour
     public Vector3 offset;
     Vector3 velocity = Vector3.zero;
 
-    private float currentVeclocity;
+    private float sizeVelocity;
     private bool isFocusing = false;
 
     private Camera cam;
@@ -57,7 +57,7 @@ public class CameraFollow : MonoBehaviour
         {
             // Three times the follow smoothing time, so focus moves are slower than following.
             transform.position = Vector3.SmoothDamp(transform.position, position + offset, ref velocity, speed * 3);
-            cam.orthographicSize = Mathf.SmoothDamp(cam.orthographicSize, size, ref currentVeclocity, speed * 3);
+            cam.orthographicSize = Mathf.SmoothDamp(cam.orthographicSize, size, ref sizeVelocity, speed * 3);
             if (Vector3.Distance(transform.position, position + offset) < 0.1f && Mathf.Abs(cam.orthographicSize - size) < 0.1f)
             {
                 if (OnFocus != null) { OnFocus(); }

@@ -19,10 +19,10 @@ public class CutSceneEventHandlers : MonoBehaviour
         {
             for (int j = 0; j < parents.Count; j++)
             {
-                UnityEngine.Transform needTain = parents[j].Find(name);
-                if (needTain)
+                UnityEngine.Transform found = parents[j].Find(name);
+                if (found)
                 {
-                    return needTain.gameObject;
+                    return found.gameObject;
                 }
                 for (int i = 0; i < parents[j].childCount; i++)
                 {

@@ -29,9 +29,9 @@ public class TriggerManager : MonoBehaviour
     #endregion Initialization
     // [ ---------- End of point ---------- ]
 
-    public void Assign(List<Trigger.Data> datass)
+    public void Assign(List<Trigger.Data> datas)
     {
-        triggerDatas = datass;
+        triggerDatas = datas;
     }
 
     /// <summary>
