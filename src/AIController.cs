@@ -99,13 +99,13 @@ public class AIController : CharController {
                         // The unit-circle point is scaled by radius onto X and Z, keeping the
                         // origin's height. Origin (10,0,5) with radius 3 gives x in 7..13 and z in
                         // 2..8. In WayPoint mode, waypoints must not be empty.
-                        pos = (Vector3)c.data.wanderData.origin;
+                        pos = c.data.wanderData.origin;
                         pos.x += pos2d.x;
                         pos.z += pos2d.y;
                     }
                     else
                     {
-                        pos = (Vector3)c.data.wanderData.waypoints[Random.Range(0, c.data.wanderData.waypoints.Length)];
+                        pos = c.data.wanderData.waypoints[Random.Range(0, c.data.wanderData.waypoints.Length)];
                     }
                     //Start Movement
                     cm.MoveTo(pos, false);

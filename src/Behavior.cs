@@ -80,7 +80,6 @@ public class Behavior
 
     public static Behavior GetBehavior(string name)
     {
-        Behavior b = Binary.ReadFromBinaryFile<Behavior>("BehaviorFiles/" + name);
-        return b;
+        return Binary.ReadFromBinaryFile<Behavior>("BehaviorFiles/" + name);
     }
 }

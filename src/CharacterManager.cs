@@ -74,7 +74,7 @@ public class CharacterManager : MonoBehaviour {
                     {
                         if (characters[i].wanderData.wanderMode == WanderMode.Origin)
                         {
-                            characters[i].instance.GetComponent<AIController>().StartWander((Vector3)characters[i].wanderData.origin, characters[i].wanderData.radius);
+                            characters[i].instance.GetComponent<AIController>().StartWander(characters[i].wanderData.origin, characters[i].wanderData.radius);
                         }
                         else if (characters[i].wanderData.wanderMode == WanderMode.WayPoint)
                         {
@@ -135,7 +135,7 @@ public class CharacterManager : MonoBehaviour {
 
         // The agent is off while the transform is placed by hand, then turned back on at the new
         // position.
-        GameObject charGo = Instantiate(Resources.Load(prefabPath) as GameObject) as GameObject;
+        GameObject charGo = Instantiate(Resources.Load(prefabPath) as GameObject);
         //Disable NavMeshAgent For Instantiation
         charGo.GetComponent<UnityEngine.AI.NavMeshAgent>().enabled = false;
         charGo.transform.SetParent(GetComponent<GameManager>().currentLocation.transform);
@@ -159,7 +159,7 @@ public class CharacterManager : MonoBehaviour {
             Character.Data data = CreateCharacterData(schar, locationName, position, rotation);
             // Instantiate already places it at position. The disable, set and enable step repeats
             // that with the agent off.
-            GameObject charGo = Instantiate(Resources.Load(schar.prefabFilePath) as GameObject, position, rotation) as GameObject;
+            GameObject charGo = Instantiate(Resources.Load(schar.prefabFilePath) as GameObject, position, rotation);
             //Disable NavMeshAgent For Instantiation
             charGo.GetComponent<UnityEngine.AI.NavMeshAgent>().enabled = false;
             charGo.transform.position = position;
@@ -347,8 +347,7 @@ public class CharacterManager : MonoBehaviour {
     public static SerializableCharacter LoadCharacter(string name)
     {
         // The name goes into the file path unchanged.
-        SerializableCharacter schar = Binary.ReadFromBinaryFile<SerializableCharacter>("CharacterFiles/" + name, true);
-        return schar;
+        return Binary.ReadFromBinaryFile<SerializableCharacter>("CharacterFiles/" + name, true);
     }
 
     public static CharacterManager Get()

@@ -183,7 +183,6 @@ public class CutsceneHandler : MonoBehaviour
     {
         // Resources.LoadAll returns an empty array when nothing is found, which leaves the strip
         // with no pages.
-        Sprite[] s = Resources.LoadAll<Sprite>(dir);
-        return s;
+        return Resources.LoadAll<Sprite>(dir);
     }
 }

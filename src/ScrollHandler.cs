@@ -84,7 +84,7 @@ public class ScrollHandler
         else
         {
             touched = false;
-            pos0 = (Vector2)new Vector3(-1, -1);
+            pos0 = new Vector2(-1, -1);
         }
 
         if (touched == true && interactable == true)
@@ -121,7 +121,7 @@ public class ScrollHandler
         {
             buttonUp = true;
             touched = false;
-            pos0 = (Vector2)new Vector3(-1, -1);
+            pos0 = new Vector2(-1, -1);
         }
 
         if (touched == true && interactable == true)
