@@ -15,7 +15,7 @@ public class CutsceneHandler : MonoBehaviour
     ScrollHandler scrollHandler;
 
     List<Image> Sockets = new List<Image>();
-    List<Vector2> SocketsPos0 = new List<Vector2>();
+    List<Vector2> SocketsStartPos = new List<Vector2>();
     Sprite[] cutsceneSprites;
 
     public Image SocketInstance;
@@ -83,30 +83,30 @@ public class CutsceneHandler : MonoBehaviour
     }
 
     /// <summary>
-    /// sign is the page offset, zero or negative. A swipe must pass 1/3 of a page one way or 2/3
+    /// pageOffset is zero or negative. A swipe must pass 1/3 of a page one way or 2/3
     /// the other way to change page.
     /// </summary>
     void updateSocketPos(bool touched)
     {
         
-        int sign;
+        int pageOffset;
         if (clickXDelta <= 0 && Mathf.Abs(socketPosXDelta % distance) < distance*1/3) // если свайп вправо и подвинули карту меньше, чем на треть
         {
             // Example with distance 1000 and offset -1200: the remainder is 200, under 333, so
-            // sign is -1 and the page is 1.
-            sign = (int)(socketPosXDelta/distance);
+            // pageOffset is -1 and the page is 1.
+            pageOffset = (int)(socketPosXDelta/distance);
         }
         else if (clickXDelta > 0 && Mathf.Abs(socketPosXDelta % distance) < distance*2/3) // если свайп влево и подвинули карту меньше, чем на две трети
         {
-            sign = (int)(socketPosXDelta / distance);
+            pageOffset = (int)(socketPosXDelta / distance);
         }
         else
         {
-            sign = (int)(socketPosXDelta / distance) - 1;
+            pageOffset = (int)(socketPosXDelta / distance) - 1;
         }
 
         // currentSprite is not clamped, so overshooting can put it outside the page range.
-        currentSprite = -sign;
+        currentSprite = -pageOffset;
 
         for (int i = 0; i < Sockets.Count; i++)
         {
@@ -116,17 +116,17 @@ public class CutsceneHandler : MonoBehaviour
             {
                 var currentPos = Sockets[i].GetComponent<RectTransform>().anchoredPosition;
                 Vector2 deltaPos = new Vector2(socketPosXDelta, 0);
-                Sockets[i].GetComponent<RectTransform>().anchoredPosition = SocketsPos0[i] + deltaPos;
+                Sockets[i].GetComponent<RectTransform>().anchoredPosition = SocketsStartPos[i] + deltaPos;
             }
             else
             {
                 var currentPos = Sockets[i].GetComponent<RectTransform>().anchoredPosition;
-                Vector2 deltaPos = new Vector2(sign * distance, 0);
-                var delta = Mathf.Abs((SocketsPos0[i] + deltaPos - currentPos).x);
-                socketPosXDelta = sign*distance;
+                Vector2 deltaPos = new Vector2(pageOffset * distance, 0);
+                var delta = Mathf.Abs((SocketsStartPos[i] + deltaPos - currentPos).x);
+                socketPosXDelta = pageOffset*distance;
                 // Speed grows with the remaining gap. For example, a full-page gap moves at 1600
                 // units per second, and a tiny gap at about 160.
-                Sockets[i].GetComponent<RectTransform>().anchoredPosition = Vector2.MoveTowards(currentPos, SocketsPos0[i] + deltaPos, Time.deltaTime * 1600 * ((delta*9/10 + distance / 10) / distance));
+                Sockets[i].GetComponent<RectTransform>().anchoredPosition = Vector2.MoveTowards(currentPos, SocketsStartPos[i] + deltaPos, Time.deltaTime * 1600 * ((delta*9/10 + distance / 10) / distance));
             }
         }
 
@@ -151,7 +151,7 @@ public class CutsceneHandler : MonoBehaviour
             Destroy(s.gameObject);
         }
         Sockets.Clear();
-        SocketsPos0.Clear();
+        SocketsStartPos.Clear();
         if (scrollHandler == null)
         {
             // Created lazily, and it needs a Canvas on the parent.
@@ -170,7 +170,7 @@ public class CutsceneHandler : MonoBehaviour
             Sockets[i].gameObject.transform.parent = SocketInstance.gameObject.transform.parent;
             Sockets[i].GetComponent<RectTransform>().anchoredPosition = new Vector2(xPos, 0);
             Sockets[i].GetComponent<RectTransform>().sizeDelta = new Vector2(w, h);
-            SocketsPos0.Add(Sockets[i].GetComponent<RectTransform>().anchoredPosition);
+            SocketsStartPos.Add(Sockets[i].GetComponent<RectTransform>().anchoredPosition);
             xPos += distance;
             Sockets[i].sprite = cutsceneSprites[i];
         }

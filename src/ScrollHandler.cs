@@ -10,8 +10,8 @@ public class ScrollHandler
     /// (-1,-1) means there is no previous position yet, which avoids a jump on the first frame of a
     /// drag.
     /// </summary>
-    private Vector2 pos0 = new Vector2(-1, -1);
-    private Vector2 pos1 = new Vector2(-1, -1);
+    private Vector2 lastPos = new Vector2(-1, -1);
+    private Vector2 newPos = new Vector2(-1, -1);
 
     private float xDelta = 0;
     private bool interactable = true;
@@ -40,8 +40,8 @@ public class ScrollHandler
         disabledTime = 0;
         disabledTimeDelta = 0;
         interactable = true;
-        pos0 = new Vector2(-1, -1);
-        pos1 = new Vector2(-1, -1);
+        lastPos = new Vector2(-1, -1);
+        newPos = new Vector2(-1, -1);
         xDelta = 0;
         velocity = 0;
         touched = false;
@@ -84,24 +84,24 @@ public class ScrollHandler
         else
         {
             touched = false;
-            pos0 = new Vector2(-1, -1);
+            lastPos = new Vector2(-1, -1);
         }
 
         if (touched == true && interactable == true)
         {
             // Only the first touch is followed.
-            RectTransformUtility.ScreenPointToLocalPointInRectangle(canvas.transform as RectTransform, Input.touches[0].position, canvas.worldCamera, out pos1);
+            RectTransformUtility.ScreenPointToLocalPointInRectangle(canvas.transform as RectTransform, Input.touches[0].position, canvas.worldCamera, out newPos);
 
             // A real point at exactly (-1,-1) would also count as unset.
-            if (pos0.x == -1 && pos0.y == -1)
+            if (lastPos.x == -1 && lastPos.y == -1)
             {
-                pos0 = pos1;
+                lastPos = newPos;
             }
 
-            xDelta = pos1.x - pos0.x;
+            xDelta = newPos.x - lastPos.x;
             // A deltaTime of zero gives infinite velocity.
             velocity = xDelta / deltaTime;
-            pos0 = pos1;
+            lastPos = newPos;
         }
     }
 
@@ -121,21 +121,21 @@ public class ScrollHandler
         {
             buttonUp = true;
             touched = false;
-            pos0 = new Vector2(-1, -1);
+            lastPos = new Vector2(-1, -1);
         }
 
         if (touched == true && interactable == true)
         {
-            RectTransformUtility.ScreenPointToLocalPointInRectangle(canvas.transform as RectTransform, Input.mousePosition, canvas.worldCamera, out pos1);
+            RectTransformUtility.ScreenPointToLocalPointInRectangle(canvas.transform as RectTransform, Input.mousePosition, canvas.worldCamera, out newPos);
 
-            if (pos0.x == -1 && pos0.y == -1)
+            if (lastPos.x == -1 && lastPos.y == -1)
             {
-                pos0 = pos1;
+                lastPos = newPos;
             }
 
-            xDelta = pos1.x - pos0.x;
+            xDelta = newPos.x - lastPos.x;
             velocity = xDelta / deltaTime;
-            pos0 = pos1;
+            lastPos = newPos;
         }
     }
 

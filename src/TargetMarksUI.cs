@@ -13,15 +13,15 @@ public class TargetMarksUI : MonoBehaviour
     void Update()
     {
         Vector2 screenCenter = new Vector2(Screen.width / 2f, Screen.height / 2f);
-        int a = 0;
+        int cursorIndex = 0;
         var cam = GameManager.Get().Cam.GetComponent<Camera>();
         for (int i = 0; i < GameManager.Get().gameStateData.marks.Count; i++)
         {
 
             if (GameManager.Get().gameStateData.marks[i].locationName == GameManager.Get().currentLocation.locationName)
             {
-                // Cursor index a counts only the marks in this location, so it can differ from i.
-                if (cursors.Count <= a)
+                // cursorIndex counts only the marks in this location, so it can differ from i.
+                if (cursors.Count <= cursorIndex)
                 {
                     cursors.Add(Instantiate(targetCursorSample, transform));
                 }
@@ -30,28 +30,28 @@ public class TargetMarksUI : MonoBehaviour
                 // arrow's size.
                 if (pos.x < -10 || pos.x > Screen.width + 10 || pos.y < -40 || pos.y > Screen.height)
                 {
-                    if (!cursors[a].activeSelf)
+                    if (!cursors[cursorIndex].activeSelf)
                     {
-                        cursors[a].SetActive(true);
+                        cursors[cursorIndex].SetActive(true);
                     }
                     // Points the arrow from the mark toward the screen centre.
-                    cursors[a].GetComponent<RectTransform>().up = screenCenter - pos;
+                    cursors[cursorIndex].GetComponent<RectTransform>().up = screenCenter - pos;
                     pos.x = Mathf.Clamp(pos.x, 0, Screen.width);
                     pos.y = Mathf.Clamp(pos.y, 0, Screen.height);
-                    cursors[a].GetComponent<RectTransform>().position = pos;
+                    cursors[cursorIndex].GetComponent<RectTransform>().position = pos;
                 }
                 else
                 {
-                    if (cursors[a].activeSelf)
+                    if (cursors[cursorIndex].activeSelf)
                     {
-                        cursors[a].SetActive(false);
+                        cursors[cursorIndex].SetActive(false);
                     }
                 }
-                a++;
+                cursorIndex++;
             }
         }
         // Cursors beyond the number of marks are destroyed.
-        while (cursors.Count > a)
+        while (cursors.Count > cursorIndex)
         {
             Destroy(cursors[cursors.Count - 1]);
             cursors.RemoveAt(cursors.Count - 1);
