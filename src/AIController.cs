@@ -78,11 +78,11 @@ public class AIController : CharController {
             while (true)
             {
                 //TRUE - Wait ;;; FALSE - Move
-                bool waitOrGo = Random.value > 0.65f;
+                bool shouldWait = Random.value > 0.65f;
                 //Stop Walking And Chill
                 cm.Stop();
                 // Random.value > 0.65 means about 35% of rounds wait 2 to 7 s and the rest walk.
-                if (waitOrGo)
+                if (shouldWait)
                 {
                     float time = Random.Range(2f, 7f);
                     yield return new WaitForSeconds(time);

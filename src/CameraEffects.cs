@@ -13,11 +13,11 @@ public class CameraEffects : MonoBehaviour
     #endregion Vars
     // [ ---------- End of point ---------- ]
 
-    public void Fade(Color color, bool dir, CameraEffectCallback callback = null)
+    public void Fade(Color color, bool fadeOut, CameraEffectCallback callback = null)
     {
         Color currentColor = color;
 
-        if (dir == false)
+        if (fadeOut == false)
         {
             currentColor.a = 0f;
         }
@@ -28,14 +28,14 @@ public class CameraEffects : MonoBehaviour
 
         fader.GetComponent<UnityEngine.UI.Image>().color = currentColor;
 
-        StartCoroutine(AnimateFade(dir, callback));
+        StartCoroutine(AnimateFade(fadeOut, callback));
     }
 
     /// <summary>
     /// The curve's last key time is the duration. Unscaled time keeps the fade running while
     /// timeScale is 0.
     /// </summary>
-    private System.Collections.IEnumerator AnimateFade(bool dir, CameraEffectCallback callback = null)
+    private System.Collections.IEnumerator AnimateFade(bool fadeOut, CameraEffectCallback callback = null)
     {
         yield return new WaitForEndOfFrame();
 
@@ -48,7 +48,7 @@ public class CameraEffects : MonoBehaviour
         {
             float eval = fadeCurve.Evaluate(Time.unscaledTime - startTime);
 
-            if (dir == true)
+            if (fadeOut == true)
             {
                 // The curve is read as opacity for fading in, so it is inverted when fading out.
                 eval = 1f - eval;
@@ -63,7 +63,7 @@ public class CameraEffects : MonoBehaviour
         } while (Time.unscaledTime - startTime < dur);
 
         // Snaps to the exact end value, since the last sampled frame may fall short of it.
-        c.a = dir ? 0 : 1;
+        c.a = fadeOut ? 0 : 1;
         fader.GetComponent<UnityEngine.UI.Image>().color = c;
 
         // Waits two frames so the final colour is drawn before the callback can change the scene.
