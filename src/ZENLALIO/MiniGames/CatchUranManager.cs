@@ -71,9 +71,9 @@ namespace ZENLALIO.MiniGames {
 
         public override void MiniGameEnd() {
             StopAllCoroutines();
-            MiniGameResult mgr = new MiniGameResult();
-            mgr.name = this.name;
-            GameManager.Get().CurrentMiniGameEnd(mgr);
+            MiniGameResult result = new MiniGameResult();
+            result.name = this.name;
+            GameManager.Get().CurrentMiniGameEnd(result);
         }
 
         void StartRun() {
@@ -204,13 +204,13 @@ namespace ZENLALIO.MiniGames {
             yield return new WaitForSecondsRealtime(1f);
 
             while (true) {
-                GameObject g = Instantiate( obstacles[Random.Range(0, obstacles.Length)].gameObject);
-                g.transform.SetParent(transform);
-                g.SetActive(true);
-                Vector3 pos = g.transform.localPosition;
+                GameObject obstacle = Instantiate( obstacles[Random.Range(0, obstacles.Length)].gameObject);
+                obstacle.transform.SetParent(transform);
+                obstacle.SetActive(true);
+                Vector3 pos = obstacle.transform.localPosition;
                 pos.x = groundSize / 2f + 2f;
-                g.transform.localPosition = pos;
-                obstacleInstances.Add(g.transform);
+                obstacle.transform.localPosition = pos;
+                obstacleInstances.Add(obstacle.transform);
 
                 // The delay shrinks as speed rises. At groundSpeed 2.5 the base is 0.95 * 2.8 =
                 // 2.66 s, scaled by a random 0.4 to 1.6.

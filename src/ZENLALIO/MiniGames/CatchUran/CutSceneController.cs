@@ -12,7 +12,7 @@ namespace ZENLALIO.MiniGames.CatchUran {
         public AnimationCurve endGroundSpeedCurve;
         public AnimationCurve endUranCurve, endPortalCurve, endColorCurve;
 
-        CatchUranManager M;
+        CatchUranManager manager;
 
         public delegate void AnimationCallback();
 
@@ -58,9 +58,9 @@ namespace ZENLALIO.MiniGames.CatchUran {
 
         /* End animation */
         public void ExecuteEndAnimation(AnimationCallback callback) {
-            // M is resolved here rather than in Awake, so StopGround and Portal depend on this
+            // manager is resolved here rather than in Awake, so StopGround and Portal depend on this
             // call having been made first.
-            M = GetComponent<CatchUranManager>();
+            manager = GetComponent<CatchUranManager>();
             StartCoroutine(EndAnimation(callback));
         }
 
@@ -69,9 +69,9 @@ namespace ZENLALIO.MiniGames.CatchUran {
             Vector3 startSevan = sevan.position;
             Vector3 startUran = uran.position;
             float startTime = Time.time; 
-            float ugsDur = endUranCurve.keys[endUranCurve.length - 1].time;
+            float uranDur = endUranCurve.keys[endUranCurve.length - 1].time;
 
-            while (Time.time - startTime < ugsDur) {
+            while (Time.time - startTime < uranDur) {
                 Vector3 pos = startUran;
                 pos.x += endUranCurve.Evaluate(Time.time - startTime);
                 uran.position = pos;
@@ -88,19 +88,19 @@ namespace ZENLALIO.MiniGames.CatchUran {
         IEnumerator StopGround() {
             // After the loop groundSpeed takes the curve's final value, not the last one sampled.
             float startTime = Time.time, gsDur = endGroundSpeedCurve.keys[endGroundSpeedCurve.length - 1].time;
-            float startGroundSpeed = M.groundSpeed;
+            float startGroundSpeed = manager.groundSpeed;
 
             while (Time.time - startTime < gsDur) {
 
-                M.groundSpeed = startGroundSpeed * endGroundSpeedCurve.Evaluate(Time.time - startTime);
+                manager.groundSpeed = startGroundSpeed * endGroundSpeedCurve.Evaluate(Time.time - startTime);
                 yield return new WaitForEndOfFrame();
             }
-            M.groundSpeed = startGroundSpeed * endGroundSpeedCurve.Evaluate(gsDur);
+            manager.groundSpeed = startGroundSpeed * endGroundSpeedCurve.Evaluate(gsDur);
         }
         IEnumerator Portal() {
             portal.gameObject.SetActive(true);
-            PortalAnimator pa = portal.GetComponent<PortalAnimator>();
-            pa.OpenPortal();
+            PortalAnimator portalAnimator = portal.GetComponent<PortalAnimator>();
+            portalAnimator.OpenPortal();
 
             float startTime = Time.time, portDur = endPortalCurve.keys[endPortalCurve.length - 1].time;
             Vector3 startPortal = portal.position;
@@ -112,27 +112,27 @@ namespace ZENLALIO.MiniGames.CatchUran {
                 yield return new WaitForEndOfFrame();
             }
 
-            pa.ClosePortal();
+            portalAnimator.ClosePortal();
             /* Fading */
             startTime = Time.time;
             float fadingDur = 1;
 
-            Color sc, uc;
+            Color sevanColor, uranColor;
 
             while (Time.time - startTime < fadingDur) {
-                sc = sevan.GetComponent<SpriteRenderer>().color;
-                uc = uran.GetComponent<SpriteRenderer>().color;
-                uc.a = endColorCurve.Evaluate(Time.time - startTime);
-                sc.a = endColorCurve.Evaluate(Time.time - startTime);
-                sevan.GetComponent<SpriteRenderer>().color = sc;
-                uran.GetComponent<SpriteRenderer>().color = uc;
+                sevanColor = sevan.GetComponent<SpriteRenderer>().color;
+                uranColor = uran.GetComponent<SpriteRenderer>().color;
+                uranColor.a = endColorCurve.Evaluate(Time.time - startTime);
+                sevanColor.a = endColorCurve.Evaluate(Time.time - startTime);
+                sevan.GetComponent<SpriteRenderer>().color = sevanColor;
+                uran.GetComponent<SpriteRenderer>().color = uranColor;
 
                 yield return  new WaitForEndOfFrame();
             }
 
             // The mini-game ends only after the portal closes and both characters have faded.
-            M.canvas.gameObject.SetActive(false);
-            M.MiniGameEnd();
+            manager.canvas.gameObject.SetActive(false);
+            manager.MiniGameEnd();
         }
     }
 

@@ -10,7 +10,7 @@ namespace ZENLALIO.MiniGames.CatchUran {
         public Collider2D ground;
 
         Rigidbody2D rb;
-        SpriteAnimator sa;
+        SpriteAnimator spriteAnimator;
         public Transform groundPos;
         public AnimationCurve jumpCurve, fallBackCurve;
         public float returnTime;
@@ -27,7 +27,7 @@ namespace ZENLALIO.MiniGames.CatchUran {
                 music.enabled = false;
             }
             rb = GetComponent<Rigidbody2D>();
-            sa = GetComponent<SpriteAnimator>();
+            spriteAnimator = GetComponent<SpriteAnimator>();
             // The baseline positions are captured once. Jump and FallBack always return to them,
             // so moving the runner after Awake will be overridden.
             startY = transform.localPosition.y;
@@ -45,7 +45,7 @@ namespace ZENLALIO.MiniGames.CatchUran {
             // jumping is blocked until Jump snaps back to startY.
             bool isGrounded = (transform.position.y <= groundPos.position.y);
 
-            sa.isGrounded = isGrounded;
+            spriteAnimator.isGrounded = isGrounded;
 
             if (Input.GetKeyDown(KeyCode.Space) || Input.GetMouseButtonDown(0)) {
                 if (isGrounded && !isJumping && manager.isGame) {
