@@ -157,13 +157,13 @@ namespace ZENLALIO.MiniGames
             if (numOfTrashesOnBuckets == maxNumOfTrashesOnBuckets)
                 MiniGameEnd();
 
-            int num = seaSprites.Length;
+            int spriteCount = seaSprites.Length;
             // Integer division: 10 trashes over 4 sprites gives step 2, so sprites 0..3 cover
             // counts 1..8 and counts 9 or 10 change nothing; with a step of 0 (fewer trashes
             // than sprites) no count matches.
-            int step = maxNumOfTrashesOnBuckets / num;
+            int step = maxNumOfTrashesOnBuckets / spriteCount;
             int currentSprite = 0;
-            for (int i = step; i <= maxNumOfTrashesOnBuckets && currentSprite < num; i += step)
+            for (int i = step; i <= maxNumOfTrashesOnBuckets && currentSprite < spriteCount; i += step)
             {
                 // Each sprite covers the range (i - step, i]; with a count of zero no range
                 // matches and the sea sprite stays as it was.

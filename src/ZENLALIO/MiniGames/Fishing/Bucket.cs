@@ -67,7 +67,7 @@ namespace ZENLALIO.MiniGames.Fishing
         {
             if (DO.gameObject.activeSelf && FishingManager.Get().canClickToBucket)
             {
-                DO.JustDoIT(this);
+                DO.DropOnBucket(this);
             }
         }
 

@@ -44,7 +44,7 @@ namespace ZENLALIO.MiniGames.Fishing
         /// <summary>
         /// Same outcomes as dropping on a bucket. A null bucket does nothing.
         /// </summary>
-        public void JustDoIT(Bucket bucket)
+        public void DropOnBucket(Bucket bucket)
         {
             if (bucket != null)
             {
@@ -78,8 +78,8 @@ namespace ZENLALIO.MiniGames.Fishing
 
             isDragging = false;
 
-            Vector3 curScreenPos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
-            Collider2D[] resultCols = Physics2D.OverlapPointAll(curScreenPos);
+            Vector3 curWorldPos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
+            Collider2D[] resultCols = Physics2D.OverlapPointAll(curWorldPos);
 
             for (int i = 0; i < resultCols.Length; ++i)
             {
@@ -115,8 +115,8 @@ namespace ZENLALIO.MiniGames.Fishing
 
             if (isDragging)
             {
-                Vector3 curScreenPoint = Camera.main.ScreenToWorldPoint(Input.mousePosition);
-                transform.position = new Vector3(curScreenPoint.x, curScreenPoint.y);
+                Vector3 curWorldPoint = Camera.main.ScreenToWorldPoint(Input.mousePosition);
+                transform.position = new Vector3(curWorldPoint.x, curWorldPoint.y);
             }
             else
             {
@@ -179,8 +179,8 @@ namespace ZENLALIO.MiniGames.Fishing
             // get destination
             if (!isTrownFromBucket)
             {
-                Vector3 curScreenPoint = Camera.main.ScreenToWorldPoint(Input.mousePosition);
-                Collider2D[] resultCols = Physics2D.OverlapPointAll(curScreenPoint);
+                Vector3 curWorldPoint = Camera.main.ScreenToWorldPoint(Input.mousePosition);
+                Collider2D[] resultCols = Physics2D.OverlapPointAll(curWorldPoint);
                 for (int i = 0; i < resultCols.Length; ++i)
                 {
                     Ground ground = resultCols[i].GetComponent<Ground>();
@@ -228,8 +228,8 @@ namespace ZENLALIO.MiniGames.Fishing
                 transform.position += new Vector3(deltaMove.x, deltaMove.y, 0);
 
                 // The item shrinks linearly from 1 to 0 over the throw.
-                float alpha = 1 - (throwToWaterTimeCounter / throwToWaterTime);
-                transform.localScale = new Vector3(alpha, alpha, alpha);
+                float scale = 1 - (throwToWaterTimeCounter / throwToWaterTime);
+                transform.localScale = new Vector3(scale, scale, scale);
             }
         }
         #endregion

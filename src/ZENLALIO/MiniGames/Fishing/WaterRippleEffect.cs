@@ -94,11 +94,11 @@ namespace ZENLALIO.MiniGames.Fishing {
 
                     // Goes from 0 to 1 over the ripple's life; with destroy time 2 s, a ripple at
                     // 0.5 s has value 0.25, scale 0.125 and alpha 0.75.
-                    float reversScalParameter = rippleDatas[i].rippleDestroyCounter / rippleSpriteDestroyTime;
-                    float scale = Mathf.Lerp(rippleSpriteMinScale, rippleSpriteMaxScale, reversScalParameter);
+                    float lifeFraction = rippleDatas[i].rippleDestroyCounter / rippleSpriteDestroyTime;
+                    float scale = Mathf.Lerp(rippleSpriteMinScale, rippleSpriteMaxScale, lifeFraction);
 
                     rippleDatas[i].rippleGameObject.transform.localScale = new Vector3(scale, scale, scale);
-                    rippleDatas[i].rippleGameObject.GetComponent<SpriteRenderer>().color = new Color(1f, 1f, 1f, rippleSpriteMaxOpacity - reversScalParameter);
+                    rippleDatas[i].rippleGameObject.GetComponent<SpriteRenderer>().color = new Color(1f, 1f, 1f, rippleSpriteMaxOpacity - lifeFraction);
 
                     if (rippleDatas[i].rippleDestroyCounter >= rippleSpriteDestroyTime) {
                         Destroy(rippleDatas[i].rippleGameObject);
