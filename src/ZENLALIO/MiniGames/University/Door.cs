@@ -13,12 +13,12 @@ using UnityEngine;
         int giftCounter = 0;
         public Sprite Closed, Opened;
         public SpriteRenderer sr;
-        UniversityStatics gm;
+        UniversityStatics statics;
 
         // Use this for initialization
         void Start ()
         {
-            gm = UniversityStatics.Get ();
+            statics = UniversityStatics.Get ();
             sr = this.GetComponent<SpriteRenderer> ();
 	
         }
@@ -33,7 +33,7 @@ using UnityEngine;
                     this.GetComponent<AudioSource>().Play();
                     // Each door keeps its own count; GameRules keeps the highest count reported by
                     // any door.
-                    gm.GetComponent<GameRules>().SetMaxGift(giftCounter);
+                    statics.GetComponent<GameRules>().SetMaxGift(giftCounter);
                 }
 
                 // The door closes and the student is destroyed whether or not a gift was counted.

@@ -16,11 +16,11 @@ using UnityEngine;
         int MaxGift;
         public int CriticalGiftNum;
 
-        public void SetMaxGift(int mg)
+        public void SetMaxGift(int giftCount)
         {
-            if (mg > MaxGift)
+            if (giftCount > MaxGift)
             {
-                MaxGift = mg;
+                MaxGift = giftCount;
             }
 
             // Integer division: with CriticalGiftNum 5, the destruction effects start at 2 gifts.
@@ -68,9 +68,9 @@ using UnityEngine;
 
             // Minutes and seconds are truncated and zero-padded to two digits, for example 1 and
             // 5.7 show as "01:05".
-            string str1 = ((int)minutes < 10) ? "0" + (int)minutes : string.Empty + (int)minutes;
-            string str2 = ((int)seconds < 10) ? "0" + (int)seconds : string.Empty + (int)seconds;
-            time = str1 + ":" + str2;
+            string minutesText = ((int)minutes < 10) ? "0" + (int)minutes : string.Empty + (int)minutes;
+            string secondsText = ((int)seconds < 10) ? "0" + (int)seconds : string.Empty + (int)seconds;
+            time = minutesText + ":" + secondsText;
             timeMesh.text = time;
         }
     }

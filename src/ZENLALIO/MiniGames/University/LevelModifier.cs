@@ -21,9 +21,9 @@ using UnityEngine;
 
         }
 
-        public void SetSeekAndDestroy(bool a)
+        public void SetSeekAndDestroy(bool enable)
         {
-            canSeekAndDestroy = a;
+            canSeekAndDestroy = enable;
         }
 
         // Update is called once per frame

@@ -10,7 +10,7 @@ using UnityEngine;
     public class PieceController : MonoBehaviour
     {
         public Transform pos;
-        List<BrokenPiece> obj = new List<BrokenPiece>();
+        List<BrokenPiece> pieces = new List<BrokenPiece>();
         bool canDestruct;
         float timer = 0.2f;
 
@@ -19,17 +19,17 @@ using UnityEngine;
         {
             // Pieces are gathered in Awake, so they get their target and acceleration before their
             // own Start reads EndPosition.
-            obj.AddRange (GetComponentsInChildren<BrokenPiece> ());
+            pieces.AddRange (GetComponentsInChildren<BrokenPiece> ());
 
-            for (int i = 0; i < obj.Count; i++) {
-                obj [i].EndPosition = pos;
-                obj [i].DeltaSpeed = 3;
+            for (int i = 0; i < pieces.Count; i++) {
+                pieces [i].EndPosition = pos;
+                pieces [i].DeltaSpeed = 3;
             }
         }
 	
-        public void SeekAndDestroy (bool t)
+        public void SeekAndDestroy (bool enable)
         {
-            canDestruct = t;
+            canDestruct = enable;
         }
 
         // Update is called once per frame
@@ -41,13 +41,13 @@ using UnityEngine;
                     timer -= Time.deltaTime;
                 } else {
 
-                    if (obj.Count > 0) {
+                    if (pieces.Count > 0) {
 
-                        int ind = Random.Range (0, obj.Count);
+                        int ind = Random.Range (0, pieces.Count);
 
-                        obj [ind].canFall = true;
+                        pieces [ind].canFall = true;
 
-                        obj.Remove (obj [ind]);
+                        pieces.Remove (pieces [ind]);
                     }
                     // After the first 0.2 s delay, each later piece falls 0.3 to 1.9 seconds after
                     // the previous one.

@@ -18,7 +18,7 @@ using UnityEngine;
         public List<List<Waypoint>> Successed = new List<List<Waypoint>>();
         List<Waypoint> curr = new List<Waypoint>();
         List<Waypoint> Hystory = new List<Waypoint>();
-        int s;
+        int roundCount;
         Waypoint old;
 
 
@@ -57,13 +57,13 @@ using UnityEngine;
 
         /// <summary>
         /// Resets every distance to infinity, spreads distances outward from From, then walks back
-        /// from To to f. The result is the shared Hystory list, which the next call clears.
+        /// from To to end. The result is the shared Hystory list, which the next call clears.
         /// </summary>
-        public List<Waypoint> ShortestPath(List<Waypoint> From, Waypoint To, Waypoint f)
+        public List<Waypoint> ShortestPath(List<Waypoint> From, Waypoint To, Waypoint end)
         {
             MakeInfinite();
             Hystory.Clear();
-            Path(From, To, f);
+            Path(From, To, end);
             return Hystory;
         }
 
@@ -79,10 +79,10 @@ using UnityEngine;
             return null;
         }
 
-        void Path(List<Waypoint> From, Waypoint To, Waypoint f)
+        void Path(List<Waypoint> From, Waypoint To, Waypoint end)
         {
-            // s counts the expansion rounds and is not read anywhere.
-            s++;
+            // roundCount counts the expansion rounds and is not read anywhere.
+            roundCount++;
             // A copy is taken because From can be curr, which is cleared and refilled below.
             List<Waypoint> CopyOf = new List<Waypoint>(From);
             bool reached = false;
@@ -94,7 +94,7 @@ using UnityEngine;
                 if (CopyOf[i].id == To.id)
                 {
                     old = null;
-                    GetShortest(To, f);
+                    GetShortest(To, end);
                     return;
                 }
                 else
@@ -131,7 +131,7 @@ using UnityEngine;
             // The search recurses until a frontier contains To; once a round reaches no new
             // point, To cannot be reached and the path is left empty.
             if (reached)
-                Path(curr, To, f);
+                Path(curr, To, end);
         }
 
         /// <summary>

@@ -11,7 +11,7 @@ using UnityEngine;
     {
         public List<Waypoint> Targets = new List<Waypoint>();
         List<Waypoint> obj = new List<Waypoint>();
-        SpawnCode os;
+        SpawnCode spawnCode;
         public float speed = 1;
         int targetID;
         bool ping = true;
@@ -23,17 +23,17 @@ using UnityEngine;
         // Use this for initialization
         void Start ()
         {
-            os = GameObject.Find ("Path").GetComponent<SpawnCode> ();
+            spawnCode = GameObject.Find ("Path").GetComponent<SpawnCode> ();
             // Each student works on its own copy of the "Path" graph, so the distance values
             // written during the search stay separate for each student.
-            SpawnCode lOS = (SpawnCode)SpawnCode.Instantiate (os);
-            lOS.name = "Path of " + this.gameObject.name;
-            lOS.transform.position = os.transform.position;
+            SpawnCode myPath = SpawnCode.Instantiate (spawnCode);
+            myPath.name = "Path of " + this.gameObject.name;
+            myPath.transform.position = spawnCode.transform.position;
             List<Waypoint> ends = new List<Waypoint> ();
-            ends.Add (lOS.GetItemWithID (EndWP));
+            ends.Add (myPath.GetItemWithID (EndWP));
             // The search spreads out from EndWP and then walks from StartWP back toward it, so
             // Targets begins at the start point.
-            Targets = lOS.ShortestPath (ends, lOS.GetItemWithID (StartWP), ends [0]);
+            Targets = myPath.ShortestPath (ends, myPath.GetItemWithID (StartWP), ends [0]);
             if (Targets.Count > 0) {
                 cTarg = Targets [0];
             }

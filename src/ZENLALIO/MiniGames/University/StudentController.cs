@@ -29,7 +29,7 @@ namespace ZENLALIO.MiniGames.University
         public bool hasGift = false;
         public bool hasBook = false;
         private bool ping = true;
-        private bool dgget = false;
+        private bool isDragged = false;
         public float StartSpeed = 1;
         private float speed = 1;
         private int targetID; // Target waypoint co-oridinate
@@ -117,22 +117,22 @@ namespace ZENLALIO.MiniGames.University
             CanMove = false;
             canChangeState = false;
             speed = StartSpeed * 20;
-            dgget = true;
+            isDragged = true;
             DraggedPos = this.transform.position;
             return this.targetID;
         }
 
         /// <summary>
         /// Resumes at 20x speed toward the drag start point. Update restores normal speed on
-        /// arrival, and f is the waypoint index to continue from.
+        /// arrival, and resumeTargetID is the waypoint index to continue from.
         /// </summary>
-        public void Dropped(int f)
+        public void Dropped(int resumeTargetID)
         {
             
             CanMove = true;
             canChangeState = true;
             returning = true;
-            targetID = f;
+            targetID = resumeTargetID;
             speed = StartSpeed * 20;
             cTarg = DraggedPos;
         }
@@ -178,7 +178,7 @@ namespace ZENLALIO.MiniGames.University
                 step = speed * Time.deltaTime; // calculate distance to move
                 // While dragged or returning, the target stays the drag start point rather than a
                 // waypoint.
-                if (dgget)
+                if (isDragged)
                 {
                     cTarg = DraggedPos;
                 }
@@ -243,7 +243,7 @@ namespace ZENLALIO.MiniGames.University
                         // carrying an item, otherwise 1x.
                         if (returning)
                         {
-                            dgget = false;
+                            isDragged = false;
                             speed = hasGift ? StartSpeed * 2 : StartSpeed;
                             returning = false;
                         }
@@ -314,10 +314,10 @@ namespace ZENLALIO.MiniGames.University
         /// Speeds are set from the start values rather than multiplied, so repeated calls don't
         /// compound. Only gifts play the pickup sound.
         /// </summary>
-        void SetItem(Item a)
+        void SetItem(Item item)
         {
             hasGift = true;
-            if (a == Item.Book)
+            if (item == Item.Book)
             {
                 hasBook = true;
             }
@@ -327,7 +327,7 @@ namespace ZENLALIO.MiniGames.University
             }
             Gift.SetActive(true);
             Gift.GetComponent<Animator>().speed = startGiftAnimSpeed * 2;
-            Gift.GetComponent<Animator>().SetInteger("State", ((int)a + 1));
+            Gift.GetComponent<Animator>().SetInteger("State", ((int)item + 1));
             speed = StartSpeed * 2;
 
             anim.speed = startAnimSpeed * 2;

@@ -17,13 +17,13 @@ namespace ZENLALIO.MiniGames.University
         float rndTime;
         float tmr = 0.0f;
         private GreyDoor gd;
-        private UniversityStatics gm;
+        private UniversityStatics statics;
 
         public Waypoint my; // Starting waypoint
 
         void Start()
         {
-            gm = UniversityStatics.Get();
+            statics = UniversityStatics.Get();
             gd = GetComponent<GreyDoor>();
 
             rndTime = Random.Range(SpawnInterval.x, SpawnInterval.y);
@@ -34,10 +34,10 @@ namespace ZENLALIO.MiniGames.University
         void SpawnStudent()
         {
             gd.OpenInstantly();
-            GameObject m = Instantiate(SpawnList[Random.Range(0, SpawnList.Count)], new Vector3(SpawnPoint.position.x, SpawnPoint.position.y, -5.0f), Quaternion.identity, gm.transform);
+            GameObject student = Instantiate(SpawnList[Random.Range(0, SpawnList.Count)], new Vector3(SpawnPoint.position.x, SpawnPoint.position.y, -5.0f), Quaternion.identity, statics.transform);
             // This is set before the new student's Start runs, and Start reads StartWP to build
             // its path.
-            m.GetComponent<StudentController>().StartWP = my.id;
+            student.GetComponent<StudentController>().StartWP = my.id;
             // The door opens instantly for the spawn and is closed by its own coroutine.
             gd.StartCoroutine("Close");
         }

@@ -14,16 +14,16 @@ namespace ZENLALIO.MiniGames.University
             {
                 V1.Add(item);
             }
-            V3ToS(V1);
+            RemoveLast(V1);
         }
 
         /// <summary>
-        /// List.Remove drops the first equal element, so a duplicate earlier in V loses that
-        /// earlier copy. An empty V throws.
+        /// List.Remove drops the first equal element, so a duplicate earlier in list loses that
+        /// earlier copy. An empty list throws.
         /// </summary>
-        void V3ToS(List<Waypoint> V)
+        void RemoveLast(List<Waypoint> list)
         {
-            V.Remove(V[V.Count-1]);
+            list.Remove(list[list.Count-1]);
         }
 
         void Update()
