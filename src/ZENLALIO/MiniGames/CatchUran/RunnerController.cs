@@ -72,9 +72,9 @@ namespace ZENLALIO.MiniGames.CatchUran {
                 yield return new WaitForEndOfFrame();
             }
 
-            Vector3 pos1 = transform.localPosition;
-            pos1.y = startY;
-            transform.localPosition = pos1;
+            Vector3 finalPos = transform.localPosition;
+            finalPos.y = startY;
+            transform.localPosition = finalPos;
             isJumping = false;
             run.UnPause();
         }
@@ -117,9 +117,9 @@ namespace ZENLALIO.MiniGames.CatchUran {
                 yield return new WaitForEndOfFrame();
             }
 
-            Vector3 pos1 = transform.localPosition;
-            pos1.x = mainX;
-            transform.localPosition = pos1;
+            Vector3 finalPos = transform.localPosition;
+            finalPos.x = mainX;
+            transform.localPosition = finalPos;
             fallBack = null;
         }
 
