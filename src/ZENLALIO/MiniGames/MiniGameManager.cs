@@ -39,43 +39,43 @@ namespace ZENLALIO.MiniGames {
         /// </summary>
         public IEnumerator Skip() {
 
-            string gpath;
+            string skipPath;
             switch (GameManager.Get().settings.language)
             {
                 case Language.Armenian:
-                    gpath = "Skip/Skip-Arm";
+                    skipPath = "Skip/Skip-Arm";
                     break;
                 case Language.English:
-                    gpath = "Skip/Skip-Eng";
+                    skipPath = "Skip/Skip-Eng";
                     break;
                 default:
-                    gpath = "Skip/Skip-Eng";
+                    skipPath = "Skip/Skip-Eng";
                     break;
             }
  
-            GameObject g = Resources.Load(gpath) as GameObject;
+            GameObject skipButton = Resources.Load(skipPath) as GameObject;
            
-            g = Instantiate(g, canvas);
-            g.GetComponent<Button>().onClick.RemoveAllListeners();
-            g.GetComponent<Button>().onClick.AddListener(() =>
+            skipButton = Instantiate(skipButton, canvas);
+            skipButton.GetComponent<Button>().onClick.RemoveAllListeners();
+            skipButton.GetComponent<Button>().onClick.AddListener(() =>
             {
                 // Ends with a default result instead of going through MiniGameEnd.
                 GameManager.Get().CurrentMiniGameEnd(new MiniGameResult());
             });
-            g.SetActive(false);
+            skipButton.SetActive(false);
             while (true) {
 
                 // Scaled-time waits, so pausing through timeScale also delays the skip button.
                 yield return new WaitForSeconds(skipInterval);
-                g.GetComponent<Animator>().Play("SkipFadeIn");
+                skipButton.GetComponent<Animator>().Play("SkipFadeIn");
 
-                g.SetActive(true);
+                skipButton.SetActive(true);
 
-                g.GetComponent<Button>().enabled = true;
+                skipButton.GetComponent<Button>().enabled = true;
 
                 yield return new WaitForSeconds(10);
 
-                g.GetComponent<Animator>().Play("SkipFadeOut");
+                skipButton.GetComponent<Animator>().Play("SkipFadeOut");
             }
         }
 
@@ -127,16 +127,16 @@ namespace ZENLALIO.MiniGames {
                     blocker0.GetComponent<Image>().raycastTarget = false;
                     blocker1.GetComponent<Image>().raycastTarget = false;
 
-                    float b = (Screen.height - ((Screen.width * 9f) / 16f)) / 2;
+                    float barSize = (Screen.height - ((Screen.width * 9f) / 16f)) / 2;
 
                     // Screen.width / 2 is integer division, so with an odd width the centre is off
                     // by half a pixel.
-                    blocker0.GetComponent<RectTransform>().position = new Vector3((float)(Screen.width / 2), b / 2.0f, 0f);
+                    blocker0.GetComponent<RectTransform>().position = new Vector3((float)(Screen.width / 2), barSize / 2.0f, 0f);
 
-                    blocker1.GetComponent<RectTransform>().position = new Vector3((float)(Screen.width / 2), Screen.height - b / 2.0f, 0f);
+                    blocker1.GetComponent<RectTransform>().position = new Vector3((float)(Screen.width / 2), Screen.height - barSize / 2.0f, 0f);
 
-                    blocker0.GetComponent<RectTransform>().sizeDelta = new Vector2((float)Screen.width, b);
-                    blocker1.GetComponent<RectTransform>().sizeDelta = new Vector2((float)Screen.width, b);
+                    blocker0.GetComponent<RectTransform>().sizeDelta = new Vector2((float)Screen.width, barSize);
+                    blocker1.GetComponent<RectTransform>().sizeDelta = new Vector2((float)Screen.width, barSize);
                 }
             } 
             else {
@@ -169,15 +169,15 @@ namespace ZENLALIO.MiniGames {
                     blocker1.GetComponent<Image>().raycastTarget = false;
 
                     // On 2560x1080, 16:9 needs 1920 px, so each side bar is 320 px wide; at
-                    // exactly 16:9, b is 0 and the bars are empty.
-                    float b = (Screen.width - ((Screen.height * 16f) / 9f)) / 2;
+                    // exactly 16:9, barSize is 0 and the bars are empty.
+                    float barSize = (Screen.width - ((Screen.height * 16f) / 9f)) / 2;
 
-                    blocker0.GetComponent<RectTransform>().position = new Vector3(b/2f, (float)(Screen.height / 2), 0f);
+                    blocker0.GetComponent<RectTransform>().position = new Vector3(barSize/2f, (float)(Screen.height / 2), 0f);
 
-                    blocker1.GetComponent<RectTransform>().position = new Vector3(Screen.width - b/2f,  (float)(Screen.height / 2), 0f);
+                    blocker1.GetComponent<RectTransform>().position = new Vector3(Screen.width - barSize/2f,  (float)(Screen.height / 2), 0f);
 
-                    blocker0.GetComponent<RectTransform>().sizeDelta = new Vector2(b ,(float)Screen.height);
-                    blocker1.GetComponent<RectTransform>().sizeDelta = new Vector2(b, (float)Screen.height);
+                    blocker0.GetComponent<RectTransform>().sizeDelta = new Vector2(barSize ,(float)Screen.height);
+                    blocker1.GetComponent<RectTransform>().sizeDelta = new Vector2(barSize, (float)Screen.height);
                 }
             }
         }
