@@ -16,9 +16,9 @@ namespace ZENLALIO.MiniGames {
         public override void MiniGameEnd() {
             // This flag stops further clicks from calling MiniGameEnd a second time.
             ending = true;
-            MiniGameResult mgr = new MiniGameResult();
-            mgr.name = this.name;
-            GameManager.Get().CurrentMiniGameEnd(mgr);
+            MiniGameResult result = new MiniGameResult();
+            result.name = this.name;
+            GameManager.Get().CurrentMiniGameEnd(result);
         }
 
         private void Update() {

@@ -25,7 +25,7 @@ namespace ZENLALIO.MiniGames
         {
             float startTime = Time.time;
             // Runs until the last key's time; the curve needs at least one key.
-            float dur = curve.keys[curve.length - 1].time;
+            float duration = curve.keys[curve.length - 1].time;
             do
             {
                 Color c = image.color;
@@ -33,11 +33,11 @@ namespace ZENLALIO.MiniGames
                 c.a = curve.Evaluate(Time.time - startTime) * 2;
                 image.color = c;
                 yield return new WaitForEndOfFrame();
-            } while ((Time.time - startTime) < dur);
+            } while ((Time.time - startTime) < duration);
             // The last sampled frame may leave alpha above zero, so force full transparency.
-            Color c2 = image.color;
-            c2.a = 0;
-            image.color = c2;
+            Color finalColor = image.color;
+            finalColor.a = 0;
+            image.color = finalColor;
         }
     }
 }
