@@ -94,10 +94,10 @@ namespace ZENLALIO.MiniGames
 		/// </summary>
 		public void SwitchToCurrentRoom()
 		{
-			int noVisibleRoomKey = 0;
+			int numPassedKeys = 0;
 			for (int i = 0; i < safeRoom.locks.Length; ++i)
 			{
-				if (safeRoom.locks[i].HavePassedKey()) ++noVisibleRoomKey;
+				if (safeRoom.locks[i].HavePassedKey()) ++numPassedKeys;
 			}
 
 			// set active false for opend keys
@@ -259,8 +259,8 @@ namespace ZENLALIO.MiniGames
                 {
                     // Velocity restarts at zero every frame, so no momentum carries over between
                     // frames.
-                    Vector3 veloc = new Vector3();
-                    Vector3 nextPos = Vector3.SmoothDamp(currPos, targetPos, ref veloc, Time.deltaTime * keyMoveTimeMultiplier);
+                    Vector3 velocity = new Vector3();
+                    Vector3 nextPos = Vector3.SmoothDamp(currPos, targetPos, ref velocity, Time.deltaTime * keyMoveTimeMultiplier);
                     invKey.transform.position = new Vector3(nextPos.x, nextPos.y);
                 }
             }
