@@ -41,11 +41,11 @@ namespace ZENLALIO.MiniGames {
 
         public override void MiniGameEnd() {
            StopAllCoroutines();
-            MiniGameResult res = new MiniGameResult()
+            MiniGameResult result = new MiniGameResult()
             {
                 name = this.name
             };
-            GameManager.Get().CurrentMiniGameEnd(res);
+            GameManager.Get().CurrentMiniGameEnd(result);
         }
 
         #region Additional
@@ -76,30 +76,30 @@ namespace ZENLALIO.MiniGames {
                 // Drop position is taken from the mouse, not from where the gear is drawn.
                 var cols = Physics2D.OverlapPointAll(Camera.main.ScreenToWorldPoint(Input.mousePosition));
 
-                bool trySlot = false;
+                bool hasSlot = false;
 
                 for (int i = 0; i < cols.Length; i++) {
 
                     if (cols[i].GetComponent<Slot>() && cols[i].GetComponent<Slot>().gear == null) {
 
-                        // Despite its name, true means another gear already lies within this
+                        // True when another gear already lies within this
                         // gear's inner radius of the slot, so the slot is skipped.
-                        bool isSlotFree = false;
+                        bool isSlotTaken = false;
 
                         if (!cols[i].GetComponent<Slot>().inventory) {
 
-                            var callsInRange = Physics2D.OverlapCircleAll(cols[i].transform.position,currentGear.innerRadius);
-                            for (int j = 0; j < callsInRange.Length; j++) {
+                            var collidersInRange = Physics2D.OverlapCircleAll(cols[i].transform.position,currentGear.innerRadius);
+                            for (int j = 0; j < collidersInRange.Length; j++) {
 
-                                if (callsInRange[j].GetComponent<Gear>() && callsInRange[j].GetComponent<Gear>() != currentGear) {
+                                if (collidersInRange[j].GetComponent<Gear>() && collidersInRange[j].GetComponent<Gear>() != currentGear) {
 
-                                    isSlotFree = true;
+                                    isSlotTaken = true;
                                     break;
                                 }
                             }
                         }
 
-                        if (isSlotFree)
+                        if (isSlotTaken)
                             continue;
 
                         // Releases the old slot before claiming the new one so that no slot is
@@ -111,7 +111,7 @@ namespace ZENLALIO.MiniGames {
 
                         currentGear.slot = cols[i].GetComponent<Slot>();
                         cols[i].GetComponent<Slot>().gear = currentGear;
-                        trySlot = true;
+                        hasSlot = true;
 
                         break;
                     }
@@ -119,7 +119,7 @@ namespace ZENLALIO.MiniGames {
 
                 // A drop on anything with a BoxCollider2D sends the gear to the first free
                 // inventory slot, or to the one it already holds.
-                if (!trySlot) {
+                if (!hasSlot) {
 
                     for (int i = 0; i < cols.Length; i++) {
 
@@ -137,18 +137,18 @@ namespace ZENLALIO.MiniGames {
 
                                     currentGear.slot = inventorySlots[inv].GetComponent<Slot>();
                                     inventorySlots[inv].GetComponent<Slot>().gear = currentGear;
-                                    trySlot = true;
+                                    hasSlot = true;
                                     break;
                                 }
                             }
                         }
 
-                        if (trySlot)
+                        if (hasSlot)
                             break;
                     }
 
                     // Otherwise the gear returns to the slot it came from.
-                    if (!trySlot) {
+                    if (!hasSlot) {
 
                         currentGear.target = currentGear.slot.transform.position;
                     }
@@ -166,34 +166,34 @@ namespace ZENLALIO.MiniGames {
         /// </summary>
         bool CheckTargets() {
 
-            bool res = true;
+            bool result = true;
 
             for (int i = 0; i < targets.Length; i++) {
 
-                bool tres = true;
+                bool targetMet = true;
 
                 if (targets[i].slot.gear == null) {
 
-                    tres = false;
+                    targetMet = false;
                 } else if (targets[i].slot.gear.spin == null) {
 
-                    tres = false;
+                    targetMet = false;
                 } else {
 
                     if (targets[i].slot.gear.spin.isBroken) {
-                        tres = false;
+                        targetMet = false;
                     }
 
                     if (!targets[i].slot.gear.spin.isValid) {
-                        tres = false;
+                        targetMet = false;
                     }
                 }
 
-                if (!tres) {
-                    res = false;
+                if (!targetMet) {
+                    result = false;
                 }
 
-                if (tres) {
+                if (targetMet) {
                     for (int j = 0; j < targets[i].wires.Length; j++) {
                         targets[i].wires[j].sprite = wireOn;
                     }
@@ -205,7 +205,7 @@ namespace ZENLALIO.MiniGames {
 
             }
 
-            return res;
+            return result;
         }
     }
 }

@@ -87,16 +87,16 @@ namespace ZENLALIO.MiniGames.Gears {
                 {
                     Vector3 v = new Vector3(0, 0, 0);
 
-                    Vector3 trg = slot.transform.position;
-                    trg.z = 0;
-                    transform.position = Vector3.SmoothDamp(transform.position, trg, ref v, 0.03f);
+                    Vector3 slotPos = slot.transform.position;
+                    slotPos.z = 0;
+                    transform.position = Vector3.SmoothDamp(transform.position, slotPos, ref v, 0.03f);
 
                     // Snaps exactly to the slot once within 0.005 units, then runs Put a single
                     // time.
                     if (Vector2.Distance(transform.position, slot.transform.position) < 0.005f)
                     {
-                        trg.z = transform.position.z;
-                        transform.position = trg;
+                        slotPos.z = transform.position.z;
+                        transform.position = slotPos;
                         isOnSlot = true;
                         Put();
                     }
@@ -128,12 +128,12 @@ namespace ZENLALIO.MiniGames.Gears {
         /// <summary>
         /// Gears in an inventory slot neither receive nor pass on spin.
         /// </summary>
-        public void Spin(Spin sp, int d) {
+        public void Spin(Spin sp, int direction) {
             if (slot.inventory) {
                 return;
             }
             spin = sp;
-            dir = d;
+            dir = direction;
 
             var col = Physics2D.OverlapCircleAll(slot.transform.position, outerRadius);
             for (int i = 0; i < col.Length; i++) {
