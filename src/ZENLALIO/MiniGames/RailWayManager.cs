@@ -94,9 +94,9 @@ namespace ZENLALIO.MiniGames
 		{
 			// The velocity is reset every frame, so SmoothDamp gets no carried speed and each
 			// frame moves only part of the way to the target.
-			Vector3 ct = Vector3.zero;
+			Vector3 velocity = Vector3.zero;
 
-			Camera.transform.position = Vector3.SmoothDamp(Camera.transform.position, cameraTarget, ref ct, 0.06f);
+			Camera.transform.position = Vector3.SmoothDamp(Camera.transform.position, cameraTarget, ref velocity, 0.06f);
 
 			if (canControl) { 
 				if (Input.GetMouseButtonDown(0) && !currentRail)
@@ -459,10 +459,10 @@ namespace ZENLALIO.MiniGames
 		{
 			AvailableControls();
 
-			Vector3 t = levels[currentLevel].startSlot.transform.position;
-			t.x -= blockSize / 2;
-			t.z = -10f;
-			player.transform.position = t;
+			Vector3 cartPos = levels[currentLevel].startSlot.transform.position;
+			cartPos.x -= blockSize / 2;
+			cartPos.z = -10f;
+			player.transform.position = cartPos;
 			player.transform.rotation = Quaternion.identity;
 			roller.Stop();
 		}

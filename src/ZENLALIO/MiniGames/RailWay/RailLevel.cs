@@ -11,7 +11,7 @@ namespace ZENLALIO.MiniGames.RailWay {
         /// more spills into the next x.
         /// </summary>
         public Slot GetSlot(int x,int y) {
-            return map[8*x + y];
+            return map[RailWayManager.levelSize*x + y];
         }
 
     }
