@@ -60,10 +60,10 @@ namespace ZENLALIO.MiniGames
                 int chosenIndex = Random.Range(0, indexes.Count);
                 int index = indexes[chosenIndex];
                 slots[i].GetComponent<ZENLALIO.MiniGames.TrueStory.Slot>().image = images[index];
-                Vector3 temp = slots[i].transform.position;
+                Vector3 position = slots[i].transform.position;
                 // Resting pictures sit at z -10, behind the dragged one at z -15.
-                temp.z = -10.0f;
-                images[index].position = temp;
+                position.z = -10.0f;
+                images[index].position = position;
                 indexes.RemoveAt(chosenIndex);
             }
         }
@@ -89,17 +89,17 @@ namespace ZENLALIO.MiniGames
         {
             if (hoveringSlotIndex == -1)
             {
-                Vector3 temp = slots[index].transform.position;
-                temp.z = -10.0f;
-                slots[index].GetComponent<ZENLALIO.MiniGames.TrueStory.Slot>().image.transform.position = temp;
+                Vector3 position = slots[index].transform.position;
+                position.z = -10.0f;
+                slots[index].GetComponent<ZENLALIO.MiniGames.TrueStory.Slot>().image.transform.position = position;
             }
             else
             {
                 // The slot images are swapped first, and then each picture is moved to its new
                 // slot's position at z -10.
-                Transform temp = slots[hoveringSlotIndex].GetComponent<ZENLALIO.MiniGames.TrueStory.Slot>().image;
+                Transform hoveredImage = slots[hoveringSlotIndex].GetComponent<ZENLALIO.MiniGames.TrueStory.Slot>().image;
                 slots[hoveringSlotIndex].GetComponent<ZENLALIO.MiniGames.TrueStory.Slot>().image = slots[index].GetComponent<ZENLALIO.MiniGames.TrueStory.Slot>().image;
-                slots[index].GetComponent<ZENLALIO.MiniGames.TrueStory.Slot>().image = temp;
+                slots[index].GetComponent<ZENLALIO.MiniGames.TrueStory.Slot>().image = hoveredImage;
                 Vector3 position = slots[hoveringSlotIndex].transform.position;
                 position.z = -10.0f;
                 slots[hoveringSlotIndex].GetComponent<ZENLALIO.MiniGames.TrueStory.Slot>().image.transform.position = position;
@@ -107,7 +107,7 @@ namespace ZENLALIO.MiniGames
                 position.z = -10.0f;
                 slots[index].GetComponent<ZENLALIO.MiniGames.TrueStory.Slot>().image.transform.position = position;
             }
-            PlayPlyx();
+            PlayPlaceSound();
         }
 
         /// <summary>
@@ -125,7 +125,7 @@ namespace ZENLALIO.MiniGames
             return true;
         }
 
-        void PlayPlyx()
+        void PlayPlaceSound()
         {
             audioSource.Play();
         }
