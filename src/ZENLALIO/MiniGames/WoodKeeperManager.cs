@@ -64,11 +64,11 @@ namespace ZENLALIO.MiniGames
                 glowWormIndexes.Add(possibilities[rand]);
 
                 // Glow-worm places are excluded from both cutting and clicking.
-                GameObject g = Instantiate(glowWorms);
-                g.transform.SetParent(transform);
+                GameObject glowWorm = Instantiate(glowWorms);
+                glowWorm.transform.SetParent(transform);
                 Vector3 pos = cutPlaces[possibilities[rand]].position;
                 pos.z = -5;
-                g.transform.position = pos;
+                glowWorm.transform.position = pos;
                 possibilities.RemoveAt(rand);
             }
             cutLoop = CutLoop();
@@ -92,23 +92,23 @@ namespace ZENLALIO.MiniGames
             {
                 // Candidates exclude the player's place, the current cut place and glow-worm
                 // places. So the saw never appears where the player stands or twice in a row. An
-                // empty list makes rands[...] throw.
-                List<int> rands = new List<int>();
+                // empty list makes candidates[...] throw.
+                List<int> candidates = new List<int>();
                 for (int i = 0; i < cutPlaces.Length; i++)
                 {
-                    bool exists = false;
+                    bool isGlowWormPlace = false;
                     for (int j = 0; j < glowWormIndexes.Count; j++)
                     {
                         if (i == glowWormIndexes[j])
                         {
-                            exists = true;
+                            isGlowWormPlace = true;
                             break;
                         }
                     }
-                    if (i != currentPosition && i != currentCutPlace && !exists) rands.Add(i);
+                    if (i != currentPosition && i != currentCutPlace && !isGlowWormPlace) candidates.Add(i);
                 }
 
-                int rand = rands[Random.Range(0, rands.Count)];
+                int rand = candidates[Random.Range(0, candidates.Count)];
                 currentCutPlace = rand;
                 // Only x and y follow the cut place; the particles keep their own z.
                 Vector3 pos = particles.position;
