@@ -53,14 +53,14 @@ namespace ZENLALIO.MiniGames.RoadToVillage
 		/// </summary>
 		IEnumerator Normal()
 		{
-			float dur = 1f;
-			var starTime = Time.time;
+			float duration = 1f;
+			var startTime = Time.time;
 			Decal.GetComponent<SpriteRenderer>().color = new Color(1f, 1f, 1f, 0f);
 			do
 			{
-				Decal.GetComponent<SpriteRenderer>().color = new Color(1f, 1f, 1f, (Time.time - starTime) / dur);
+				Decal.GetComponent<SpriteRenderer>().color = new Color(1f, 1f, 1f, (Time.time - startTime) / duration);
 				yield return new WaitForEndOfFrame();
-			} while ((Time.time - starTime) < dur);
+			} while ((Time.time - startTime) < duration);
 			Decal.GetComponent<SpriteRenderer>().color = new Color(1f, 1f, 1f, 1f);
 		}
 	}

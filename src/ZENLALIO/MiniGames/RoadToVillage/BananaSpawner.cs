@@ -17,8 +17,8 @@ using UnityEngine;
             RoadToVillageManager manager = RoadToVillageManager.Get ();
             if (timer <= 0) {
                 timer = Random.Range (manager.BananaSpawnRate.x, manager.BananaSpawnRate.y);
-                GameObject temp = Instantiate (obj, transform.parent);
-                temp.transform.position = new Vector3 (Random.Range (manager.LBorder.position.x, manager.RBorder.position.x), transform.position.y, transform.position.z);
+                GameObject banana = Instantiate (obj, transform.parent);
+                banana.transform.position = new Vector3 (Random.Range (manager.LBorder.position.x, manager.RBorder.position.x), transform.position.y, transform.position.z);
             } else {
                 timer -= Time.deltaTime;
             }

@@ -37,9 +37,9 @@ namespace ZENLALIO.MiniGames.RoadToVillage
 				mother.TimeInterval.x = 0.1f;
 				mother.TimeInterval.y = mother.TimeInterval.x;
 				currSprite = Field[UnityEngine.Random.Range(0, Field.Count)];
-				int rr = UnityEngine.Random.Range(0, 100);
-				// rr is in 0 to 99, so 1 to 9 gives about a 9% chance.
-				if(rr > 0 && rr < 10 && !isEG)
+				int roll = UnityEngine.Random.Range(0, 100);
+				// roll is in 0 to 99, so 1 to 9 gives about a 9% chance.
+				if(roll > 0 && roll < 10 && !isEG)
 				{
 					currSprite =eg;
 					isEG = true;

@@ -27,25 +27,25 @@ using UnityEngine;
                 // The next delay is drawn between TimeInterval.x and TimeInterval.y, so x should
                 // not exceed y.
                 timer = Random.Range (TimeInterval.x, TimeInterval.y);
-                GameObject temp = Instantiate (obj, transform.parent);
-                temp.GetComponentInChildren<Tree> ().SetRandomSprite (this);
+                GameObject tree = Instantiate (obj, transform.parent);
+                tree.GetComponentInChildren<Tree> ().SetRandomSprite (this);
                 switch (SpawnState) {
                     case 0:
                         // Random.Range with ints excludes the upper bound, so this yields 0 or 1,
                         // mapped to -1 or 1 to flip the tree horizontally.
-                        temp.transform.localScale = new Vector3 (Random.Range (0, 2) * 2 - 1, 1, 1);
+                        tree.transform.localScale = new Vector3 (Random.Range (0, 2) * 2 - 1, 1, 1);
                         break;
                     case 1:
-                        temp.transform.localScale = new Vector3 (-1, 1, 1);
+                        tree.transform.localScale = new Vector3 (-1, 1, 1);
 
                         // In state 1 a second tree is spawned unflipped, so each tick gives one
                         // tree with x scale -1 and one with x scale 1.
-                        GameObject temp2 = Instantiate (obj, transform.parent);
-                        temp2.transform.localScale = new Vector3 (1, 1, 1);
-                        temp2.GetComponentInChildren<Tree> ().SetRandomSprite (this);
+                        GameObject secondTree = Instantiate (obj, transform.parent);
+                        secondTree.transform.localScale = new Vector3 (1, 1, 1);
+                        secondTree.GetComponentInChildren<Tree> ().SetRandomSprite (this);
                         break;
                     default:
-                        temp.transform.localScale = new Vector3 (Random.Range (0, 2) * 2 - 1, 1, 1);
+                        tree.transform.localScale = new Vector3 (Random.Range (0, 2) * 2 - 1, 1, 1);
                         break;
                 }
             } else
