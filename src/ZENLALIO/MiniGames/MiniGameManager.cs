@@ -89,13 +89,11 @@ namespace ZENLALIO.MiniGames {
             float windowaspect = (float)Screen.width / (float)Screen.height;
             float scaleheight = windowaspect / targetAspect;
 
-            Camera camera = Camera;
-
             // On 1080x1920, 0.5625/1.7778 gives 0.316, so orthographicSize grows about 3.16 times
             // and each bar is (1920-607.5)/2 = 656.25 px high.
             if (scaleheight < 1.0f) {
 
-                camera.orthographicSize /= scaleheight;
+                Camera.orthographicSize /= scaleheight;
                 if (canvas != null)
                 {
                     Texture2D texture = new Texture2D(2, 2, TextureFormat.ARGB32, false);
