@@ -52,8 +52,8 @@ namespace ZENLALIO.MiniGames.FindTheKeys
         {
             if (canDrag && isInInventory && !isKeyPass)
             {
-                Vector3 curScreenPoint = Camera.main.ScreenToWorldPoint(Input.mousePosition);
-                transform.position = new Vector3(curScreenPoint.x, curScreenPoint.y);
+                Vector3 mouseWorldPoint = Camera.main.ScreenToWorldPoint(Input.mousePosition);
+                transform.position = new Vector3(mouseWorldPoint.x, mouseWorldPoint.y);
             }
         }
 
@@ -64,11 +64,11 @@ namespace ZENLALIO.MiniGames.FindTheKeys
             isDragging = false;
             currentDraggingKey = null;
 
-            Vector3 curScreenPoint = Camera.main.ScreenToWorldPoint(Input.mousePosition);
+            Vector3 mouseWorldPoint = Camera.main.ScreenToWorldPoint(Input.mousePosition);
             // The release point is tested against every collider. Only a lock with no key accepts
             // this one. If no lock is hit, isDragging is already false, so UpdateKeyPoses returns
             // the key to its slot.
-            Collider2D[] resultCols = Physics2D.OverlapPointAll(curScreenPoint);
+            Collider2D[] resultCols = Physics2D.OverlapPointAll(mouseWorldPoint);
 
             for (int i = 0; i < resultCols.Length; ++i)
             {
