@@ -179,8 +179,8 @@ public static class EventDatabase
                     GameManager.Get().AutoSave();
                 });
             });
-            // This save runs right away, before the Ghost arrives or speaks. The save at 148
-            // covers the state after CS_03.
+            // This save runs right away, before the Ghost arrives or speaks. The save in CS_03's
+            // callback covers the state after the dialogue.
             GameManager.Get().AutoSave();
         }),
 
@@ -191,7 +191,7 @@ public static class EventDatabase
             GameManager.Get().OpenSplash(2, delegate {
                 GameManager.Get().OpenMiniGame("WoodKeeper", delegate {
                     // The Ghost is removed once the WoodKeeper minigame is done. It comes back
-                    // only in the ending, at 908.
+                    // only in the ending, in event 44.
                     CharacterManager.Get().DeleteCharacter(CharacterManager.Get().GetCharacter("Ghost"));
                     GameManager.Get().OpenSplash(3, delegate {
                         GameManager.Get().OpenDialog("MG_02", delegate {
@@ -200,7 +200,7 @@ public static class EventDatabase
                             // focus the camera, play the effect and sound, wait 2, fade, swap the
                             // building model, wait 5, unfocus, reset Improvmentals to 0, unblock,
                             // then start the next event. The 18 here is a focus parameter; 12 is
-                            // used at 536 and 624.
+                            // used in events 16 and 21.
                             GameManager.Get().Cam.GetComponent<CameraFollow>().Focus(GameManager.Get().GetMark("UranSpawnPoint").position, 18, delegate {
                                 // Improvmentals changes to the effect for this site (1 here; 4, 5,
                                 // 3, 2, 6 and 7 elsewhere). Every sequence puts it back to 0
@@ -395,7 +395,7 @@ public static class EventDatabase
             for (int i = 0; i < QarozTeleporting.Count; i++)
             {
                 // Wandering resumes with no point list, unlike the grave points given to the Ghost
-                // at 113.
+                // in event 2.
                 QarozTeleporting[i].GetComponent<AIController>().StartWander();
             }
 
@@ -617,7 +617,7 @@ public static class EventDatabase
                                     GameManager.Get().Fade(new Color(0.9f, 0.9f, 0.9f), delegate {
                                         DynamicObjectManager.Get().GetObject("Roller").Modify(1);
                                         // Cart states are set by number in several places: 4 here
-                                        // and at 637, 3 at 581, 2 at 603.
+                                        // and in event 21, 3 in event 18, 2 in event 20.
                                         DynamicObject.GetDynamicObject("Cart").Modify(4);
 
                                         Player.GetPlayer().data.questList.Check("RailWay");
@@ -657,7 +657,7 @@ public static class EventDatabase
 
         new GameEvent(18, delegate(object[] a) {
             // Uran leaves the scene here. From now on it appears only in dialogue portraits until
-            // 871 spawns it again.
+            // event 43 spawns it again.
             CharacterManager.Get().DeleteCharacter(CharacterManager.Get().GetCharacter("Uran"));
             DynamicObject.GetDynamicObject("Cart").Modify(3);
             GameManager.Get().ClearTargetMarks();
@@ -917,8 +917,8 @@ public static class EventDatabase
                 DynamicObject.GetDynamicObject("RedRoomPortal").Modify(1);
                 GameManager.Get().AutoSave();
             });
-            // This save runs as the gear minigame opens. The save at 801 records the solved state
-            // only after the minigame finishes.
+            // This save runs as the gear minigame opens. The save in its callback records the solved
+            // state only after the minigame finishes.
             GameManager.Get().AutoSave();
         }),
 
@@ -955,7 +955,7 @@ public static class EventDatabase
                 DynamicObject.GetDynamicObject("BridgePortal").Modify(1);
                 GameManager.Get().AutoSave();
             });
-            // As at 803: a save on opening, and a separate save inside the completion callback.
+            // As in event 35: a save on opening, and a separate save inside the completion callback.
             GameManager.Get().AutoSave();
         }),
 
@@ -981,7 +981,7 @@ public static class EventDatabase
             // Trigger 12 is disarmed at once, so the ending sequence cannot start twice.
             TriggerManager.Get().GetTriggerByID(12).data.eventIDIndexes = new int[0];
             CharMovement playerMovement = Player.GetPlayer().GetComponent<CharMovement>();
-            // The player's movement is stopped before the cutscene, and again at 863 after the
+            // The player's movement is stopped before the cutscene, and again after the
             // first dialogue and the delay.
             playerMovement.Stop();
             Transform professor = GameManager.Get().GetMark("ProffesorPositionEnd");
