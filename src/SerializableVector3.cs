@@ -23,8 +23,7 @@ public class SerializableVector2
 
     public Vector2 V2
     {
-        // Builds a Vector3 with z 0, which converts to Vector2.
-        get { return new Vector3(this.x, this.y); }
+        get { return new Vector2(this.x, this.y); }
     }
 }
 

@@ -37,7 +37,7 @@ namespace ZENLALIO.MiniGames.University
             bool exists = false;
             for (int i = 0; i < Connections.Count; i++)
             {
-                exists = Connections[i].Connections.Contains(this) ? true : false;
+                exists = Connections[i].Connections.Contains(this);
                 if (!exists)
                 {
                     Connections[i].Connections.Add(this);
